@@ -1,0 +1,78 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using System.IO;
+
+public class Audio_SetSound : MonoBehaviour
+{
+    string[] Path_SoundFile;
+    private static string Path_SaveFolder = "/../YOUR_RESOURCES/SaveData/AudioData.csv";
+    AudioSource audio;
+
+
+    void Start()
+    {
+        /*Read_Path_File*/
+        Path_SoundFile = Load_File(Application.dataPath + Path_SaveFolder);
+
+        /*Get AudioSource*/
+        audio = this.GetComponent<AudioSource>();
+    }
+
+
+    void Update()
+    {
+    }
+
+    /// <summary>
+    /// Only the first line is read. Its comma-separated fields are the sound file paths, indexed by
+    /// question number.
+    /// </summary>
+    string[] Load_File(string folder_path)
+    {
+        FileStream fs = new FileStream(folder_path, FileMode.Open, FileAccess.Read);
+        StreamReader sr = new StreamReader(fs);
+        string reader = sr.ReadLine();
+        sr.Close();
+        fs.Close();
+        return reader.Split(',');
+    }
+
+    public void Play_Sound(int question_num)
+    {
+        StartCoroutine(Audio_Coroutine(question_num));
+    }
+
+    IEnumerator Audio_Coroutine(int question_num)
+    {
+        if (Path_SoundFile == null)
+        {
+            Path_SoundFile = Load_File(Application.dataPath + Path_SaveFolder);
+        }
+        yield return null;
+        if (audio == null)
+        {
+            audio = this.GetComponent<AudioSource>();
+        }
+        // An empty field means the question has no sound.
+        if (Path_SoundFile[question_num] == "")
+        {
+            yield break;
+        }
+
+        using (WWW www = new WWW("file:///" + Path_SoundFile[question_num]))
+        {
+            // Only one frame is waited, so the clip is streamed and may begin before the download
+            // has finished.
+            yield return null;
+            audio.clip = www.GetAudioClip(threeD: true, stream: true);
+            audio.Play();
+        }
+    }
+
+    public void Stop_Sound()
+    {
+        audio.Stop();
+    }
+
+}

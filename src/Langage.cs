@@ -1,0 +1,8 @@
+/// <summary>
+/// The order of members fixes their integer values.
+/// </summary>
+public enum Langage
+{
+    English,
+    Japanese,
+}
