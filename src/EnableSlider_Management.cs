@@ -29,7 +29,7 @@ public class EnableSlider_Management : MonoBehaviour
 	{
 		this.name = name;
 		// 外部のスクリプトオブジェクト作成時はインスペクターで登録を推奨
-		if(this_Setting == SettingRepository.GeneralSetting.Null)
+		if(this_Setting == SettingRepository.GeneralSetting.None)
 		{
 			// 値を整数でセーブデータから取得
 			value = SaveGame.Load<int>(this.name, 0);
@@ -64,7 +64,7 @@ public class EnableSlider_Management : MonoBehaviour
 		// The cast is exact because the slider only takes the whole numbers 0 and 1.
 		value = (int)enable_Slider.value;
 		// 外部のスクリプトでのスライダーの利用時はインスペクター
-		if(this_Setting == SettingRepository.GeneralSetting.Null)
+		if(this_Setting == SettingRepository.GeneralSetting.None)
 		{
 			SaveGame.Save<int>(name, value);
 		}

@@ -186,6 +186,7 @@ public class Exe_Awake : MonoBehaviour
         // Subscribed only by the first instance, so the handler is attached once for the whole
         // run.
         SceneManager.activeSceneChanged += ChangedActiveScene;
+        SceneManager.sceneLoaded += OnSceneLoaded;
       }
       else {
         //2枚目以降は削除する
@@ -215,6 +216,7 @@ public class Exe_Awake : MonoBehaviour
       cmdprocess.StartInfo.RedirectStandardOutput = true; // output output_handlerへ転送
       cmdprocess.StartInfo.RedirectStandardInput = true; // input へ転送
       cmdprocess.OutputDataReceived += new DataReceivedEventHandler(OutputHandler);
+      cmdprocess.Exited += cmdprocess_Exited;
       cmdprocess.Start(); // 起動
       // Must follow Start; from here OutputHandler runs on a background thread, not Unity's main
       // thread.
@@ -311,6 +313,8 @@ public class Exe_Awake : MonoBehaviour
   {
     if (cmdprocess != null)
     {
+      // Quitting disposes the helper itself, so its own Exited handler must not run as well.
+      cmdprocess.Exited -= cmdprocess_Exited;
       cmdprocess.StandardInput.WriteLine("exit");
       // Waits up to 1500 ms for the helper to exit after "exit" before killing it.
       if (!cmdprocess.WaitForExit(1500))

@@ -4,12 +4,6 @@ using TMPro;
 using BayatGames.SaveGameFree;
 using UnityEngine.Animations;
 
-public enum Langage
-{
-    English = 0,
-    Japanese = 1
-}
-
 /// <summary>
 /// Loads the language table CSV into _localizeData (key -&gt; column name -&gt; text) and applies
 /// the chosen language to every Translation in the scene.

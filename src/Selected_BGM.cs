@@ -5,7 +5,6 @@ using System.Linq;
 using System.IO;
 using UnityEngine.UI;
 using TMPro;
-using FullSerializer;
 using BayatGames.SaveGameFree;
 using UnityEngine.Networking;
 using System.Collections;

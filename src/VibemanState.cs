@@ -20,13 +20,13 @@ public class VibemanState : MonoBehaviour
     /// </summary>
     public static void Write_Messeage(string message)
     {
-        if(VibemanManager_20210716.dropdown_value == 0)
+        if(VibemanManager_20200826.dropdown_value == 0)
         {
             message = "9";
         }
         else
         {
-            message = "8:2:" + VibemanManager_20210716.vibe_time.ToString();
+            message = "8:2:" + VibemanManager_20200826.vibe_time.ToString();
         }
         
         

@@ -1,0 +1,69 @@
+// The start: sets up the engine stand-in as Unity's player would, loads the "Start" scene and steps frames
+// (60 a second) until the game quits. Each line typed on standard input is one command:
+//   <key>            press a key for one frame: x, m, t, p, esc, space, 0, 1, 2, left, ...
+//   click <object>   click the named object (as the pointer would)
+//   hover <object>   move the pointer onto the named object
+//   wait <seconds>   let the game run
+//   show             print the scene, the enabled canvases and the texts
+// The end of standard input quits the game.
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        Application.dataPath = Path.GetFullPath("src");
+        Engine.Reset();
+        StartScene.Register();
+        SceneManager.activeSceneChanged += (a, b) => Console.WriteLine("scene: " + b.name);
+        SceneManager.Load("Start");
+
+        var lines = new BlockingCollection<string>();
+        new Thread(() => { string l; while ((l = Console.ReadLine()) != null) lines.Add(l); lines.CompleteAdding(); }) { IsBackground = true }.Start();
+        Show();
+        while (!Application.quitting)
+        {
+            if (lines.TryTake(out string line)) Command(line.Trim());
+            else if (lines.IsCompleted) Application.Quit();
+            Engine.Step();
+            Thread.Sleep(16);
+        }
+        Console.WriteLine("quit");
+        return 0;
+    }
+
+    static void Command(string line)
+    {
+        string[] w = line.Split(new[] { ' ' }, 2);
+        if (w[0] == "") return;
+        if (w[0] == "show") { Show(); return; }
+        if (w[0] == "wait") { Engine.Run(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture)); return; }
+        if (w[0] == "click" || w[0] == "hover")
+        {
+            var go = GameObject.Find(w.Length > 1 ? w[1] : "");
+            if (go == null) { Console.WriteLine("no active object " + (w.Length > 1 ? w[1] : "")); return; }
+            if (w[0] == "click") ExecuteEvents.Execute(go, null, ExecuteEvents.pointerClickHandler);
+            else ExecuteEvents.Execute(go, null, ExecuteEvents.pointerEnterHandler);
+            return;
+        }
+        string key = w[0] == "esc" ? "escape" : w[0];
+        try { Input.Press(Input.KeyOf(key)); }
+        catch (Exception) { Console.WriteLine("unknown command " + line); }
+    }
+
+    static void Show()
+    {
+        Console.WriteLine("scene: " + SceneManager.GetActiveScene().name);
+        foreach (var c in UnityEngine.Object.FindObjectsOfType<Canvas>().Where(c => c.enabled)) Console.WriteLine("  canvas " + c.name);
+        foreach (var t in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.text != "")) Console.WriteLine("  text " + t.name + ": " + t.text);
+        foreach (var b in UnityEngine.Object.FindObjectsOfType<Button>()) Console.WriteLine("  button " + b.name);
+    }
+}

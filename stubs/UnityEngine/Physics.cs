@@ -1,0 +1,153 @@
+// Engine stand-in: colliders, rigidbodies and raycasts with plain geometry. The physics engine is not rebuilt:
+// bodies keep their velocities, and collision messages are delivered by whoever simulates a contact.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public partial class Collider : Component
+    {
+        bool on = true;
+        public bool enabled { get { return on; } set { on = value; } }
+        public bool isTrigger { get; set; }
+        public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
+        public virtual Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
+        /// <summary>Distance along the ray to this collider's shape, or null when it misses.</summary>
+        internal virtual float? Hit(Ray r)
+        {
+            var b = bounds;
+            float tmin = 0, tmax = float.MaxValue;
+            for (int i = 0; i < 3; i++)
+            {
+                float o = r.origin[i], d = r.direction[i], lo = b.min[i], hi = b.max[i];
+                if (Math.Abs(d) < 1e-9f) { if (o < lo || o > hi) return null; continue; }
+                float t1 = (lo - o) / d, t2 = (hi - o) / d;
+                tmin = Math.Max(tmin, Math.Min(t1, t2)); tmax = Math.Min(tmax, Math.Max(t1, t2));
+            }
+            return tmin <= tmax ? tmin : (float?)null;
+        }
+    }
+    public partial class BoxCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public Vector3 size { get; set; } = Vector3.one;
+        public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.Scale(transform.lossyScale, size)); } }
+    }
+    public partial class SphereCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public float radius { get; set; } = 0.5f;
+        public override Bounds bounds { get { float r = radius * Mathf.Max(transform.lossyScale.x, transform.lossyScale.y, transform.lossyScale.z); return new Bounds(transform.TransformPoint(center), Vector3.one * 2 * r); } }
+        internal override float? Hit(Ray ray)
+        {
+            var b = bounds; float r = b.extents.x;
+            var oc = ray.origin - b.center;
+            float p = Vector3.Dot(oc, ray.direction), q = oc.sqrMagnitude - r * r, disc = p * p - q;
+            if (disc < 0) return null;
+            float t = -p - Mathf.Sqrt(disc);
+            if (t < 0) t = -p + Mathf.Sqrt(disc);
+            return t < 0 ? (float?)null : t;
+        }
+    }
+    public partial class CapsuleCollider : Collider { public float radius { get; set; } = 0.5f; public float height { get; set; } = 2; }
+    public partial class MeshCollider : Collider { public Mesh sharedMesh { get; set; } public bool convex { get; set; } }
+    public class Collider2D : Behaviour { }
+    public class BoxCollider2D : Collider2D { }
+
+    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum RigidbodyConstraints { None = 0, FreezeRotation = 112, FreezeAll = 126 }
+    public partial class Rigidbody : Component
+    {
+        public Vector3 velocity { get; set; }
+        Vector3 angular;
+        public Vector3 angularVelocity { get { return angular; } set { angular = value.magnitude > maxAngularVelocity ? value.normalized * maxAngularVelocity : value; } }
+        public float maxAngularVelocity { get; set; } = 7;
+        public float mass { get; set; } = 1;
+        public float drag { get; set; }
+        public float angularDrag { get; set; } = 0.05f;
+        public bool useGravity { get; set; } = true;
+        public bool isKinematic { get; set; }
+        public RigidbodyConstraints constraints { get; set; }
+        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
+        public void MovePosition(Vector3 p) { transform.position = p; }
+        public void MoveRotation(Quaternion q) { transform.rotation = q; }
+        static float Scale(ForceMode m, float mass) { return m == ForceMode.Force ? Time.fixedDeltaTime / mass : m == ForceMode.Acceleration ? Time.fixedDeltaTime : m == ForceMode.Impulse ? 1 / mass : 1; }
+        public void AddForce(Vector3 f, ForceMode m = ForceMode.Force) { velocity += f * Scale(m, mass); }
+        public void AddRelativeForce(Vector3 f, ForceMode m = ForceMode.Force) { AddForce(transform.rotation * f, m); }
+        public void AddTorque(Vector3 t, ForceMode m = ForceMode.Force) { angularVelocity += t * Scale(m, mass); }
+        public void AddRelativeTorque(Vector3 t, ForceMode m = ForceMode.Force) { AddTorque(transform.rotation * t, m); }
+        public void Sleep() { velocity = Vector3.zero; angular = Vector3.zero; }
+    }
+    public class Rigidbody2D : Component { public Vector2 velocity { get; set; } }
+
+    public struct ContactPoint { public Vector3 point; public Vector3 normal; }
+    public class Collision
+    {
+        public Collision(Collider c) { collider = c; }
+        public Collider collider { get; }
+        public GameObject gameObject { get { return collider.gameObject; } }
+        public Transform transform { get { return collider.transform; } }
+        public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
+        public Vector3 relativeVelocity { get; set; }
+        public ContactPoint[] contacts { get; set; } = new ContactPoint[0];
+    }
+
+    public struct RaycastHit
+    {
+        public Collider collider { get; set; }
+        public Vector3 point { get; set; }
+        public Vector3 normal { get; set; }
+        public float distance { get; set; }
+        public Transform transform { get { return collider?.transform; } }
+        public Rigidbody rigidbody { get { return collider?.attachedRigidbody; } }
+    }
+
+    public struct LayerMask
+    {
+        public int value;
+        public static implicit operator int(LayerMask m) { return m.value; }
+        public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
+        static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+        public static int NameToLayer(string n) { return Array.IndexOf(names, n); }
+        public static int GetMask(params string[] n) { return n.Select(NameToLayer).Where(i => i >= 0).Aggregate(0, (m, i) => m | 1 << i); }
+    }
+
+    public static class Physics
+    {
+        public const int DefaultRaycastLayers = ~4;
+        public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
+        public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray, out hit, float.MaxValue, DefaultRaycastLayers); }
+        public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) { return Raycast(ray, out hit, maxDistance, DefaultRaycastLayers); }
+        public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask)
+        {
+            hit = default(RaycastHit);
+            var hits = RaycastAll(ray, maxDistance, layerMask);
+            if (hits.Length == 0) return false;
+            hit = hits[0];
+            return true;
+        }
+        public static bool Raycast(Vector3 origin, Vector3 dir, out RaycastHit hit, float maxDistance = float.MaxValue, int layerMask = DefaultRaycastLayers)
+        {
+            return Raycast(new Ray(origin, dir), out hit, maxDistance, layerMask);
+        }
+        public static bool Raycast(Vector3 origin, Vector3 dir, float maxDistance = float.MaxValue, int layerMask = DefaultRaycastLayers)
+        {
+            return Raycast(new Ray(origin, dir), out _, maxDistance, layerMask);
+        }
+        /// <summary>Every enabled collider of an active object that the ray meets, nearest first.</summary>
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.MaxValue, int layerMask = DefaultRaycastLayers)
+        {
+            var list = new List<RaycastHit>();
+            foreach (var c in Object.FindObjectsOfType<Collider>())
+            {
+                if (!c.enabled || (layerMask & 1 << c.gameObject.layer) == 0) continue;
+                var d = c.Hit(ray);
+                if (d.HasValue && d.Value <= maxDistance)
+                    list.Add(new RaycastHit { collider = c, distance = d.Value, point = ray.GetPoint(d.Value) });
+            }
+            return list.OrderBy(h => h.distance).ToArray();
+        }
+    }
+}

@@ -1,0 +1,6 @@
+#!/usr/bin/env bash
+# Builds everything and runs the tests under Mono (the README's test command).
+set -euo pipefail
+cd "$(dirname "$0")"
+dotnet build tests -nologo -v q
+MONO_IOMAP=all dotnet test tests --no-build -nologo
