@@ -8,7 +8,6 @@
 D=$(cd "$(dirname "$0")" && pwd)
 case "$1" in
 start)
-  command -v socat >/dev/null || { apt-get update && apt-get install -y socat; } >/dev/null
   [ -f "$D/bin/Vibeman.exe" ] && [ -f "$D/bin/pty_ioctl.so" ] || dotnet build "$D/Vibeman.csproj" -v q >/dev/null
   n=9; while [ -e /dev/ttyUSB$n ]; do n=$((n+1)); done
   socat pty,raw,echo=0,link=/dev/ttyUSB$n pty,raw,echo=0,link="$PWD/vibeman.pty" </dev/null >/dev/null 2>&1 &
