@@ -103,6 +103,8 @@ public class Localize : MonoBehaviour
             array_Translation[i].Set_Font(FontAsset);
             array_Translation[i].Set_Text(langage);
         }
+        foreach (var d in Resources.FindObjectsOfTypeAll<Translation_Dropdown>()) d.Set_Font(FontAsset);
+        Set_Others(langage);
 
         if (dropdown != null)
         {
@@ -130,6 +132,7 @@ public class Localize : MonoBehaviour
                 {
                     array_Translation[i].Set_Text(Langage);
                 }
+                Set_Others(Langage);
             });
         }
     }
@@ -174,6 +177,13 @@ public class Localize : MonoBehaviour
         }
 
         return t.ToArray();
+    }
+
+    // Translation_Text and Translation_Dropdown follow the language as Translation does.
+    void Set_Others(Langage l)
+    {
+        foreach (var t in Resources.FindObjectsOfTypeAll<Translation_Text>()) t.Set_Text(l);
+        foreach (var d in Resources.FindObjectsOfTypeAll<Translation_Dropdown>()) d.Set_Dropdown(l);
     }
 
     public static string Get_Key_Lanage(Langage langage) => (langage == Langage.English) ? Key_English : Key_Japanese;

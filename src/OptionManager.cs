@@ -42,6 +42,7 @@ public class OptionManager : MonoBehaviour
         Option_Canvas.enabled = false;
         TabButton_Init();
         GazeTrace_Init();
+        DefaltButton_Init();
     }
 
     void TabButton_Init()
@@ -118,10 +119,16 @@ public class OptionManager : MonoBehaviour
             defalt_dialog_Panel.SetActive(false);
             selectSE.Play();
         });
+        defalt_dialog_Panel.SetActive(false);
     }
 
     void Reset_of_Number()
     {
+        SettingRepository.Generation(Application.dataPath + SettingRepository.SavePath);
+        gazeTraceEnable_Slider.value = int.Parse(SettingRepository.Load(SettingRepository.GeneralSetting.GazeTraceEnable));
+        gazeTraceTime_Slider.value = float.Parse(SettingRepository.Load(SettingRepository.GeneralSetting.GazeTraceTime));
+        gazeTraceWidth_Slider.value = float.Parse(SettingRepository.Load(SettingRepository.GeneralSetting.GazeTraceWidth));
+        gazeTraceColor_Dropdown.value = int.Parse(SettingRepository.Load(SettingRepository.GeneralSetting.GazeTraceColor));
     }
 
 

@@ -5,7 +5,7 @@ using UnityEngine;
 public class SettingRepository : MonoBehaviour
 {
     //それぞれのプレイヤーの環境設定情報
-    const string SavePath = @"/../YOUR_RESOURCES/Settings/GeneralSetting.xml";
+    public const string SavePath = @"/../YOUR_RESOURCES/Settings/GeneralSetting.xml";
     const string Player = "General";
 
 
