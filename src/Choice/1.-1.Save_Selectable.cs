@@ -186,7 +186,7 @@ namespace Choice
 
         /// <summary>
         /// Flips the stored string. Convert.ToBoolean throws FormatException on non-boolean text
-        /// and returns false for null. Only memory changes; the file is not written here.
+        /// and returns false for null. The whole file is rewritten after the change.
         /// </summary>
         private void Change_Selectable(int x, int y)
         {
@@ -194,12 +194,13 @@ namespace Choice
             
             Save_Process_Class.Data_Set[Save_Process_Class.this_Setnumber].questions[x].Selectables[y] = (!change).ToString();
             Check_Image[x][y].SetActive(!change);
+            Save_Process_Class.Save();
 
             se_Audio.PlayOneShot(se_Change);
         }
 
         /// <summary>
-        /// Same toggle for the correct flag; also not written to the file.
+        /// Same toggle for the correct flag, also written to the file.
         /// </summary>
         private void Set_Answer(int x, int y)
         {
@@ -207,6 +208,7 @@ namespace Choice
             
             Save_Process_Class.Data_Set[Save_Process_Class.this_Setnumber].questions[x].Is_Rights[y] = (!change).ToString();
             Answer_Checkimage[x][y].SetActive(!change);
+            Save_Process_Class.Save();
 
             se_Audio.PlayOneShot(se_Change);
         }

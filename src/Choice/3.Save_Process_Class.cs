@@ -153,19 +153,18 @@ namespace Choice
         #region //Data_Set set + Save//
 
         /// <summary>
-        /// Hands the set data to each UI component. The card count uses this_Setnumber, while the
-        /// other values come from set 0; both are the same set at startup, when this_Setnumber is
-        /// 0.
+        /// Hands the data of set this_Setnumber, which survives a scene reload, to each UI
+        /// component.
         /// </summary>
         private void Start_Set()
         {
             CardNumberController card_Number = FindObjectOfType<CardNumberController>();
             card_Number.SetUp(Data_Set[this_Setnumber].Number_Of_Card);
 
-            string[] question_text = new string[Data_Set[0].questions.Length];
+            string[] question_text = new string[Data_Set[this_Setnumber].questions.Length];
             for (int i = 0; i < question_text.Length; i++)
             {
-                question_text[i] = Data_Set[0].questions[i].question_Text;
+                question_text[i] = Data_Set[this_Setnumber].questions[i].question_Text;
             }
 
             QuestionTextController question_text_controller = FindObjectOfType<QuestionTextController>();
@@ -218,13 +217,13 @@ namespace Choice
             string[][] texts = new string[AllQuestion_Number][];
             for (int i = 0; i < texts.Length; i++)
             {
-                texts[i] = Data_Set[0].questions[i].Texts;
+                texts[i] = Data_Set[this_Setnumber].questions[i].Texts;
             }
             textManager.Start_Setting_Text(texts);
 
 
             questionNumber = FindObjectOfType<Manager_QuestionNumber>();
-            questionNumber.Start_Set(Data_Set[0].Number_Of_Question);
+            questionNumber.Start_Set(Data_Set[this_Setnumber].Number_Of_Question);
 
 
             preview_Controller = FindObjectOfType<Preview_Controller>();
@@ -433,10 +432,10 @@ namespace Choice
                                 image_Paths = new string[values.Length - 1];
                                 for (int num = 1; num < values.Length; num++)
                                 {
-                                    // Names not present in the folder are replaced by the first
-                                    // media file, so a deleted file falls back instead of failing
-                                    // later.
-                                    if(Array.IndexOf(files_in_folder, values[num]) >= 0)
+                                    // Names not present in the folder, other than "Null", are
+                                    // replaced by the first media file, so a deleted file falls
+                                    // back instead of failing later.
+                                    if(Array.IndexOf(files_in_folder, values[num]) >= 0 || values[num] == "Null")
                                     {
                                         image_Paths[num - 1] = values[num];
                                     }else{

@@ -5,7 +5,7 @@ namespace Choice
 {
     /// <summary>
     /// Each frame, shows or hides this card's check icon from
-    /// Dropdown_Option.Is_Right[Question_Num][Card_Number]. Both indices must be in range.
+    /// the editor set's Is_Rights[Question_Num][Card_Number]. Both indices must be in range.
     /// </summary>
     public class Answer_CheckBox : MonoBehaviour, IPointerClickHandler
     {
@@ -34,7 +34,7 @@ namespace Choice
 
         private void Display_CheckIcon()
         {
-            if(dropdown_Option.Is_Right[Question_Num][Card_Number] == true)
+            if(Save_Process_Class.Data_Set[Save_Process_Class.this_Setnumber].questions[Question_Num].Is_Rights[Card_Number] == true.ToString())
             {
                 CheckIcon.SetActive(true);
             }

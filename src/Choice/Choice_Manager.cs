@@ -253,7 +253,7 @@ namespace Choice
             //現在選択中の画像のパスを求める
             string selectedImagePath = Application.dataPath + Image_Folder_Path + CARD_dropdown[dropdown_num].captionText.text;
 
-            ImagePath_List[question_Num][dropdown_num] = selectedImagePath;
+            ImagePath_List[dropdown_num / 4][dropdown_num % 4] = selectedImagePath;
 
             Save_TextData(ImagePath_List, Application.dataPath + text_Folder_Path + "SaveFile" + file_Num + ".csv");
         }
@@ -267,6 +267,7 @@ namespace Choice
         public void Select_Answer(int question_num)
         {
             string selectedAnswerPath = Application.dataPath +  Image_Folder_Path + Question_DropDown[question_num].captionText.text;
+            ImagePath_List[question_num][4] = selectedAnswerPath;
 
             Save_TextData(ImagePath_List, Application.dataPath + text_Folder_Path + "SaveFile" + file_Num + ".csv");
         }
