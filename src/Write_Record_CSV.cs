@@ -74,7 +74,7 @@ public class Write_Record_CSV : MonoBehaviour
             records.Add(line);
         }
         sr.Close();
-        records.Sort();
+        records.Sort((x, y) => float.TryParse(x, out var vx) && float.TryParse(y, out var vy) && vx != vy ? vx.CompareTo(vy) : string.Compare(x, y));
         // Shows at most five entries, fewer if the file is shorter.
         for(int i=0;i<5 && i<records.Count;i++)
         {

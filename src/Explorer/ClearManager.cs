@@ -121,7 +121,6 @@ namespace Explorer
 
         IEnumerator Write_CSV(float record, string date)
         {
-            Clear();
             //CSVファイル読み込み
             FileInfo fi = new FileInfo(PATH);
 

@@ -145,7 +145,7 @@ namespace UnityEngine
         public MainModule main { get { return new MainModule { ps = this }; } }
         /// <summary>Particles emitted so far (nothing is simulated).</summary>
         public int emitted { get; private set; }
-        public bool isPlaying { get; private set; }
+        public bool isPlaying { get; private set; } = true; // play on awake, Unity's default
         public int particleCount { get { return emitted; } }
         public void Emit(int count) { emitted += count; }
         public void Play() { isPlaying = true; }
