@@ -42,7 +42,7 @@ namespace Choice
         {
             // Sized from the Number_Of_Question header, so question_number passed in must be below
             // that value.
-            array_Question = new Question[Save_Process_Class.Data_Set[Save_Process_Class.this_Setnumber].Number_Of_Question];
+            array_Question = new Question[Save_Process_Class.Data_Set[PlaySetManager.Play_Set].Number_Of_Question];
             for (int i = 0; i < array_Question.Length; i++) {
                 array_Question[i] = new Question(0, 0);
             }

@@ -33,7 +33,7 @@ namespace Choice
             // The array size comes from the current set's Number_Of_Question. question_number
             // below is a zero-based index into it.
             array_Question
-                = new Question[Save_Process_Class.Data_Set[Save_Process_Class.this_Setnumber].Number_Of_Question];
+                = new Question[Save_Process_Class.Data_Set[PlaySetManager.Play_Set].Number_Of_Question];
             for (int i = 0; i < array_Question.Length; i++)
             {
                 array_Question[i] = new Question(0, 0);

@@ -217,7 +217,7 @@ namespace Choice{
         private void Go_Set(int number){
             // No bound check, so the next-set button after the last set passes an index with no
             // data.
-            PlaySetManager.Play_Set = number;
+            PlaySetManager.Set_Playset(number);
             SceneManager.LoadScene("ChoiceScene");
         }
 

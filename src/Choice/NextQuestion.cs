@@ -87,12 +87,12 @@ namespace Choice
         /// </summary>
         private void Go_NextQuestion()
         {
-            // Question_Number is one-based; the scene ends when it reaches Number_of_Question, so
-            // with 5 questions the set ends on leaving question 4.
+            // Question_Number is one-based; the scene ends when it passes Number_of_Question, so
+            // with 5 questions the set ends on leaving question 5.
             setImage.Question_Number += 1;
 
             //Go_NextScene
-            if (setImage.Question_Number == setImage.Number_of_Question)
+            if (setImage.Question_Number > setImage.Number_of_Question)
             {
                 SceneManager.LoadScene("EndScene");
                 return;

@@ -243,7 +243,7 @@ namespace Choice{
             //正解不正解情報を配列に格納
             set_Cardproperty.Set_Property(number);
 
-            set_CardNumber.Set(CardNumberController.Panel_Number);
+            set_CardNumber.Set(All_List[PlaySetManager.Play_Set].Number_Of_Card);
             // One capture per question index is written into StreamingAssets, overwriting the file
             // from any earlier run.
             ScreenCapture.CaptureScreenshot(Application.streamingAssetsPath+"\\Selection_Capture"+number.ToString()+".PNG");
