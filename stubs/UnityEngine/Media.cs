@@ -46,13 +46,14 @@ namespace UnityEngine
         public AudioMixerGroup outputAudioMixerGroup { get; set; }
         float startedAt = -1;
         bool paused;
-        public bool isPlaying { get { return startedAt >= 0 && !paused && clip != null && (loop || Time.time - startedAt < Math.Max(clip.length, 1e-3f)); } }
+        float oneShotUntil = -1;
+        public bool isPlaying { get { return Time.time < oneShotUntil || startedAt >= 0 && !paused && clip != null && (loop || Time.time - startedAt < Math.Max(clip.length, 1e-3f)); } }
         public void Play() { played.Add(clip); startedAt = Time.time; paused = false; }
         public void Play(ulong delay) { Play(); }
         public void PlayDelayed(float d) { Play(); }
-        public void PlayOneShot(AudioClip c) { played.Add(c); }
-        public void PlayOneShot(AudioClip c, float volumeScale) { played.Add(c); }
-        public void Stop() { startedAt = -1; }
+        public void PlayOneShot(AudioClip c) { played.Add(c); if (c != null) oneShotUntil = Math.Max(oneShotUntil, Time.time + c.length); }
+        public void PlayOneShot(AudioClip c, float volumeScale) { PlayOneShot(c); }
+        public void Stop() { startedAt = -1; oneShotUntil = -1; }
         public void Pause() { paused = true; }
         public void UnPause() { paused = false; }
         public static void PlayClipAtPoint(AudioClip c, Vector3 p) { }

@@ -218,7 +218,8 @@ namespace UnityEngine.Video
 {
     public enum VideoAudioOutputMode { None, AudioSource, Direct, APIOnly }
     public enum VideoRenderMode { CameraFarPlane, CameraNearPlane, RenderTexture, MaterialOverride, APIOnly }
-    /// <summary>Keeps url, time and state; nothing is decoded, so the frame texture stays null and the length 0.</summary>
+    /// <summary>Keeps url, time and state. Nothing is decoded: the length stays 0, and once played the player shows a
+    /// blank (black) frame.</summary>
     public partial class VideoPlayer : Behaviour
     {
         public string url { get; set; }
@@ -239,7 +240,7 @@ namespace UnityEngine.Video
         public void SetTargetAudioSource(ushort track, AudioSource s) { targets[track] = s; }
         public AudioSource GetTargetAudioSource(ushort track) { return targets.TryGetValue(track, out var s) ? s : null; }
         public void Prepare() { isPrepared = true; }
-        public void Play() { isPrepared = true; isPlaying = true; isPaused = false; }
+        public void Play() { isPrepared = true; isPlaying = true; isPaused = false; if (texture == null) texture = new Texture2D(160, 90); }
         public void Pause() { isPlaying = false; isPaused = true; }
         public void Stop() { isPlaying = false; isPaused = false; time = 0; }
     }
