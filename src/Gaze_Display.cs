@@ -69,9 +69,8 @@ public class Gaze_Display : MonoBehaviour
     {
         icon_Transform = move_Icon.GetComponent<RectTransform>();
 
-        // Reads "GazeView_Enable", while the setter saves under "GazeView", so what this reads is
-        // not what the setter writes.
-        Is_Enable = SaveGame.Load<bool>("GazeView_Enable", false);
+        // Reads "GazeView", the key the setter saves under, so the last state comes back.
+        Is_Enable = SaveGame.Load<bool>("GazeView", false);
         canvas.enabled = Is_Enable;
 
         int num = SaveGame.Load<int>("GazeView_Sprite_Num", 0);

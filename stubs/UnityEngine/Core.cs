@@ -162,9 +162,9 @@ namespace UnityEngine
         public Component GetComponent(string type) { return components.FirstOrDefault(c => c.GetType().Name == type); }
         public bool TryGetComponent<T>(out T c) { c = GetComponent<T>(); return c != null; }
         public T[] GetComponents<T>() { return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return transform.GetComponentInChildren<T>(includeInactive); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return transform.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return transform.GetComponentInParent<T>(); }
+        public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return transform.SelfAndDescendants().Where(t => includeInactive || t.gameObject.activeInHierarchy).SelectMany(t => t.gameObject.GetComponents<T>()).ToArray(); }
+        public T GetComponentInParent<T>() { for (var t = transform; t != null; t = t.parent) foreach (var c in t.gameObject.GetComponents<T>()) return c; return default(T); }
         public bool CompareTag(string t) { return tag == t; }
         public void SendMessage(string method, object value = null, SendMessageOptions o = SendMessageOptions.RequireReceiver)
         {
