@@ -312,6 +312,7 @@ namespace UnityEngine
         internal IEnumerator Root;
         internal object waiting;
         internal float waitUntil;
+        internal int resumeFrame;
         internal bool stopped, done, endOfFrame;
         internal string method;
     }

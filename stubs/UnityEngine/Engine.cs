@@ -95,6 +95,7 @@ namespace UnityEngine
             return go.transform.SelfAndDescendants().SelectMany(t => t.gameObject.components).OfType<Behaviour>()
                 .Where(b => b.isActiveAndEnabled).ToList();
         }
+        static bool afterStart = true;
         internal static bool loading;
         static readonly List<Component> deferred = new List<Component>();
         /// <summary>While a scene is built, Awake and OnEnable wait until all its objects are there.</summary>
@@ -248,6 +249,7 @@ namespace UnityEngine
         static bool Ready(Coroutine c)
         {
             var w = c.waiting;
+            if (!(w is WaitForEndOfFrame) && Time.frameCount < c.resumeFrame) return false;
             if (w == null) return true;
             if (w is WaitForSeconds) return Time.time >= c.waitUntil;
             if (w is Coroutine inner) return inner.done;
@@ -265,6 +267,8 @@ namespace UnityEngine
                 if (!more) { c.stack.Pop(); continue; }
                 var y = top.Current;
                 c.waiting = y; c.endOfFrame = false;
+                // What yields from Update on resumes in a later frame; from Start, after this frame's Update.
+                c.resumeFrame = Time.frameCount + (afterStart ? 1 : 0);
                 if (y is WaitForSeconds ws) c.waitUntil = Time.time + ws.seconds;
                 else if (y is IEnumerator e) { c.stack.Push(e); continue; }
                 return;
@@ -293,12 +297,14 @@ namespace UnityEngine
         {
             if (SynchronizationContext.Current != context) SynchronizationContext.SetSynchronizationContext(context);
             Time.Advance(dt);
+            afterStart = false;
             foreach (var b in toStart.ToList())
             {
                 if (b.destroyed || !b.isActiveAndEnabled || started.Contains(b)) continue;
                 toStart.Remove(b); started.Add(b);
                 Call(b, "Start");
             }
+            afterStart = true;
             if (Time.timeScale > 0) foreach (var b in Live()) if (started.Contains(b)) Call(b, "FixedUpdate");
             foreach (var b in Live()) if (started.Contains(b)) Call(b, "Update");
             foreach (var i in invokes.Where(i => i.at <= Time.time).ToList())
