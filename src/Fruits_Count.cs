@@ -1057,7 +1057,7 @@ List<GameObject> list_TakeOrderImage = new List<GameObject>();
                 Set_NextNumberBall(element);
                 Display_TakeOder(order_args.ToArray());
             }
-            else {
+            else if (stage_level < Dic_List.Count) {
                  dic = Dic_List[stage_level];
             // dic_Q is a separate copy that keeps the original target for display, while dic
             // counts down as fruit is caught.

@@ -8,7 +8,6 @@ public class Game_Score : MonoBehaviour
     public TextMeshProUGUI level_text;       // ステージのテキスト
     private float total_time;                // ゲーム全体のスコア
     private int level;                       // ステージ
-    bool B_Push;                             // ボタンが押されたか
 
     public GameObject retry;                 // やり直すボタン
     public GameObject title;                 // タイトルボタン
@@ -77,8 +76,8 @@ public class Game_Score : MonoBehaviour
     public void BGM()
     {
         Clap_SE.PlayOneShot(Clap_SE.clip);
-        // B_Push is never set in this class, so the music always starts here.
-        if(B_Push == false)Finish_BGM.Play();
+        // Button_BGM.B_Push is the saved BGM on/off; the music starts only when it is on.
+        if(Button_BGM.B_Push == false)Finish_BGM.Play();
     }
 
     // Update is called once per frame

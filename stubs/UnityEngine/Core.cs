@@ -22,7 +22,13 @@ namespace UnityEngine
         static int nextId;
         internal readonly int id = ++nextId;
         internal bool destroyed;
-        public string name { get; set; }
+        string objectName;
+        /// <summary>A component's name is its object's, as in Unity.</summary>
+        public string name
+        {
+            get { return this is Component c && !ReferenceEquals(c.gameObject, null) ? c.gameObject.name : objectName; }
+            set { if (this is Component c && !ReferenceEquals(c.gameObject, null)) c.gameObject.name = value; else objectName = value; }
+        }
         public int GetInstanceID() { return id; }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
@@ -128,7 +134,6 @@ namespace UnityEngine
         void Attach(Component c)
         {
             c.gameObject = this;
-            c.name = name;
             components.Add(c);
         }
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -151,7 +156,6 @@ namespace UnityEngine
             old.ReplaceWith(rt);
             components[components.IndexOf(old)] = rt;
             rt.gameObject = this;
-            rt.name = name;
             transform = rt;
             old.destroyed = true;
         }

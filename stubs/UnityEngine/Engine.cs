@@ -214,7 +214,7 @@ namespace UnityEngine
             }
             return go;
         }
-        static readonly HashSet<string> engineFields = new HashSet<string> { "id", "destroyed", "<gameObject>k__BackingField", "<name>k__BackingField" };
+        static readonly HashSet<string> engineFields = new HashSet<string> { "id", "destroyed", "<gameObject>k__BackingField", "objectName" };
         static object CopyFields(object from, object to, Dictionary<object, object> map)
         {
             for (var t = from.GetType(); t != null && t != typeof(object); t = t.BaseType)

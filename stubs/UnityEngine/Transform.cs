@@ -53,7 +53,7 @@ namespace UnityEngine
         public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
         {
-            if (p == this) return;
+            if (ReferenceEquals(p, this)) return;
             var before = gameObject != null ? Engine.ActiveBehaviours(gameObject) : null;
             Vector3 wp = position; Quaternion wr = rotation;
             parentT?.children.Remove(this);
