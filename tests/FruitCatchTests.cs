@@ -106,6 +106,7 @@ public class FruitCatchTests : GameTest
         File.WriteAllText(Path.Combine(Root, "src/StreamingAssets/Localize_TextFile.csv"),
             "Key,English,Japanese\n#3DG04,,\nSTART,Start,スタート\nNEXT,Next,つぎへ\nTIME,Time,タイム\nSTAGE,Stage,ステージ\n");
         // The title's part here: its language table and gaze button (LicenceAcseptManager keeps its first dataPath).
+        Localize.langage = Langage.English;
         Load("Start", () => { Obj("Localize").AddComponent<Localize>(); Obj("EyeButton", null, typeof(Image), typeof(Button)).tag = "exe_awake"; });
         Frames();
         SceneManager.Register("Fruits_catch", BuildPlay);
