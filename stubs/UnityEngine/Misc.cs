@@ -95,7 +95,7 @@ namespace UnityEngine
         public WWW(string url) { this.url = url; }
         internal static string LocalPath(string url)
         {
-            if (url.StartsWith("file:")) url = new Uri(url).LocalPath;
+            if (url.StartsWith("file:", StringComparison.OrdinalIgnoreCase)) url = new Uri(url).LocalPath;
             return url;
         }
         public override bool isDone { get { return true; } internal set { } }
