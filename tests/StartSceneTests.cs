@@ -12,6 +12,9 @@ public class StartSceneTests : GameTest
     void StartGame()
     {
         FromRepo("EyeMoTMouse");
+        // The licence file's path is a static fixed at the first start of the process: this test's start is a new one.
+        typeof(LicenceAcseptManager).GetField("LicencePath", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+            .SetValue(null, Application.streamingAssetsPath + "\\LicenceAccept.txt");
         StartScene.Register();
         SceneManager.Load("Start");
         Frames();

@@ -226,6 +226,7 @@ namespace UnityEngine
                     var v = f.GetValue(from);
                     if (v != null && map != null && map.TryGetValue(v, out var mapped)) v = mapped;
                     else if (v is UnityEngine.Events.UnityEventBase && map != null) v = Activator.CreateInstance(v.GetType()); // listeners added by code stay on the original
+                    else if (v is IList list && !(v is Array) && map != null) v = Activator.CreateInstance(v.GetType(), list); // serialized lists are copied
                     else if (v is Array a && map != null && a.GetType().GetElementType().IsSubclassOf(typeof(Object)))
                     {
                         var na = (Array)a.Clone();
