@@ -28,6 +28,7 @@ public static class Program
 
         var lines = new BlockingCollection<string>();
         new Thread(() => { string l; while ((l = Console.ReadLine()) != null) lines.Add(l); lines.CompleteAdding(); }) { IsBackground = true }.Start();
+        Engine.Step();
         Show();
         while (!Application.quitting)
         {
@@ -65,5 +66,6 @@ public static class Program
         foreach (var c in UnityEngine.Object.FindObjectsOfType<Canvas>().Where(c => c.enabled)) Console.WriteLine("  canvas " + c.name);
         foreach (var t in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.text != "")) Console.WriteLine("  text " + t.name + ": " + t.text);
         foreach (var b in UnityEngine.Object.FindObjectsOfType<Button>()) Console.WriteLine("  button " + b.name);
+        Console.WriteLine("  gaze " + (Exe_Awake.X_Push ? "on" : "off") + " at " + Exe_Awake.Eyes_X + "," + Exe_Awake.Eyes_Y + (Cursor.visible ? "" : ", cursor hidden"));
     }
 }
