@@ -11,8 +11,6 @@ using UnityEngine.SceneManagement;
 namespace UnityEngine
 {
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string h) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string t) { } }
     [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public class RequireComponent : Attribute { public Type Type; public RequireComponent(Type t) { Type = t; } }
@@ -29,7 +27,6 @@ namespace UnityEngine
             get { return this is Component c && !ReferenceEquals(c.gameObject, null) ? c.gameObject.name : objectName; }
             set { if (this is Component c && !ReferenceEquals(c.gameObject, null)) c.gameObject.name = value; else objectName = value; }
         }
-        public int GetInstanceID() { return id; }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
         static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
@@ -45,7 +42,6 @@ namespace UnityEngine
             if (IsNull(obj)) return;
             Engine.destroyQueue.Add(new Engine.Pending { obj = obj, at = Time.time + t });
         }
-        public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object obj)
         {
             var go = obj as GameObject ?? (obj as Component)?.gameObject;
@@ -192,7 +188,6 @@ namespace UnityEngine
                 }
             return null;
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
         public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
@@ -239,7 +234,6 @@ namespace UnityEngine
 
     public partial class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout { get; set; }
         public static void print(object message) { Debug.Log(message); }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.Start(this, routine); }
@@ -270,7 +264,6 @@ namespace UnityEngine
     public class YieldInstruction { }
     public class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float s) { seconds = s; } }
     public class WaitForEndOfFrame : YieldInstruction { }
-    public class WaitForFixedUpdate : YieldInstruction { }
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -278,31 +271,10 @@ namespace UnityEngine
         public bool MoveNext() { return keepWaiting; }
         public void Reset() { }
     }
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        float until;
-        public WaitForSecondsRealtime(float s) { until = Time.realtimeSinceStartup + s; }
-        public override bool keepWaiting { get { return Time.realtimeSinceStartup < until; } }
-    }
-    public class WaitUntil : CustomYieldInstruction
-    {
-        Func<bool> p;
-        public WaitUntil(Func<bool> p) { this.p = p; }
-        public override bool keepWaiting { get { return !p(); } }
-    }
-    public class WaitWhile : CustomYieldInstruction
-    {
-        Func<bool> p;
-        public WaitWhile(Func<bool> p) { this.p = p; }
-        public override bool keepWaiting { get { return p(); } }
-    }
     public partial class AsyncOperation : YieldInstruction
     {
         public virtual bool isDone { get; internal set; } = true;
         public float progress { get { return isDone ? 1 : 0; } }
-        public bool allowSceneActivation { get; set; } = true;
-        public event Action<AsyncOperation> completed;
-        internal void Complete() { isDone = true; completed?.Invoke(this); }
     }
 
     public sealed class Coroutine : YieldInstruction

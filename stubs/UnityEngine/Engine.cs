@@ -30,7 +30,6 @@ namespace UnityEngine
         {
             readonly Queue<KeyValuePair<SendOrPostCallback, object>> queue = new Queue<KeyValuePair<SendOrPostCallback, object>>();
             public override void Post(SendOrPostCallback d, object state) { lock (queue) queue.Enqueue(new KeyValuePair<SendOrPostCallback, object>(d, state)); }
-            public override void Send(SendOrPostCallback d, object state) { Post(d, state); }
             public void Pump()
             {
                 while (true)

@@ -7,14 +7,12 @@ using UnityEngine.Audio;
 
 namespace UnityEngine.Audio
 {
-    public partial class AudioMixerGroup : Object { public AudioMixer audioMixer { get; set; } }
     public partial class AudioMixer : Object
     {
         /// <summary>The exposed parameters' values, as SetFloat left them.</summary>
         public readonly Dictionary<string, float> values = new Dictionary<string, float>();
         public bool SetFloat(string name, float value) { values[name] = value; return true; }
         public bool GetFloat(string name, out float value) { return values.TryGetValue(name, out value); }
-        public AudioMixerGroup[] FindMatchingGroups(string path) { return new AudioMixerGroup[0]; }
     }
 }
 
@@ -43,32 +41,24 @@ namespace UnityEngine
         public bool loop { get; set; }
         public bool playOnAwake { get; set; } = true;
         public float time { get; set; }
-        public AudioMixerGroup outputAudioMixerGroup { get; set; }
         float startedAt = -1;
         bool paused;
         float oneShotUntil = -1;
         public bool isPlaying { get { return Time.time < oneShotUntil || startedAt >= 0 && !paused && clip != null && (loop || Time.time - startedAt < Math.Max(clip.length, 1e-3f)); } }
         public void Play() { played.Add(clip); startedAt = Time.time; paused = false; }
         public void Play(ulong delay) { Play(); }
-        public void PlayDelayed(float d) { Play(); }
         public void PlayOneShot(AudioClip c) { played.Add(c); if (c != null) oneShotUntil = Math.Max(oneShotUntil, Time.time + c.length); }
         public void PlayOneShot(AudioClip c, float volumeScale) { PlayOneShot(c); }
         public void Stop() { startedAt = -1; oneShotUntil = -1; }
         public void Pause() { paused = true; }
-        public void UnPause() { paused = false; }
-        public static void PlayClipAtPoint(AudioClip c, Vector3 p) { }
     }
     public class AudioListener : Behaviour { public static float volume { get; set; } = 1; }
 
     public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, BGRA32 = 14 }
-    public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum TextureWrapMode { Repeat, Clamp }
     public partial class Texture : Object
     {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
-        public FilterMode filterMode { get; set; }
-        public TextureWrapMode wrapMode { get; set; }
     }
     public partial class Texture2D : Texture
     {
@@ -82,9 +72,7 @@ namespace UnityEngine
         }
         public Color GetPixel(int x, int y) { return pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
         public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
-        public Color[] GetPixels() { return pixels.Select(p => (Color)p).ToArray(); }
         public Color32[] GetPixels32() { return (Color32[])pixels.Clone(); }
-        public void SetPixels(Color[] c) { pixels = c.Select(p => (Color32)p).ToArray(); }
         public void SetPixels32(Color32[] c) { pixels = (Color32[])c.Clone(); }
         public void Apply() { }
         public void Apply(bool mips) { }
@@ -95,7 +83,6 @@ namespace UnityEngine
         public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
         public static RenderTexture active { get; set; }
         public bool Create() { return true; }
-        public void Release() { }
     }
     public partial class Sprite : Object
     {
@@ -128,42 +115,21 @@ namespace UnityEngine
         public Color GetColor(string n) { return properties.TryGetValue(n, out var v) ? (Color)v : Color.white; }
         public void SetTexture(string n, Texture t) { properties[n] = t; }
         public Texture GetTexture(string n) { return properties.TryGetValue(n, out var v) ? (Texture)v : null; }
-        public void EnableKeyword(string k) { }
-        public void DisableKeyword(string k) { }
     }
     public partial class Renderer : Component
     {
         Material mat;
         bool on = true;
         public bool enabled { get { return on; } set { on = value; } }
-        public Material sharedMaterial { get { return mat; } set { mat = value; } }
         public Material material { get { if (mat == null) mat = new Material((Shader)null); return mat; } set { mat = value; } }
-        public Material[] materials { get { return new[] { material }; } set { mat = value.FirstOrDefault(); } }
         public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
-        public bool isVisible { get { return on; } }
     }
     public class MeshRenderer : Renderer { }
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
     }
-    public class LineRenderer : Renderer
-    {
-        Vector3[] points = new Vector3[0];
-        public int positionCount { get { return points.Length; } set { Array.Resize(ref points, value); } }
-        public float startWidth { get; set; } = 1;
-        public float endWidth { get; set; } = 1;
-        public Color startColor { get; set; } = Color.white;
-        public Color endColor { get; set; } = Color.white;
-        public bool useWorldSpace { get; set; } = true;
-        public void SetPosition(int i, Vector3 p) { points[i] = p; }
-        public Vector3 GetPosition(int i) { return points[i]; }
-        public void SetPositions(Vector3[] p) { points = (Vector3[])p.Clone(); }
-    }
-    public class TrailRenderer : Renderer { public float time { get; set; } }
 
     public struct Bounds
     {
@@ -181,29 +147,19 @@ namespace UnityEngine
     {
         public LightType type { get; set; } = LightType.Point;
         public float spotAngle { get; set; } = 30;
-        public float intensity { get; set; } = 1;
         public float range { get; set; } = 10;
         public Color color { get; set; } = Color.white;
     }
 
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
     public partial class Camera : Behaviour
     {
         public static Camera main { get { return FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera")); } }
         public float fieldOfView { get; set; } = 60;
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5;
-        public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000;
         public float depth { get; set; }
-        public Color backgroundColor { get; set; }
-        public CameraClearFlags clearFlags { get; set; }
         public RenderTexture targetTexture { get; set; }
-        public int cullingMask { get; set; } = -1;
-        public int pixelWidth { get { return Screen.width; } }
-        public int pixelHeight { get { return Screen.height; } }
         public float aspect { get { return (float)Screen.width / Screen.height; } }
-        public void Render() { }
 
         // A pinhole (or orthographic) camera looking along its forward axis, the screen's origin at the bottom left.
         float HalfHeight(float dist) { return orthographic ? orthographicSize : dist * Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2); }
@@ -219,14 +175,11 @@ namespace UnityEngine
             float hh = HalfHeight(local.z), hw = hh * aspect;
             return new Vector3((local.x / hw + 1) / 2 * Screen.width, (local.y / hh + 1) / 2 * Screen.height, local.z);
         }
-        public Vector3 WorldToViewportPoint(Vector3 w) { var s = WorldToScreenPoint(w); return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
-        public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / Screen.width, p.y / Screen.height, p.z); }
         public Ray ScreenPointToRay(Vector3 p)
         {
             if (orthographic) return new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, 0)), transform.forward);
             return new Ray(transform.position, ScreenToWorldPoint(new Vector3(p.x, p.y, 1)) - transform.position);
         }
-        public Ray ViewportPointToRay(Vector3 p) { return ScreenPointToRay(new Vector3(p.x * Screen.width, p.y * Screen.height, p.z)); }
     }
 
     public struct Ray

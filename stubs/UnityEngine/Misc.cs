@@ -31,7 +31,6 @@ namespace UnityEngine
             catch (Exception) { Resize(8, 8); return false; }
         }
         public byte[] EncodeToPNG() { return Encode(D.Imaging.ImageFormat.Png); }
-        public byte[] EncodeToJPG() { return Encode(D.Imaging.ImageFormat.Jpeg); }
         byte[] Encode(D.Imaging.ImageFormat f)
         {
             using (var bmp = new D.Bitmap(Math.Max(width, 1), Math.Max(height, 1)))
@@ -85,7 +84,6 @@ namespace UnityEngine
             var t = new Texture2D(Screen.width, Screen.height);
             File.WriteAllBytes(filename, t.EncodeToPNG());
         }
-        public static Texture2D CaptureScreenshotAsTexture() { return new Texture2D(Screen.width, Screen.height); }
     }
 
     /// <summary>Reads a local file (plain path or file:// URL) when it is first asked for.</summary>
@@ -132,25 +130,9 @@ namespace UnityEngine
 
     public partial class ParticleSystem : Component
     {
-        public struct MainModule
-        {
-            internal ParticleSystem ps;
-            public Color startColor { get { return ps.color; } set { ps.color = value; } }
-            public float duration { get { return ps.durationValue; } set { ps.durationValue = value; } }
-            public bool loop { get { return ps.looping; } set { ps.looping = value; } }
-        }
-        internal Color color = Color.white;
-        internal float durationValue = 5;
-        internal bool looping;
-        public MainModule main { get { return new MainModule { ps = this }; } }
-        /// <summary>Particles emitted so far (nothing is simulated).</summary>
-        public int emitted { get; private set; }
         public bool isPlaying { get; private set; } = true; // play on awake, Unity's default
-        public int particleCount { get { return emitted; } }
-        public void Emit(int count) { emitted += count; }
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
-        public void Clear() { emitted = 0; }
     }
 
     public struct Keyframe
@@ -177,23 +159,11 @@ namespace UnityEngine
             return keys[keys.Length - 1].value;
         }
     }
-    public class Animator : Behaviour
-    {
-        public readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-        public void SetBool(string n, bool v) { parameters[n] = v; }
-        public void SetTrigger(string n) { parameters[n] = true; }
-        public void SetFloat(string n, float v) { parameters[n] = v; }
-        public void SetInteger(string n, int v) { parameters[n] = v; }
-        public void Play(string state) { parameters["state"] = state; }
-        public float speed { get; set; } = 1;
-    }
 
     public partial class Mesh : Object
     {
         public Vector3[] vertices { get; set; } = new Vector3[0];
         public int[] triangles { get; set; } = new int[0];
-        public Vector3[] normals { get; set; } = new Vector3[0];
-        public Vector2[] uv { get; set; } = new Vector2[0];
         public Bounds bounds { get; set; }
         public int vertexCount { get { return vertices.Length; } }
         public void RecalculateBounds()
@@ -203,7 +173,6 @@ namespace UnityEngine
             foreach (var v in vertices) b.Encapsulate(v);
             bounds = b;
         }
-        public void RecalculateNormals() { normals = new Vector3[vertices.Length]; }
         public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; }
     }
     public partial class MeshFilter : Component
@@ -228,13 +197,11 @@ namespace UnityEngine.Video
         public bool isPlaying { get; private set; }
         public bool isPaused { get; private set; }
         public bool isPrepared { get; private set; }
-        public bool isLooping { get; set; }
         public bool playOnAwake { get; set; } = true;
         public Texture texture { get; set; }
         public RenderTexture targetTexture { get; set; }
         public VideoRenderMode renderMode { get; set; }
         public VideoAudioOutputMode audioOutputMode { get; set; }
-        public ushort controlledAudioTrackCount { get; set; }
         readonly Dictionary<ushort, AudioSource> targets = new Dictionary<ushort, AudioSource>();
         public void EnableAudioTrack(ushort track, bool on) { }
         public void SetTargetAudioSource(ushort track, AudioSource s) { targets[track] = s; }
@@ -264,11 +231,11 @@ namespace UnityEngine.Networking
             if (File.Exists(path)) downloadHandler.Receive(File.ReadAllBytes(path));
             else error = "Cannot connect to destination host";
             isDone = true;
-            return new UnityWebRequestAsyncOperation { webRequest = this };
+            return new UnityWebRequestAsyncOperation();
         }
         public void Dispose() { }
     }
-    public class UnityWebRequestAsyncOperation : AsyncOperation { public UnityWebRequest webRequest { get; internal set; } }
+    public class UnityWebRequestAsyncOperation : AsyncOperation { }
     public class DownloadHandler
     {
         public byte[] data { get; private set; }

@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         bool on = true;
         public bool enabled { get { return on; } set { on = value; } }
-        public bool isTrigger { get; set; }
         public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
         public virtual Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
         /// <summary>Distance along the ray to this collider's shape, or null when it misses.</summary>
@@ -50,13 +49,8 @@ namespace UnityEngine
             return t < 0 ? (float?)null : t;
         }
     }
-    public partial class CapsuleCollider : Collider { public float radius { get; set; } = 0.5f; public float height { get; set; } = 2; }
-    public partial class MeshCollider : Collider { public Mesh sharedMesh { get; set; } public bool convex { get; set; } }
-    public class Collider2D : Behaviour { }
-    public class BoxCollider2D : Collider2D { }
 
     public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-    public enum RigidbodyConstraints { None = 0, FreezeRotation = 112, FreezeAll = 126 }
     public partial class Rigidbody : Component
     {
         public Vector3 velocity { get; set; }
@@ -64,25 +58,16 @@ namespace UnityEngine
         public Vector3 angularVelocity { get { return angular; } set { angular = value.magnitude > maxAngularVelocity ? value.normalized * maxAngularVelocity : value; } }
         public float maxAngularVelocity { get; set; } = 7;
         public float mass { get; set; } = 1;
-        public float drag { get; set; }
-        public float angularDrag { get; set; } = 0.05f;
         public bool useGravity { get; set; } = true;
-        public bool isKinematic { get; set; }
-        public RigidbodyConstraints constraints { get; set; }
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
         public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-        public void MovePosition(Vector3 p) { transform.position = p; }
-        public void MoveRotation(Quaternion q) { transform.rotation = q; }
         static float Scale(ForceMode m, float mass) { return m == ForceMode.Force ? Time.fixedDeltaTime / mass : m == ForceMode.Acceleration ? Time.fixedDeltaTime : m == ForceMode.Impulse ? 1 / mass : 1; }
         public void AddForce(Vector3 f, ForceMode m = ForceMode.Force) { velocity += f * Scale(m, mass); }
-        public void AddRelativeForce(Vector3 f, ForceMode m = ForceMode.Force) { AddForce(transform.rotation * f, m); }
         public void AddTorque(Vector3 t, ForceMode m = ForceMode.Force) { angularVelocity += t * Scale(m, mass); }
         public void AddRelativeTorque(Vector3 t, ForceMode m = ForceMode.Force) { AddTorque(transform.rotation * t, m); }
         public void Sleep() { velocity = Vector3.zero; angular = Vector3.zero; }
     }
-    public class Rigidbody2D : Component { public Vector2 velocity { get; set; } }
 
-    public struct ContactPoint { public Vector3 point; public Vector3 normal; }
     public class Collision
     {
         public Collision(Collider c) { collider = c; }
@@ -90,8 +75,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
         public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
-        public Vector3 relativeVelocity { get; set; }
-        public ContactPoint[] contacts { get; set; } = new ContactPoint[0];
     }
 
     public struct RaycastHit
@@ -111,7 +94,6 @@ namespace UnityEngine
         public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
         static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Target" }; // with the project's user layer
         public static int NameToLayer(string n) { return Array.IndexOf(names, n); }
-        public static int GetMask(params string[] n) { return n.Select(NameToLayer).Where(i => i >= 0).Aggregate(0, (m, i) => m | 1 << i); }
     }
 
     public static class Physics

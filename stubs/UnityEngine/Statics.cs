@@ -14,10 +14,7 @@ namespace UnityEngine.SceneManagement
         internal Scene(string name, int index) { this.name = name; buildIndex = index; }
         public string name { get; }
         public int buildIndex { get; }
-        public bool isLoaded { get { return SceneManager.loaded.Contains(this); } }
-        public bool IsValid() { return true; }
         public GameObject[] GetRootGameObjects() { return roots.Where(r => !r.destroyed).ToArray(); }
-        public int rootCount { get { return roots.Count; } }
     }
 
     public static class SceneManager
@@ -26,25 +23,22 @@ namespace UnityEngine.SceneManagement
         static readonly List<KeyValuePair<string, Action>> registered = new List<KeyValuePair<string, Action>>();
         static string pending;
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
-        public static event Action<Scene> sceneUnloaded;
         public static event Action<Scene, Scene> activeSceneChanged;
 
         internal static void Reset()
         {
             loaded.Clear(); registered.Clear(); pending = null;
-            sceneLoaded = null; sceneUnloaded = null; activeSceneChanged = null;
+            sceneLoaded = null; activeSceneChanged = null;
             loaded.Add(new Scene("", 0));
         }
         /// <summary>Stand-in only: registers the code that builds a scene's objects (scenes are not written).
         /// The build index is the order of registration.</summary>
         public static void Register(string name, Action build) { registered.Add(new KeyValuePair<string, Action>(name, build)); }
-        public static int sceneCountInBuildSettings { get { return registered.Count; } }
 
         public static Scene GetActiveScene() { if (loaded.Count == 0) loaded.Add(new Scene("", 0)); return loaded[loaded.Count - 1]; }
         public static void LoadScene(string name) { pending = name; }
         public static void LoadScene(int index) { pending = registered[index].Key; }
         public static void LoadScene(string name, LoadSceneMode mode) { pending = name; }
-        public static AsyncOperation LoadSceneAsync(string name) { pending = name; return new AsyncOperation(); }
 
         internal static void ProcessPending()
         {
@@ -63,7 +57,6 @@ namespace UnityEngine.SceneManagement
             {
                 foreach (var r in s.roots.ToList()) Engine.DestroyNow(r);
                 loaded.Remove(s);
-                sceneUnloaded?.Invoke(s);
             }
             var scene = new Scene(name, index);
             loaded.Add(scene);
@@ -87,12 +80,9 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime { get { return time; } }
         public static float timeScale { get; set; } = 1;
         public static int frameCount { get; private set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
         internal static float timeSinceLevelLoadStart;
-        public static float timeSinceLevelLoad { get { return time - timeSinceLevelLoadStart; } }
         internal static void Reset() { time = unscaledTime = deltaTime = unscaledDeltaTime = 0; timeScale = 1; frameCount = 0; timeSinceLevelLoadStart = 0; }
         internal static void Advance(float dt)
         {
@@ -107,8 +97,6 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
         static readonly HashSet<int> buttons = new HashSet<int>(), buttonsDown = new HashSet<int>(), buttonsUp = new HashSet<int>();
         public static Vector3 mousePosition { get; set; }
-        public static bool anyKey { get { return held.Count > 0 || buttons.Count > 0; } }
-        public static bool anyKeyDown { get { return down.Count > 0 || buttonsDown.Count > 0; } }
         public static bool GetKey(KeyCode k) { return held.Contains(k); }
         public static bool GetKeyDown(KeyCode k) { return down.Contains(k); }
         public static bool GetKeyUp(KeyCode k) { return up.Contains(k); }
@@ -123,10 +111,7 @@ namespace UnityEngine
             if (n == "enter") n = "return";
             return (KeyCode)Enum.Parse(typeof(KeyCode), n.Replace(" ", ""), true);
         }
-        public static bool GetMouseButton(int b) { return buttons.Contains(b); }
         public static bool GetMouseButtonDown(int b) { return buttonsDown.Contains(b); }
-        public static bool GetMouseButtonUp(int b) { return buttonsUp.Contains(b); }
-        public static float GetAxis(string axis) { return 0; }
 
         /// <summary>Stand-in only: presses (or releases) a key; the Down/Up state lasts the next frame.</summary>
         public static void SetKey(KeyCode k, bool pressed)
@@ -137,11 +122,6 @@ namespace UnityEngine
         /// <summary>Stand-in only: a key pressed and released in one frame (down in the next frame).</summary>
         public static void Press(KeyCode k) { down.Add(k); held.Add(k); up.Add(k); pressOnly.Add(k); }
         static readonly HashSet<KeyCode> pressOnly = new HashSet<KeyCode>();
-        public static void SetMouseButton(int b, bool pressed)
-        {
-            if (pressed && buttons.Add(b)) buttonsDown.Add(b);
-            if (!pressed && buttons.Remove(b)) buttonsUp.Add(b);
-        }
         internal static void EndFrame()
         {
             foreach (var k in pressOnly) held.Remove(k);
@@ -159,16 +139,13 @@ namespace UnityEngine
     }
 
     public enum CursorMode { Auto, ForceSoftware }
-    public enum CursorLockMode { None, Locked, Confined }
     public static class Cursor
     {
         public static bool visible { get; set; } = true;
-        public static CursorLockMode lockState { get; set; }
         public static Texture2D texture { get; private set; }
         public static void SetCursor(Texture2D t, Vector2 hotspot, CursorMode mode) { texture = t; }
     }
 
-    public enum RuntimePlatform { WindowsPlayer, WindowsEditor, LinuxPlayer }
     public static class Application
     {
         static string data;
@@ -177,26 +154,19 @@ namespace UnityEngine
         public static string streamingAssetsPath { get { return dataPath + "/StreamingAssets"; } }
         public static string persistentDataPath { get { return dataPath + "/../saves"; } }
         public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-        public static int targetFrameRate { get; set; }
-        public static bool runInBackground { get; set; }
         public static string version { get { return "1.0"; } }
         /// <summary>Set once Quit has run; the start program ends then.</summary>
         public static bool quitting { get; private set; }
-        public static event Action quitEvent;
         public static void Quit()
         {
             if (quitting) return;
             quitting = true;
             foreach (var c in Engine.AllObjects(false).SelectMany(g => g.components).ToList()) Engine.Call(c, "OnApplicationQuit");
-            quitEvent?.Invoke();
         }
-        internal static void Reset() { quitting = false; quitEvent = null; }
+        internal static void Reset() { quitting = false; }
         public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
     }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
     public static class Debug
     {
         /// <summary>Stand-in only: every message logged, for the tests.</summary>
@@ -210,16 +180,13 @@ namespace UnityEngine
         }
         public static void Log(object m) { Write("", m); }
         public static void Log(object m, Object context) { Write("", m); }
-        public static void LogFormat(string f, params object[] a) { Write("", string.Format(f, a)); }
         public static void LogWarning(object m) { Write("Warning: ", m); }
         public static void LogWarning(object m, Object context) { Write("Warning: ", m); }
         public static void LogError(object m) { Write("Error: ", m); }
         public static void LogError(object m, Object context) { Write("Error: ", m); }
-        public static void LogErrorFormat(string f, params object[] a) { Write("Error: ", string.Format(f, a)); }
         public static void LogException(Exception e) { Write("Exception: ", e); }
         public static void DrawRay(Vector3 start, Vector3 dir, Color c = default(Color), float duration = 0, bool depthTest = true) { }
         public static void DrawLine(Vector3 a, Vector3 b, Color c = default(Color), float duration = 0) { }
-        public static void Break() { }
     }
 
     public static class SystemInfo
@@ -243,7 +210,6 @@ namespace UnityEngine
                 catch (Exception) { return 0; }
             }
         }
-        public static string deviceUniqueIdentifier { get { return Environment.MachineName; } }
     }
 
     public enum KeyCode

@@ -18,7 +18,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction a) { calls.Add(a); }
         public void RemoveListener(UnityAction a) { calls.Remove(a); }
         public void RemoveAllListeners() { calls.Clear(); }
-        public int GetPersistentEventCount() { return 0; }
         public void Invoke() { foreach (var c in calls.ToList()) Engine.Guard(() => c()); }
     }
     public class UnityEvent<T0> : UnityEventBase
@@ -37,15 +36,6 @@ namespace UnityEngine
     public partial class Canvas : Behaviour
     {
         public RenderMode renderMode { get; set; }
-        public int sortingOrder { get; set; }
-        public Camera worldCamera { get; set; }
-        public float scaleFactor { get; set; } = 1;
-    }
-    public partial class CanvasGroup : Behaviour
-    {
-        public float alpha { get; set; } = 1;
-        public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
     }
     public class Font : Object { }
 }
@@ -55,12 +45,8 @@ namespace UnityEngine.UI
     public partial class Graphic : UIBehaviour
     {
         public virtual Color color { get; set; } = Color.white;
-        public bool raycastTarget { get; set; } = true;
         public virtual Material material { get; set; }
         public RectTransform rectTransform { get { return transform as RectTransform; } }
-        public void SetAllDirty() { }
-        public void SetNativeSize() { }
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { var c = color; c.a = alpha; color = c; }
     }
     public partial class MaskableGraphic : Graphic { }
     public partial class Image : MaskableGraphic
@@ -68,20 +54,15 @@ namespace UnityEngine.UI
         public enum Type { Simple, Sliced, Tiled, Filled }
         public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
         public Sprite sprite { get; set; }
-        public Sprite overrideSprite { get { return sprite; } set { sprite = value; } }
         public Type type { get; set; }
         public FillMethod fillMethod { get; set; }
         public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
         float fill = 1;
-        public bool fillClockwise { get; set; } = true;
-        public int fillOrigin { get; set; }
-        public bool preserveAspect { get; set; }
         public Texture mainTexture { get { return sprite?.texture; } }
     }
     public partial class RawImage : MaskableGraphic
     {
         public Texture texture { get; set; }
-        public Rect uvRect { get; set; } = new Rect(0, 0, 1, 1);
     }
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
     public partial class Text : MaskableGraphic
@@ -94,10 +75,8 @@ namespace UnityEngine.UI
     public partial class Shadow : UIBehaviour
     {
         public Color effectColor { get; set; } = new Color(0, 0, 0, 0.5f);
-        public Vector2 effectDistance { get; set; } = new Vector2(1, -1);
     }
     public partial class Outline : Shadow { }
-    public partial class Mask : UIBehaviour { public bool showMaskGraphic { get; set; } = true; }
 
     public partial class Selectable : UIBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler
     {
@@ -121,10 +100,8 @@ namespace UnityEngine.UI
     {
         public class ToggleEvent : UnityEvent<bool> { }
         public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
-        public Graphic graphic { get; set; }
         bool on;
         public bool isOn { get { return on; } set { if (on == value) return; on = value; onValueChanged.Invoke(value); } }
-        public void SetIsOnWithoutNotify(bool v) { on = v; }
         public virtual void OnPointerClick(PointerEventData e) { if (IsInteractable()) isOn = !isOn; }
     }
     public partial class Slider : Selectable
@@ -137,7 +114,6 @@ namespace UnityEngine.UI
         public float maxValue { get { return max; } set { max = value; Set(v, true); } }
         public bool wholeNumbers { get { return whole; } set { whole = value; Set(v, true); } }
         public virtual float value { get { return v; } set { Set(value, true); } }
-        public float normalizedValue { get { return max == min ? 0 : (v - min) / (max - min); } set { value = min + (max - min) * value; } }
         public void SetValueWithoutNotify(float x) { Set(x, false); }
         void Set(float x, bool notify)
         {
@@ -147,13 +123,6 @@ namespace UnityEngine.UI
             v = x;
             if (notify) onValueChanged.Invoke(v);
         }
-    }
-    public partial class Scrollbar : Selectable { public float value { get; set; } public float size { get; set; } }
-    public partial class ScrollRect : UIBehaviour
-    {
-        public RectTransform content { get; set; }
-        public float verticalNormalizedPosition { get; set; }
-        public float horizontalNormalizedPosition { get; set; }
     }
 
     public partial class Dropdown : Selectable, IPointerClickHandler
@@ -173,8 +142,6 @@ namespace UnityEngine.UI
         public Text captionText { get; set; }
         public Image captionImage { get; set; }
         public Text itemText { get; set; }
-        public Image itemImage { get; set; }
-        public RectTransform template { get; set; }
         int v;
         public int value { get { return v; } set { Set(value, true); } }
         public void SetValueWithoutNotify(int x) { Set(x, false); }
@@ -196,36 +163,21 @@ namespace UnityEngine.UI
         public void AddOptions(List<Sprite> o) { options.AddRange(o.Select(s => new OptionData(s))); RefreshShownValue(); }
         public void ClearOptions() { options.Clear(); v = 0; RefreshShownValue(); }
         public void Show() { }
-        public void Hide() { }
         public virtual void OnPointerClick(PointerEventData e) { }
     }
 
     public partial class InputField : Selectable
     {
-        public enum ContentType { Standard, IntegerNumber, DecimalNumber }
         public class SubmitEvent : UnityEvent<string> { }
         public class OnChangeEvent : UnityEvent<string> { }
         public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
         public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
         public Text textComponent { get; set; }
         public Graphic placeholder { get; set; }
-        public ContentType contentType { get; set; }
-        public int characterLimit { get; set; }
-        public bool isFocused { get; set; }
         string t = "";
         public string text { get { return t; } set { value = value ?? ""; if (t == value) return; t = value; if (textComponent != null) textComponent.text = value; onValueChanged.Invoke(value); } }
-        public void ActivateInputField() { isFocused = true; }
-        public void DeactivateInputField() { isFocused = false; }
     }
 
-    public class LayoutGroup : UIBehaviour { }
-    public class HorizontalLayoutGroup : LayoutGroup { }
-    public class VerticalLayoutGroup : LayoutGroup { }
-    public class GridLayoutGroup : LayoutGroup { public Vector2 cellSize { get; set; } }
-    public class ContentSizeFitter : UIBehaviour { }
-    public class CanvasScaler : UIBehaviour { }
-    public class GraphicRaycaster : UIBehaviour { }
-    public static class LayoutRebuilder { public static void ForceRebuildLayoutImmediate(RectTransform r) { } }
 }
 
 namespace UnityEngine.EventSystems
@@ -237,33 +189,18 @@ namespace UnityEngine.EventSystems
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData e); }
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData e); }
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData e); }
-    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData e); }
-    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData e); }
-    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData e); }
-    public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData e); }
 
     public class BaseEventData
     {
         public BaseEventData(EventSystem es) { }
-        public GameObject selectedObject { get; set; }
         public bool used { get; private set; }
         public void Use() { used = true; }
     }
-    public struct RaycastResult { public GameObject gameObject; public Vector3 worldPosition; public Vector2 screenPosition; }
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left, Right, Middle }
         public PointerEventData(EventSystem es) : base(es) { }
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
-        public Vector2 pressPosition { get; set; }
-        public InputButton button { get; set; }
-        public int clickCount { get; set; } = 1;
-        public GameObject pointerEnter { get; set; }
-        public GameObject pointerPress { get; set; }
-        public GameObject pointerDrag { get; set; }
-        public RaycastResult pointerCurrentRaycast { get; set; }
-        public RaycastResult pointerPressRaycast { get; set; }
     }
 
     public partial class EventSystem : UIBehaviour
@@ -272,9 +209,7 @@ namespace UnityEngine.EventSystems
         public static EventSystem current { get { return cur != null ? cur : FindObjectOfType<EventSystem>(); } set { cur = value; } }
         public GameObject currentSelectedGameObject { get; private set; }
         public void SetSelectedGameObject(GameObject go) { currentSelectedGameObject = go; }
-        public bool IsPointerOverGameObject() { return false; }
     }
-    public class StandaloneInputModule : UIBehaviour { }
 
     public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick, Drag, Drop, Scroll, UpdateSelected, Select, Deselect, Move, InitializePotentialDrag, BeginDrag, EndDrag, Submit, Cancel }
     public partial class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerClickHandler, IPointerDownHandler, IPointerUpHandler
@@ -313,14 +248,12 @@ namespace TMPro
     using UnityEngine;
     using UnityEngine.UI;
     public enum TextAlignmentOptions { Center, Left, Right, TopLeft, Top, TopRight, BottomLeft, Bottom, BottomRight }
-    public enum FontStyles { Normal, Bold, Italic }
     public class TMP_FontAsset : Object { }
     public abstract partial class TMP_Text : UnityEngine.UI.MaskableGraphic
     {
         public virtual string text { get; set; } = "";
         public TMP_FontAsset font { get; set; }
         public float fontSize { get; set; } = 36;
-        public FontStyles fontStyle { get; set; }
         public TextAlignmentOptions alignment { get; set; }
         public void SetText(string s) { text = s; }
     }
@@ -369,7 +302,6 @@ namespace TMPro
         public class SubmitEvent : UnityEvent<string> { }
         public class OnChangeEvent : UnityEvent<string> { }
         public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
-        public SubmitEvent onSubmit { get; set; } = new SubmitEvent();
         public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
         public TMP_Text textComponent { get; set; }
         string t = "";
