@@ -252,10 +252,7 @@ public class ExplorerTests : GameTest
         Press(KeyCode.Space);
         Frames();
         Press(KeyCode.E);
-        Seconds(0.9f);
-        Assert.False(Application.quitting);
-        Seconds(0.2f);
-        Assert.True(Application.quitting);
+        QuitsAfter(1.0f);
     }
 
     [Fact]

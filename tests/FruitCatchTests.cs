@@ -264,10 +264,7 @@ public class FruitCatchTests : GameTest
         }
         SceneManager.Load("Fruits_catch");
         Press(KeyCode.E);
-        Seconds(0.9f);
-        Assert.False(Application.quitting);
-        Seconds(0.2f);
-        Assert.True(Application.quitting);
+        QuitsAfter(1.0f);
     }
 
     [Fact]
@@ -284,10 +281,7 @@ public class FruitCatchTests : GameTest
         Assert.Equal("Start", Scene());
         SceneManager.Load("Fruits_catch");
         Click("PauseCanvas/EndButton");
-        Seconds(0.4f);
-        Assert.False(Application.quitting);
-        Seconds(0.2f);
-        Assert.True(Application.quitting);
+        QuitsAfter(0.5f);
     }
 
     [Fact]
@@ -398,9 +392,6 @@ public class FruitCatchTests : GameTest
         Assert.True(Played(score.Clap_SE));
         Assert.False(Played(score.Finish_BGM));
         Click("Canvas/End");
-        Seconds(0.4f);
-        Assert.False(Application.quitting);
-        Seconds(0.2f);
-        Assert.True(Application.quitting);
+        QuitsAfter(0.5f);
     }
 }

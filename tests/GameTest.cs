@@ -47,6 +47,14 @@ public abstract class GameTest : IDisposable
     protected static void Click(GameObject go) { Assert.NotNull(go); ExecuteEvents.Execute(go, null, ExecuteEvents.pointerClickHandler); Engine.Step(); }
     protected static void Hover(GameObject go) { ExecuteEvents.Execute(go, null, ExecuteEvents.pointerEnterHandler); }
     protected static void Leave(GameObject go) { ExecuteEvents.Execute(go, null, ExecuteEvents.pointerExitHandler); }
+    /// <summary>The game must still run a tenth of a second before <paramref name="seconds"/>, and have quit a tenth after.</summary>
+    protected static void QuitsAfter(float seconds)
+    {
+        Seconds(seconds - 0.1f);
+        Assert.False(Application.quitting);
+        Seconds(0.2f);
+        Assert.True(Application.quitting);
+    }
     protected string Read(string path) { return File.ReadAllText(Path.Combine(Root, path)); }
 
     public virtual void Dispose()

@@ -138,10 +138,7 @@ public class StartSceneTests : GameTest
         Assert.Equal("Start", SceneManager.GetActiveScene().name);
 
         Click("MainUI/EndButton");
-        Seconds(0.4f);
-        Assert.False(Application.quitting);
-        Seconds(0.2f);
-        Assert.True(Application.quitting);
+        QuitsAfter(0.5f);
     }
 
     [Fact]

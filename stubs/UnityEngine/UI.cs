@@ -125,23 +125,20 @@ namespace UnityEngine.UI
         }
     }
 
-    public partial class Dropdown : Selectable, IPointerClickHandler
+    /// <summary>Stand-in only: an option of Dropdown and TMP_Dropdown.</summary>
+    public class DropdownOption
     {
-        public class OptionData
-        {
-            public string text { get; set; }
-            public Sprite image { get; set; }
-            public OptionData() { }
-            public OptionData(string text) { this.text = text; }
-            public OptionData(Sprite image) { this.image = image; }
-            public OptionData(string text, Sprite image) { this.text = text; this.image = image; }
-        }
+        public string text { get; set; }
+        public Sprite image { get; set; }
+    }
+    /// <summary>Stand-in only: what Dropdown and TMP_Dropdown share.</summary>
+    public abstract class DropdownBase<T> : Selectable where T : DropdownOption, new()
+    {
         public class DropdownEvent : UnityEvent<int> { }
         public DropdownEvent onValueChanged { get; set; } = new DropdownEvent();
-        public List<OptionData> options { get; set; } = new List<OptionData>();
-        public Text captionText { get; set; }
+        public List<T> options { get; set; } = new List<T>();
         public Image captionImage { get; set; }
-        public Text itemText { get; set; }
+        protected abstract void Caption(string text);
         int v;
         public int value { get { return v; } set { Set(value, true); } }
         public void SetValueWithoutNotify(int x) { Set(x, false); }
@@ -155,13 +152,24 @@ namespace UnityEngine.UI
         public void RefreshShownValue()
         {
             var o = options.Count > 0 ? options[Mathf.Clamp(v, 0, options.Count - 1)] : null;
-            if (captionText != null) captionText.text = o?.text ?? "";
+            Caption(o?.text ?? "");
             if (captionImage != null) { captionImage.sprite = o?.image; captionImage.enabled = o?.image != null; }
         }
-        public void AddOptions(List<OptionData> o) { options.AddRange(o); RefreshShownValue(); }
-        public void AddOptions(List<string> o) { options.AddRange(o.Select(s => new OptionData(s))); RefreshShownValue(); }
-        public void AddOptions(List<Sprite> o) { options.AddRange(o.Select(s => new OptionData(s))); RefreshShownValue(); }
+        public void AddOptions(List<T> o) { options.AddRange(o); RefreshShownValue(); }
+        public void AddOptions(List<string> o) { options.AddRange(o.Select(s => new T { text = s })); RefreshShownValue(); }
         public void ClearOptions() { options.Clear(); v = 0; RefreshShownValue(); }
+    }
+
+    public partial class Dropdown : DropdownBase<Dropdown.OptionData>, IPointerClickHandler
+    {
+        public class OptionData : DropdownOption
+        {
+            public OptionData() { }
+            public OptionData(string text, Sprite image) { this.text = text; this.image = image; }
+        }
+        public Text captionText { get; set; }
+        public Text itemText { get; set; }
+        protected override void Caption(string text) { if (captionText != null) captionText.text = text; }
         public void Show() { }
         public virtual void OnPointerClick(PointerEventData e) { }
     }
@@ -260,41 +268,17 @@ namespace TMPro
     public partial class TextMeshProUGUI : TMP_Text { }
     public partial class TextMeshPro : TMP_Text { }
 
-    public partial class TMP_Dropdown : UnityEngine.UI.Selectable
+    public partial class TMP_Dropdown : DropdownBase<TMP_Dropdown.OptionData>
     {
-        public class OptionData
+        public class OptionData : DropdownOption
         {
-            public string text { get; set; }
-            public Sprite image { get; set; }
             public OptionData() { }
             public OptionData(string text) { this.text = text; }
             public OptionData(string text, Sprite image) { this.text = text; this.image = image; }
         }
-        public class DropdownEvent : UnityEvent<int> { }
-        public DropdownEvent onValueChanged { get; set; } = new DropdownEvent();
-        public List<OptionData> options { get; set; } = new List<OptionData>();
         public TMP_Text captionText { get; set; }
-        public Image captionImage { get; set; }
         public TMP_Text itemText { get; set; }
-        int v;
-        public int value { get { return v; } set { Set(value, true); } }
-        public void SetValueWithoutNotify(int x) { Set(x, false); }
-        void Set(int x, bool notify)
-        {
-            if (x == v || options.Count == 0) return;
-            v = Mathf.Clamp(x, 0, options.Count - 1);
-            RefreshShownValue();
-            if (notify) onValueChanged.Invoke(v);
-        }
-        public void RefreshShownValue()
-        {
-            var o = options.Count > 0 ? options[Mathf.Clamp(v, 0, options.Count - 1)] : null;
-            if (captionText != null) captionText.text = o?.text ?? "";
-            if (captionImage != null) { captionImage.sprite = o?.image; captionImage.enabled = o?.image != null; }
-        }
-        public void AddOptions(List<OptionData> o) { options.AddRange(o); RefreshShownValue(); }
-        public void AddOptions(List<string> o) { options.AddRange(o.Select(s => new OptionData(s))); RefreshShownValue(); }
-        public void ClearOptions() { options.Clear(); v = 0; RefreshShownValue(); }
+        protected override void Caption(string text) { if (captionText != null) captionText.text = text; }
     }
 
     public partial class TMP_InputField : UnityEngine.UI.Selectable
