@@ -3,8 +3,9 @@
 //   <key>            press a key for one frame: x, m, t, p, esc, space, 0, 1, 2, left, ...
 //   click <object>   click the named object (as the pointer would)
 //   hover <object>   move the pointer onto the named object
+//   move <x> <y>     put the pointer at that screen position (on the real machine the eye-tracker helper moves it)
 //   wait <seconds>   let the game run
-//   show             print the scene, the enabled canvases and the texts
+//   show             print the scene, the enabled canvases, the texts and the dropdown captions
 // The end of standard input quits the game.
 using System;
 using System.Collections.Concurrent;
@@ -22,7 +23,7 @@ public static class Program
     {
         Application.dataPath = Path.GetFullPath("src");
         Engine.Reset();
-        StartScene.Register();
+        RegisterScenes();
         SceneManager.activeSceneChanged += (a, b) => Console.WriteLine("scene: " + b.name);
         SceneManager.Load("Start");
 
@@ -41,11 +42,26 @@ public static class Program
         return 0;
     }
 
+    /// <summary>Registers a builder for every scene that src/ loads by name, as the build settings list them.</summary>
+    public static void RegisterScenes()
+    {
+        StartScene.Register();
+        FruitsScene.Register();
+        ExplorerScenes.Register();
+        ChoiceScenes.Register();
+    }
+
     static void Command(string line)
     {
         string[] w = line.Split(new[] { ' ' }, 2);
         if (w[0] == "") return;
         if (w[0] == "show") { Show(); return; }
+        if (w[0] == "move")
+        {
+            var xy = w[1].Split(' ');
+            Input.mousePosition = new Vector3(float.Parse(xy[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(xy[1], System.Globalization.CultureInfo.InvariantCulture), 0);
+            return;
+        }
         if (w[0] == "wait") { Engine.Run(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture)); return; }
         if (w[0] == "click" || w[0] == "hover")
         {
@@ -65,6 +81,8 @@ public static class Program
         Console.WriteLine("scene: " + SceneManager.GetActiveScene().name);
         foreach (var c in UnityEngine.Object.FindObjectsOfType<Canvas>().Where(c => c.enabled)) Console.WriteLine("  canvas " + c.name);
         foreach (var t in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.text != "")) Console.WriteLine("  text " + t.name + ": " + t.text);
+        foreach (var t in UnityEngine.Object.FindObjectsOfType<TMPro.TMP_Text>().Where(t => t.text != "")) Console.WriteLine("  text " + t.name + ": " + t.text);
+        foreach (var d in UnityEngine.Object.FindObjectsOfType<TMPro.TMP_Dropdown>().Where(d => d.options.Count > 0)) Console.WriteLine("  dropdown " + d.name + ": " + d.options[d.value].text);
         foreach (var b in UnityEngine.Object.FindObjectsOfType<Button>()) Console.WriteLine("  button " + b.name);
         Console.WriteLine("  gaze " + (Exe_Awake.X_Push ? "on" : "off") + " at " + Exe_Awake.Eyes_X + "," + Exe_Awake.Eyes_Y + (Cursor.visible ? "" : ", cursor hidden"));
     }

@@ -33,6 +33,20 @@ public abstract class GameTest : IDisposable
             FromRepo(Path.Combine(path, f.Substring(from.Length + 1)));
     }
 
+    /// <summary>Starts the program as the start does: its scenes registered, "Start" loaded, and, unless
+    /// <paramref name="accept"/> is false, the licence accepted through its own Yes button.</summary>
+    protected void StartGame(bool accept = true)
+    {
+        FromRepo("EyeMoTMouse");
+        // The licence file's path is a static fixed at the first start of the process: this test's start is a new one.
+        typeof(LicenceAcseptManager).GetField("LicencePath", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+            .SetValue(null, Application.streamingAssetsPath + "\\LicenceAccept.txt");
+        Program.RegisterScenes();
+        SceneManager.Load("Start");
+        Frames();
+        if (accept) Click("LicenceCanvas/YesButton");
+    }
+
     /// <summary>Registers a scene built by <paramref name="build"/> and loads it.</summary>
     protected static void Load(string name, Action build)
     {

@@ -9,24 +9,13 @@ using Xunit;
 
 public class StartSceneTests : GameTest
 {
-    void StartGame()
-    {
-        FromRepo("EyeMoTMouse");
-        // The licence file's path is a static fixed at the first start of the process: this test's start is a new one.
-        typeof(LicenceAcseptManager).GetField("LicencePath", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
-            .SetValue(null, Application.streamingAssetsPath + "\\LicenceAccept.txt");
-        StartScene.Register();
-        SceneManager.Load("Start");
-        Frames();
-    }
-
     static bool Shown(string canvas) { return GameObject.Find(canvas).GetComponent<Canvas>().enabled; }
 
     [Fact]
     public void LicenceShowsUntilYesThenIsSkipped_NoQuits()
     {
         string file = Path.Combine(Root, "src/StreamingAssets/LicenceAccept.txt");
-        StartGame();
+        StartGame(false);
         Assert.True(Shown("LicenceCanvas"));
         Assert.False(File.Exists(file));
         Click("LicenceCanvas/YesButton");
