@@ -1,6 +1,10 @@
-// The "Start" scene (licence dialog, title, game selection, gaze helper), built in code as the scene file
+// The "Start" scene (licence dialog, title, game selection, gaze helper, the config canvas with the options,
+// language, sound, gaze-trace, gaze-cursor and vibration-device panels), built in code as the scene file
 // would load it: the objects, their components and the references the editor sets.
+using System.Linq;
+using TMPro;
 using UnityEngine;
+using UnityEngine.Audio;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -10,6 +14,14 @@ public static class StartScene
 {
     /// <summary>Registers "Start" as the first scene of the build (build index 0).</summary>
     public static void Register() { SceneManager.Register("Start", Build); }
+
+    /// <summary>The game's audio mixer asset, with its exposed "BGM" and "SE" volumes.</summary>
+    public static readonly AudioMixer Mixer = new AudioMixer();
+
+    static TextMeshProUGUI Tmp(string name, GameObject parent) { return Obj(name, parent, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>(); }
+    static Slider Slider(string name, GameObject parent) { return Obj(name, parent, typeof(Slider)).GetComponent<Slider>(); }
+    static TMP_Dropdown Dropdown(string name, GameObject parent) { return Obj(name, parent, typeof(TMP_Dropdown)).GetComponent<TMP_Dropdown>(); }
+    static Sprite[] Sprites(string name, int n) { return Enumerable.Range(0, n).Select(i => new Sprite { name = name + i }).ToArray(); }
 
     public static void Build()
     {
@@ -34,7 +46,7 @@ public static class StartScene
         var title = Obj("Title", canvas).AddComponent<Title_Button>()
             .Set("mainCamera", mainCamera).Set("subCamera", subCamera).Set("mainCanvas", canvas).Set("subCanvas", subCanvas)
             .Set("MainUI", mainUI).Set("ConfigUI", config.gameObject).Set("eyebutton", eye.GetComponent<Image>())
-            .Set("Decision_SE", se).Set("Select_SE", Sound(Obj("SelectSE"), "Select"));
+            .Set("Decision_SE", se).Set("Select_SE", Sound(Obj("Select_SE"), "Select"));
         Button("CreditButton", mainUI, title.Credit_Click);
         Button("BackButton", subCanvas, title.Back_Onclick);
         Button("ConfigButton", mainUI, title.Config_Click);
@@ -45,6 +57,17 @@ public static class StartScene
         Obj("TitleKeys").AddComponent<Title_key_command>()
             .Set("Decision_SE", se).Set("Shortcut_Canvas", shortcut).Set("Option_Canvas", config);
         Obj("TitleLogo", mainUI).AddComponent<Title_Return>();
+        Tmp("StartText", mainUI).gameObject.AddComponent<Translation>().Set("key", "START");
+        Obj("TimeLabel", mainUI, typeof(Text)).AddComponent<Translation_Text>().Set("key", "TIME");
+
+        // The title's backgrounds, which fade into each other, and its stage, where fruits fall and the player walks.
+        var backgrounds = new[] { Obj("Bg0", canvas, typeof(RawImage)).GetComponent<RawImage>(), Obj("Bg1", canvas, typeof(RawImage)).GetComponent<RawImage>() };
+        foreach (var b in backgrounds) b.color = new Color(1, 1, 1, 0);
+        Obj("TitleCanvas").AddComponent<TitleCanvasManager>().Set("background", backgrounds);
+        var stage = Obj("Stage");
+        Obj("Spawner", stage).AddComponent<Title_Fruits>().Set("Appleprefab", GameObject.Prefab("Apple"))
+            .Set("Bananaprefab", GameObject.Prefab("Banana")).Set("Grapeprefab", GameObject.Prefab("Grape"));
+        Obj("Player", stage).AddComponent<Title_Movement>();
 
         // Game selection.
         var select = Obj("GameSelect").AddComponent<Game_Select>().Set("Decision_SE", se);
@@ -61,11 +84,172 @@ public static class StartScene
         manager.AddComponent<GameManager>().Set("Edit_Canvas", edit)
             .Set("Edit_OpenButton", Button("EditOpenButton", mainUI)).Set("Edit_CloseButton", Button("EditCloseButton", edit.gameObject));
 
+        BuildConfig(config.gameObject, shortcut, pauseUI, se, mainUI);
+
         // The licence dialog, over everything until it is accepted.
         var licence = Canvas("LicenceCanvas");
         Obj("Licence", licence.gameObject).AddComponent<LicenceAcseptManager>().Set("LicenceCanvas", licence)
             .Set("Y_Btn", Button("YesButton", licence.gameObject)).Set("N_Btn", Button("NoButton", licence.gameObject))
             .Set("selectSE", Sound(Obj("LicenceSE"), "Select"));
         subCanvas.SetActive(false);
+    }
+
+    /// <summary>The config canvas's panels, and the title's parts that they set (background, sound, gaze cursor).</summary>
+    static void BuildConfig(GameObject config, Canvas shortcut, GameObject pauseUI, AudioSource se, GameObject mainUI)
+    {
+        var select = GameObject.Find("Select_SE").GetComponent<AudioSource>();
+
+        // Gaze-trace options: the settings file, its tabs and controls, and the default button with its dialog.
+        Obj("Settings").AddComponent<SettingRepository>();
+        var line = GameObject.Prefab("GazeLine"); line.AddComponent<Image>();
+        var pointer = GameObject.Prefab("GazePointer"); pointer.AddComponent<SpriteRenderer>();
+        Obj("GazeLines").AddComponent<GazeLinkLine_Create>().Set("gazeLinkLineCanvas_Transform", Canvas("GazeLineCanvas").transform)
+            .Set("gazeLinkLine_Obj", line).Set("gazePointer_Obj", pointer);
+        var dialog = Obj("Dialog", config);
+        Button("No", dialog); Button("Yes", dialog);
+        var enable = Slider("Enable", config);
+        var esm = enable.gameObject.AddComponent<EnableSlider_Management>().Set("enable_Slider", enable)
+            .Set("enable_Txt", Tmp("EnableText", enable.gameObject)).Set("this_Setting", SettingRepository.GeneralSetting.GazeTraceEnable);
+        enable.onValueChanged.AddListener(v => esm.Slider_ValueChange());
+        var colour = Dropdown("Colour", config);
+        colour.captionImage = Obj("Caption", colour.gameObject, typeof(Image)).GetComponent<Image>();
+        // The colour list's items, each with its background and swatch.
+        var list = Obj("Dropdown List", colour.gameObject);
+        foreach (var (c, i) in new[] { "Black", "Red", "Yellow", "Magenta", "Green", "Cyan", "Blue", "White" }.Select((c, i) => (c, i)))
+        {
+            var item = Obj("Item " + i + ": " + c, list, typeof(Toggle));
+            Obj("Item Background", item, typeof(Image));
+            Obj("Swatch", item, typeof(Image));
+            item.AddComponent<GazeTraceDropdownITem>();
+        }
+        var panels = new[] { Obj("Panel0", config), Obj("Panel1", config) };
+        var om = Obj("Options", config).AddComponent<OptionManager>().Set("selectSE", select).Set("Option_Canvas", config.GetComponent<Canvas>())
+            .Set("OptionTab_Button", new[] { Button("Tab0", config), Button("Tab1", config) })
+            .Set("OptionTab_Panel", panels)
+            .Set("defalt_Button", Button("Default", config)).Set("defalt_dialog_Panel", dialog)
+            .Set("gazeTraceColor_Dropdown", colour).Set("gazeTraceEnable_Slider", enable)
+            .Set("gazeTraceTime_Slider", Slider("Time", config)).Set("gazeTraceTime_Text", Tmp("TimeText", config))
+            .Set("gazeTraceTime_Btn", new[] { Button("TimeMinus", config), Button("TimePlus", config) })
+            .Set("gazeTraceWidth_Slider", Slider("Width", config)).Set("gazeTraceWidth_Text", Tmp("WidthText", config))
+            .Set("gazeTraceWidth_Btn", new[] { Button("WidthMinus", config), Button("WidthPlus", config) });
+        GameObject.Find("TitleKeys").GetComponent<Title_key_command>().Set("_OM", om);
+        var mode = Obj("Mode", config).AddComponent<Change_OptionMode>().Set("Panel_GameOption", Obj("GamePanel", config)).Set("Panel_ImagesOption", Obj("ImagesPanel", config));
+        mode.Set("Button_Game", Button("GameTab", config, mode.Set_Game).GetComponent<Image>())
+            .Set("Button_Images", Button("ImagesTab", config, mode.Set_Images).GetComponent<Image>());
+
+        // Dwell time.
+        var dwell = Obj("Dwell", config, typeof(AudioSource));
+        dwell.AddComponent<DwellTimeClass>().Set("UpButton", Button("Up", dwell)).Set("DownButton", Button("Down", dwell))
+            .Set("slider", Slider("Slider", dwell)).Set("Textbox_Dwelltime", Obj("Box", dwell, typeof(TMP_InputField)).GetComponent<TMP_InputField>())
+            .Set("Text_DwellTime", Tmp("Shown", dwell));
+
+        // Size, background and catch-object choices; the title's stage shows the background chosen.
+        Image Img(Button b) { return b.GetComponent<Image>(); }
+        var size = Obj("Size", config).AddComponent<Size_Button>();
+        size.Set("Decision_SE", se).Set("SmallButton", Img(Button("Small", size.gameObject, size.SmallClick)))
+            .Set("MediumButton", Img(Button("Medium", size.gameObject, size.MediumClick))).Set("LargeButton", Img(Button("Large", size.gameObject, size.LargeClick)));
+        var bg = Obj("Background", config).AddComponent<BackGround_Button>();
+        bg.Set("Decision_SE", se).Set("OnButton", Img(Button("On", bg.gameObject, bg.OnClick))).Set("OffButton", Img(Button("Off", bg.gameObject, bg.OffClick)));
+        var catcher = Obj("Catch", config).AddComponent<CatchObject_Button>();
+        catcher.Set("Decision_SE", se).Set("NormalButton", Img(Button("Normal", catcher.gameObject, catcher.NormalClick)))
+            .Set("SimpleButton", Img(Button("Simple", catcher.gameObject, catcher.SimpleClick)));
+        var stage = GameObject.Find("Stage");
+        stage.AddComponent<BackGround>().Set("Back", Obj("Back", stage)).Set("Cube", Obj("Cube", stage));
+
+        // Language.
+        Obj("Localize").AddComponent<Localize>().Set("font_Asset", new TMP_FontAsset()).Set("dropdown", Dropdown("Language", config));
+
+        // The shortcut menu and the pause panel's buttons.
+        Sound(shortcut.gameObject, "Close");
+        shortcut.gameObject.AddComponent<Shortcut.ShortcutMenu>().Set("Close_Button", Button("Close", shortcut.gameObject));
+        var menu = Obj("ShortcutMenu", mainUI).AddComponent<Button_ShortcutMenu>().Set("Decision_SE", se).Set("PauseUI", pauseUI);
+        Button("PauseButton", mainUI, menu.Onclick);
+        var close = Obj("PauseClose", pauseUI).AddComponent<Button_Close>().Set("Decision_SE", se).Set("PauseUI", pauseUI);
+        Button("PauseCloseButton", pauseUI, close.Onclick);
+
+        // The warning shown when a file is not found, its buttons chosen by dwell.
+        var warning = Canvas("Warning", null, false);
+        GameObject Dwelled(string name)
+        {
+            var go = Obj(name, warning.gameObject, typeof(Image), typeof(Button), typeof(EventTrigger));
+            Obj("Label", go, typeof(Text));
+            Obj("Bar", go, typeof(Slider));
+            return go;
+        }
+        Obj("Warn").AddComponent<DontFileFound>().Set("Warning_Canvas", warning).Set("Decision_AudioSouce", se)
+            .Set("OK", Dwelled("OK")).Set("Exit", Dwelled("Exit"));
+        // The title's buttons are chosen by dwell too.
+        foreach (var name in new[] { "FruitsButton", "NumberButton", "OrderButton", "ExplorerButton", "DarknessButton", "ChoiceButton" })
+        {
+            var b = GameObject.Find("MainUI/" + name);
+            b.AddComponent<DwellButton>().Set("slider", Slider("Bar", b));
+        }
+
+        // Sound: the volume panel with its mixer, the mute button, the BGM on/off button and the BGM chooser.
+        var audio = Obj("AudioCanvas", config).AddComponent<AudioSetting_Canvas>();
+        GameObject Panel(string n, int i)
+        {
+            var p = Obj(n + "Panel", audio.gameObject, typeof(Image));
+            Tmp("Label", p);
+            var s = Slider("Slider", p);
+            s.onValueChanged.AddListener(v => audio.ValueChange(i));
+            s.maxValue = 100;
+            s.value = 80;
+            Tmp("Value", p);
+            Obj("Icon", p, typeof(Image));
+            Button("Down", p, () => audio.ValueDown_Button(i));
+            Button("Up", p, () => audio.ValueUp_Button(i));
+            Button("Mute", p, () => audio.MuteButton(i));
+            return p;
+        }
+        audio.Set("backbutton", Obj("Back", audio.gameObject)).Set("audiosettingbutton", Obj("Open", audio.gameObject)).Set("base_panel", Obj("Base", audio.gameObject))
+            .Set("volume_panels", new[] { Panel("BGM", 0), Panel("SE", 1) })
+            .Set("aud_mixer", Mixer).Set("vol_images", Sprites("vol", 4)).Set("mix_name", new[] { "BGM", "SE" });
+        var mute = Obj("MuteManager", mainUI);
+        mute.AddComponent<BGM_SE_MuteManagement>().Set("selectSE", select)
+            .Set("muteState_Button", Button("MuteButton", mute)).Set("muteState_Sprite", Sprites("mute", 4));
+        var music = Sound(Obj("TitleBGM"), "title");
+        var bgmButton = Obj("BGMButton", mainUI, typeof(Image), typeof(Button_BGM)).GetComponent<Button_BGM>();
+        bgmButton.Set("BGMbutton", bgmButton.GetComponent<Image>());
+        bgmButton.Main_BGM = music;
+        bgmButton.Decision_SE = se;
+        bgmButton.gameObject.AddComponent<Button>().onClick.AddListener(bgmButton.OnClick);
+        var bgmItem = GameObject.Prefab("BGMItem");
+        Tmp("Label", bgmItem);
+        var entry = Dropdown("Dropdown", bgmItem);
+        entry.captionText = Tmp("Caption", entry.gameObject);
+        var chooser = Obj("BGMChooser", config);
+        string[] entries = { "Title", "Game1", "Game2", "Game3" };
+        chooser.AddComponent<Selected_BGM>().Set("sceneBGMEntry", entries)
+            .Set("bgmDefaltClip", entries.Select(e => new AudioClip { name = e + "_default", length = 1 }).ToArray())
+            .Set("bgmDropdownObj", bgmItem).Set("bgmDropdownObj_Parent", Obj("List", chooser).transform)
+            .Set("defaltbgm_audiosource", Sound(chooser, "default")).Set("titlebgm_audiosource", music);
+
+        // The gaze cursor, and its panel on the second option tab.
+        var display = Obj("GazeDisplay");
+        var gazeCanvas = Canvas("GazeCanvas", display);
+        display.AddComponent<Gaze_Display>().Set("circle_Icon", new[] { Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero), Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero) })
+            .Set("move_Icon", Obj("Icon", gazeCanvas.gameObject, typeof(Image))).Set("canvas", gazeCanvas);
+        var gazePanel = Obj("GazeViewPanel", panels[1]);
+        gazePanel.AddComponent<GazeViewPropaty>().Set("Enable_Swich", Slider("Switch", gazePanel))
+            .Set("enable_Text", Obj("Label", gazePanel, typeof(Text)).GetComponent<Text>())
+            .Set("backGround", Obj("Back", gazePanel, typeof(Image)).GetComponent<Image>())
+            .Set("IconButton", new[] { Button("Icon0", gazePanel), Button("Icon1", gazePanel) });
+
+        // The vibration device: the scan of the serial ports, the work mode and the pulse time.
+        var vibe = Obj("VibemanPanel", config);
+        var state = GameObject.Prefab("VibemanState");
+        state.AddComponent<VibemanState>();
+        var work = Dropdown("WorkDropdown", vibe);
+        var manager = Obj("VibemanManager", vibe).AddComponent<VibemanManager_20200826>()
+            .Set("text_tmp", Tmp("Text", vibe)).Set("time_tmp", Tmp("Time", vibe)).Set("bata_tmp", Tmp("Beta", vibe))
+            .Set("work_dropdown_tmp", work).Set("com_dropdown_tmp", Dropdown("ComDropdown", vibe))
+            .Set("dropdown_raycastimage", Obj("Raycast", vibe, typeof(Image)).GetComponent<Image>())
+            .Set("image", Obj("VibeImage", vibe, typeof(Image)).GetComponent<Image>())
+            .Set("b1_sprite", new Sprite { name = "b1" }).Set("b2_sprite", new Sprite { name = "b2" }).Set("vibeman_states", state);
+        work.onValueChanged.AddListener(_ => manager.DropDownValueChange());
+        Button("Plus", vibe, () => manager.ChangeTimeValue(50));
+        Button("Minus", vibe, () => manager.ChangeTimeValue(-50));
+        Obj("Spinner", vibe, typeof(Image_Rotation));
     }
 }

@@ -176,7 +176,8 @@ public class Selected_BGM : MonoBehaviour
             yield return null;
         }
         yield return null;
-        // After setup, the preview stops and the title music resumes with scene 0's choice.
+        // After setup, the preview stops and the title music resumes with scene 0's choice, unless the BGM
+        // button has the music off.
         TestBGM_Stop();
     }
 
@@ -208,7 +209,7 @@ public class Selected_BGM : MonoBehaviour
     {
         defaltbgm_audiosource.Stop();
         AudioClip Title_bgm = SetAudioClip(0);
-        if (titlebgm_audiosource != null)
+        if (titlebgm_audiosource != null && !Button_BGM.B_Push)
         {
             titlebgm_audiosource.Stop();
             titlebgm_audiosource.clip = Title_bgm;

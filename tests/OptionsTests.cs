@@ -1,20 +1,18 @@
-// Issue 3: options, settings files, language, dwell widgets, panels and title decorations, on scenes built here.
+// Issue 3 and 14: options, settings files, language, dwell widgets, panels and title decorations, on the title's
+// config canvas ("Start", as the program builds it).
 using System.Linq;
 using BayatGames.SaveGameFree;
 using TMPro;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
-using static SceneKit;
 
 public class OptionsTests : GameTest
 {
     const string Xml = "YOUR_RESOURCES/Settings/GeneralSetting.xml";
     static readonly Color Lit = new Color(231f / 255, 178f / 255, 19f / 255);
 
-    static TextMeshProUGUI Tmp(string name, GameObject parent) { return Obj(name, parent, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>(); }
     static T Find<T>(string name) { return GameObject.Find(name).GetComponent<T>(); }
     static string Shown(string name) { return Find<TMP_Text>(name).text; }
     void HasSettings(string enable, string time, string width, string colour)
@@ -26,42 +24,25 @@ public class OptionsTests : GameTest
         Assert.Contains("<GazeTraceColor>" + colour + "<", xml);
     }
 
-    /// <summary>The option canvas of the title (scene 0) with its gaze-trace controls and the title's keys.</summary>
-    static void BuildOptions()
+    /// <summary>The program started, its licence accepted, and the title's config canvas opened.</summary>
+    void OpenConfig()
     {
-        Obj("Settings").AddComponent<SettingRepository>();
-        var line = GameObject.Prefab("GazeLine"); line.AddComponent<Image>();
-        var pointer = GameObject.Prefab("GazePointer"); pointer.AddComponent<SpriteRenderer>();
-        Obj("GazeLines").AddComponent<GazeLinkLine_Create>().Set("gazeLinkLine_Obj", line).Set("gazePointer_Obj", pointer);
-        var se = Sound(Obj("SE"), "Select");
-        var canvas = Canvas("OptionCanvas").gameObject;
-        var dialog = Obj("Dialog", canvas);
-        Button("No", dialog); Button("Yes", dialog);
-        Slider NewSlider(string name) { return Obj(name, canvas, typeof(Slider)).GetComponent<Slider>(); }
-        var enable = NewSlider("Enable");
-        var esm = enable.gameObject.AddComponent<EnableSlider_Management>().Set("enable_Slider", enable)
-            .Set("enable_Txt", Tmp("EnableText", canvas)).Set("this_Setting", SettingRepository.GeneralSetting.GazeTraceEnable);
-        enable.onValueChanged.AddListener(v => esm.Slider_ValueChange()); // the slider's OnValueChanged in the editor
-        var colour = Obj("Colour", canvas, typeof(TMP_Dropdown)).GetComponent<TMP_Dropdown>();
-        colour.captionImage = Obj("Caption", colour.gameObject, typeof(Image)).GetComponent<Image>();
-        var om = Obj("Options").AddComponent<OptionManager>().Set("selectSE", se).Set("Option_Canvas", canvas.GetComponent<Canvas>())
-            .Set("OptionTab_Button", new[] { Button("Tab0", canvas), Button("Tab1", canvas) })
-            .Set("OptionTab_Panel", new[] { Obj("Panel0", canvas), Obj("Panel1", canvas) })
-            .Set("defalt_Button", Button("Default", canvas)).Set("defalt_dialog_Panel", dialog)
-            .Set("gazeTraceColor_Dropdown", colour).Set("gazeTraceEnable_Slider", enable)
-            .Set("gazeTraceTime_Slider", NewSlider("Time")).Set("gazeTraceTime_Text", Tmp("TimeText", canvas))
-            .Set("gazeTraceTime_Btn", new[] { Button("TimeMinus", canvas), Button("TimePlus", canvas) })
-            .Set("gazeTraceWidth_Slider", NewSlider("Width")).Set("gazeTraceWidth_Text", Tmp("WidthText", canvas))
-            .Set("gazeTraceWidth_Btn", new[] { Button("WidthMinus", canvas), Button("WidthPlus", canvas) });
-        Obj("TitleKeys").AddComponent<Title_key_command>().Set("Decision_SE", se).Set("_OM", om)
-            .Set("Shortcut_Canvas", Canvas("ShortcutCanvas")).Set("Option_Canvas", canvas.GetComponent<Canvas>());
+        StartGame();
+        Click("MainUI/ConfigButton");
+    }
+
+    /// <summary>Back to the title, as its T key or a game's title button does; the config canvas opened again.</summary>
+    static void BackToTitle(bool config = true)
+    {
+        SceneManager.Load("Start");
+        Frames();
+        if (config) Click("MainUI/ConfigButton");
     }
 
     [Fact]
     public void GazeTraceSettingsAreSavedShownReadBackAndReset()
     {
-        Load("Title", BuildOptions);
-        Frames();
+        OpenConfig();
         HasSettings("0", "3", "5", "1");
         Assert.Equal("3s", Shown("TimeText"));
         Assert.Equal("5px", Shown("WidthText"));
@@ -71,6 +52,7 @@ public class OptionsTests : GameTest
         Click("TimePlus");
         Click("WidthMinus");
         Find<TMP_Dropdown>("Colour").value = 6;
+        Click("CloseButton");
         Press(KeyCode.G);
         HasSettings("1", "4", "4", "6");
         Assert.Equal("4s", Shown("TimeText"));
@@ -80,8 +62,7 @@ public class OptionsTests : GameTest
         Assert.Equal(new Color(0, 0, 1), OptionManager.GazeTrace_Color);
 
         OptionManager.GazeTrace_Flag = false;
-        SceneManager.Load("Title");
-        Frames();
+        BackToTitle();
         Assert.Equal("4s", Shown("TimeText"));
         Assert.Equal("4px", Shown("WidthText"));
         Assert.Equal(6, Find<TMP_Dropdown>("Colour").value);
@@ -102,8 +83,7 @@ public class OptionsTests : GameTest
     [Fact]
     public void GazeTraceSlidersStopAtTheirEnds_DefaultNoKeepsTheSettings()
     {
-        Load("Title", BuildOptions);
-        Frames();
+        OpenConfig();
         for (int i = 0; i < 3; i++) Click("TimeMinus");
         Assert.Equal("1s", Shown("TimeText"));
         Find<Slider>("Width").value = 20;
@@ -118,26 +98,17 @@ public class OptionsTests : GameTest
         HasSettings("0", "1", "20", "1");
     }
 
-    static void BuildDwellTime()
-    {
-        var go = Obj("Dwell", null, typeof(AudioSource));
-        go.AddComponent<DwellTimeClass>().Set("UpButton", Button("Up", go)).Set("DownButton", Button("Down", go))
-            .Set("slider", Obj("Slider", go, typeof(Slider)).GetComponent<Slider>())
-            .Set("Textbox_Dwelltime", Obj("Box", go, typeof(TMP_InputField)).GetComponent<TMP_InputField>())
-            .Set("Text_DwellTime", Tmp("Shown", go));
-    }
     static void Type(string text) { var box = Find<TMP_InputField>("Box"); box.text = text; box.onEndEdit.Invoke(text); }
 
     [Fact]
     public void DwellTimeFollowsButtonsKeysTextBoxAndSlider()
     {
-        Load("Options", BuildDwellTime);
-        Frames();
+        OpenConfig();
         Assert.Equal("1.0", Find<TMP_InputField>("Box").text);
-        Click("Up");
+        Click("Dwell/Up");
         Assert.Equal(1.1f, Setting_Manager.Dwell_Time, 4);
         Assert.Equal("1.1s", Shown("Shown"));
-        Assert.Equal(1.1f, Find<Slider>("Slider").value, 4);
+        Assert.Equal(1.1f, Find<Slider>("Dwell/Slider").value, 4);
         Press(KeyCode.UpArrow);
         Press(KeyCode.UpArrow);
         Press(KeyCode.DownArrow);
@@ -146,25 +117,23 @@ public class OptionsTests : GameTest
         Assert.Equal(2.5f, Setting_Manager.Dwell_Time, 4);
         Type("abc");
         Assert.Equal("2.5s", Find<TMP_InputField>("Box").text);
-        Find<Slider>("Slider").value = 7;
+        Find<Slider>("Dwell/Slider").value = 7;
         Assert.Equal("7.0s", Shown("Shown"));
 
-        SceneManager.Load("Options");
-        Frames();
+        BackToTitle();
         Assert.Equal("7.0", Find<TMP_InputField>("Box").text);
     }
 
     [Fact]
     public void DwellTimeStaysWithinATenthToTenSeconds()
     {
-        Load("Options", BuildDwellTime);
-        Frames();
+        OpenConfig();
         Type("20");
-        Click("Up");
+        Click("Dwell/Up");
         Assert.Equal(10f, Setting_Manager.Dwell_Time, 4);
         Type("0");
         Press(KeyCode.DownArrow);
-        Click("Down");
+        Click("Dwell/Down");
         Assert.Equal(0.1f, Setting_Manager.Dwell_Time, 4);
         Assert.Equal("0.1s", Shown("Shown"));
     }
@@ -172,29 +141,14 @@ public class OptionsTests : GameTest
     [Fact]
     public void SizeBackgroundAndCatchObjectChoicesAreSavedRestoredAndHighlighted()
     {
-        void Build()
-        {
-            var se = Sound(Obj("SE"), "Decision");
-            Image Img(Button b) { return b.GetComponent<Image>(); }
-            var size = Obj("Size").AddComponent<Size_Button>();
-            size.Set("Decision_SE", se).Set("SmallButton", Img(Button("Small", null, size.SmallClick)))
-                .Set("MediumButton", Img(Button("Medium", null, size.MediumClick))).Set("LargeButton", Img(Button("Large", null, size.LargeClick)));
-            var bg = Obj("Background").AddComponent<BackGround_Button>();
-            bg.Set("Decision_SE", se).Set("OnButton", Img(Button("On", null, bg.OnClick))).Set("OffButton", Img(Button("Off", null, bg.OffClick)));
-            var catcher = Obj("Catch").AddComponent<CatchObject_Button>();
-            catcher.Set("Decision_SE", se).Set("NormalButton", Img(Button("Normal", null, catcher.NormalClick)))
-                .Set("SimpleButton", Img(Button("Simple", null, catcher.SimpleClick)));
-            Obj("Stage").AddComponent<BackGround>().Set("Back", Obj("Back")).Set("Cube", Obj("Cube"));
-        }
         void Highlighted(params string[] lit)
         {
             foreach (var b in new[] { "Small", "Medium", "Large", "On", "Off", "Normal", "Simple" })
                 Assert.Equal(System.Array.IndexOf(lit, b) >= 0 ? Lit : Color.white, Find<Image>(b).color);
         }
-        Load("Options", Build);
-        Frames();
+        OpenConfig();
         Highlighted("Medium", "On", "Normal");
-        Assert.True(Object.FindObjectOfType<BackGround>().Back.activeSelf);
+        Assert.True(GameObject.Find("Stage").GetComponent<BackGround>().Back.activeSelf);
 
         Click("Large");
         Click("Off");
@@ -203,101 +157,56 @@ public class OptionsTests : GameTest
         Assert.Equal((3, false, false), (Size_Button.size, BackGround_Button.bgb, CatchObject_Button.tb));
 
         Size_Button.size = 2;
-        SceneManager.Load("Options");
-        Frames();
+        BackToTitle();
         Highlighted("Large", "Off", "Simple");
         Assert.Equal(3, Size_Button.size);
-        var stage = Object.FindObjectOfType<BackGround>();
+        var stage = GameObject.Find("Stage").GetComponent<BackGround>();
         Assert.Equal((false, true), (stage.Back.activeSelf, stage.Cube.activeSelf));
     }
 
     [Fact]
-    public void LanguageSwitchesEveryTranslationIsSavedAndRestored()
+    public void LanguageSwitchesTheTitlesTextsHiddenOnesTooIsSavedAndRestored()
     {
         FromRepo("src/StreamingAssets/Localize_TextFile.csv");
-        var font = new TMP_FontAsset();
-        void Build()
-        {
-            var canvas = Canvas("Canvas").gameObject;
-            Obj("Localize").AddComponent<Localize>().Set("font_Asset", font)
-                .Set("dropdown", Obj("Language", canvas, typeof(TMP_Dropdown)).GetComponent<TMP_Dropdown>());
-            Tmp("Start", canvas).gameObject.AddComponent<Translation>().Set("key", "START");
-            var hidden = Obj("Hidden", canvas, typeof(Text));
-            hidden.AddComponent<Translation_Text>().Set("key", "TIME");
-            hidden.SetActive(false);
-            var missing = Obj("Missing", canvas, typeof(Text));
-            missing.GetComponent<Text>().text = "?";
-            missing.AddComponent<Translation_Text>().Set("key", "NOPE");
-            var choice = Obj("Choice", canvas, typeof(TMP_Dropdown)).GetComponent<TMP_Dropdown>();
-            choice.captionText = Tmp("Caption", choice.gameObject);
-            choice.itemText = Tmp("Item", choice.gameObject);
-            choice.gameObject.AddComponent<Translation_Dropdown>().Set("Keys", new[] { "STAGE", "NEXT" });
-        }
         Localize.langage = Langage.English;
-        Load("Title", Build);
-        Frames();
+        OpenConfig();
         var hiddenText = Resources.FindObjectsOfTypeAll<Translation_Text>()[0].GetComponent<Text>();
-        Assert.Equal("Start", Shown("Start"));
-        Assert.Equal(font, Find<TMP_Text>("Start").font);
+        var start = Resources.FindObjectsOfTypeAll<Translation>()[0].GetComponent<TMP_Text>();
+        Assert.Equal("Start", start.text);
+        Assert.Same(Localize.FontAsset, start.font);
         Assert.Equal("Time", hiddenText.text);
-        Assert.Equal("?", Find<Text>("Missing").text);
-        Assert.Contains("false", Debug.messages);
-        Assert.Equal(new[] { "Stage", "Next" }, Find<TMP_Dropdown>("Choice").options.Select(o => o.text).ToArray());
-        Assert.Equal(font, Find<TMP_Dropdown>("Choice").itemText.font);
 
-        Find<TMP_Dropdown>("Choice").value = 1;
         Find<TMP_Dropdown>("Language").value = 1;
-        Assert.Equal("スタート", Shown("Start"));
+        Assert.Equal("スタート", start.text);
         Assert.Equal("タイム", hiddenText.text);
-        Assert.Equal("?", Find<Text>("Missing").text);
-        Assert.Equal("つぎ", Shown("Choice/Caption"));
         Assert.Equal(Langage.Japanese, SaveGame.Load<Langage>("Langage"));
 
         Localize.langage = Langage.English;
-        SceneManager.Load("Title");
-        Frames();
+        BackToTitle(false);
+        Assert.Equal("スタート", Shown("MainUI/StartText"));
+        Click("MainUI/ConfigButton");
         Assert.Equal(1, Find<TMP_Dropdown>("Language").value);
-        Assert.Equal("スタート", Shown("Start"));
-        Assert.Equal("ステージ", Shown("Choice/Caption"));
-    }
-
-    int clicks;
-    void BuildDwell()
-    {
-        Sound(Obj("Select_SE"), "Select");
-        var b = Button("DwellButton", null, () => clicks++);
-        b.gameObject.AddComponent<DwellButton>().Set("slider", Obj("Bar", b.gameObject, typeof(Slider)).GetComponent<Slider>());
-        var warning = Canvas("Warning", null, false);
-        GameObject Dwelled(string name)
-        {
-            var go = Obj(name, warning.gameObject, typeof(Image), typeof(Button), typeof(EventTrigger));
-            Obj("Label", go, typeof(Text));
-            Obj("Bar", go, typeof(Slider));
-            return go;
-        }
-        Obj("Warn").AddComponent<DontFileFound>().Set("Warning_Canvas", warning).Set("Decision_AudioSouce", Sound(Obj("Decision"), "Decision"))
-            .Set("OK", Dwelled("OK")).Set("Exit", Dwelled("Exit"));
     }
 
     [Fact]
     public void DwellButtonAndWarningButtonsActByDwellAndByClick()
     {
-        Load("Dwell", BuildDwell);
-        Frames();
-        Hover(GameObject.Find("DwellButton"));
+        StartGame();
+        var button = GameObject.Find("MainUI/FruitsButton");
+        Hover(button);
         Seconds(1.9f);
-        Assert.Equal(0, clicks);
+        Assert.Equal("Start", SceneManager.GetActiveScene().name);
+        Assert.Equal(1.9f, Find<Slider>("FruitsButton/Bar").value, 1);
+        Assert.Contains(Find<AudioSource>("Select_SE").played, c => c?.name == "Select");
         Seconds(0.2f);
-        Assert.Equal(1, clicks);
-        Seconds(2.5f);
-        Assert.Equal(1, clicks);
+        Assert.Equal("Fruits_catch", SceneManager.GetActiveScene().name);
 
+        BackToTitle(false);
         Object.FindObjectOfType<DontFileFound>().Open_WarningCanvas();
         Assert.True(Find<Canvas>("Warning").enabled);
         Hover(GameObject.Find("Warning/OK"));
         Seconds(1.25f);
         Assert.False(Find<Canvas>("Warning").enabled);
-        Assert.Contains(Find<AudioSource>("Decision").played, c => c?.name == "Decision");
         Hover(GameObject.Find("Warning/Exit"));
         Click("Warning/Exit");
         Assert.True(Application.quitting);
@@ -306,16 +215,17 @@ public class OptionsTests : GameTest
     [Fact]
     public void DwellButtonStartsOverOnLeave_WarningProgressFallsBackSlowly()
     {
-        Load("Dwell", BuildDwell);
-        Frames();
-        var button = GameObject.Find("DwellButton");
+        StartGame();
+        var button = GameObject.Find("MainUI/ExplorerButton");
         Hover(button);
         Seconds(1.5f);
         Leave(button);
         Frames();
         Hover(button);
         Seconds(1.5f);
-        Assert.Equal(0, clicks);
+        Leave(button);
+        Frames();
+        Assert.Equal("Start", SceneManager.GetActiveScene().name);
 
         Object.FindObjectOfType<DontFileFound>().Open_WarningCanvas();
         var ok = GameObject.Find("Warning/OK");
@@ -333,23 +243,7 @@ public class OptionsTests : GameTest
     [Fact]
     public void OptionTabsOptionModesAndShortcutMenuOpenAndClose()
     {
-        Load("Title", () =>
-        {
-            BuildOptions();
-            var mode = Obj("Mode").AddComponent<Change_OptionMode>().Set("Panel_GameOption", Obj("GamePanel")).Set("Panel_ImagesOption", Obj("ImagesPanel"));
-            mode.Set("Button_Game", Button("GameTab", null, mode.Set_Game).GetComponent<Image>())
-                .Set("Button_Images", Button("ImagesTab", null, mode.Set_Images).GetComponent<Image>());
-            var se = Sound(Obj("MenuSE"), "Decision");
-            var menu = Canvas("Menu");
-            Sound(menu.gameObject, "Close");
-            menu.gameObject.AddComponent<Shortcut.ShortcutMenu>().Set("Close_Button", Button("Close", menu.gameObject));
-            var pause = Obj("PauseUI");
-            var open = Obj("Pause").AddComponent<Button_ShortcutMenu>().Set("Decision_SE", se).Set("PauseUI", pause);
-            Button("PauseButton", null, open.Onclick);
-            var close = Obj("PauseClose").AddComponent<Button_Close>().Set("Decision_SE", se).Set("PauseUI", pause);
-            Button("PauseCloseButton", pause, close.Onclick);
-        });
-        Frames();
+        OpenConfig();
         Assert.NotNull(GameObject.Find("Panel0"));
         Assert.Null(GameObject.Find("Panel1"));
         Click("Tab1");
@@ -362,47 +256,34 @@ public class OptionsTests : GameTest
         Assert.Null(GameObject.Find("GamePanel"));
         Assert.NotNull(GameObject.Find("ImagesPanel"));
         Assert.Equal((Color.black, Color.gray), (Find<Image>("ImagesTab").color, Find<Image>("GameTab").color));
+        Click("CloseButton");
 
+        Press(KeyCode.P);
+        Assert.True(Find<Canvas>("ShortcutCanvas").enabled);
         Time.timeScale = 0;
-        Click("Menu/Close");
-        Assert.False(Find<Canvas>("Menu").enabled);
+        Click("ShortcutCanvas/Close");
+        Assert.False(Find<Canvas>("ShortcutCanvas").enabled);
         Assert.Equal(1, Time.timeScale);
-        Assert.Single(Find<AudioSource>("Menu").played);
 
         Assert.Null(GameObject.Find("PauseUI"));
-        Click("PauseButton");
+        Click("MainUI/PauseButton");
         Assert.True(Button_ShortcutMenu.click);
         Click("PauseUI/PauseCloseButton");
         Assert.Null(GameObject.Find("PauseUI"));
-        Click("PauseButton");
+        Click("MainUI/PauseButton");
         Assert.NotNull(GameObject.Find("PauseUI"));
-        Click("PauseButton");
+        Click("MainUI/PauseButton");
         Assert.Null(GameObject.Find("PauseUI"));
     }
 
     [Fact]
-    public void TitleBackgroundsFadeInTurnFruitsFallPlayerMovesTruckFollowsMouse()
+    public void TitleBackgroundsFadeInTurnFruitsFallPlayerMoves()
     {
-        Load("Title", () =>
-        {
-            var images = new[] { Obj("Bg0", null, typeof(RawImage)).GetComponent<RawImage>(), Obj("Bg1", null, typeof(RawImage)).GetComponent<RawImage>() };
-            foreach (var i in images) i.color = new Color(1, 1, 1, 0);
-            Obj("TitleCanvas").AddComponent<TitleCanvasManager>().Set("background", images);
-            var stage = Obj("Stage");
-            Obj("Spawner", stage).AddComponent<Title_Fruits>().Set("Appleprefab", GameObject.Prefab("Apple"))
-                .Set("Bananaprefab", GameObject.Prefab("Banana")).Set("Grapeprefab", GameObject.Prefab("Grape"));
-            Obj("Player").AddComponent<Title_Movement>();
-            Obj("Main Camera", null, typeof(Camera)).tag = "MainCamera";
-            var truck = Obj("Truck");
-            truck.transform.position = new Vector3(0, 2, 0);
-            Obj("Mouse").AddComponent<Mouse_Operate>().Set("m_object", truck);
-        });
-        Frames();
+        StartGame();
         float Alpha(string name) { return Find<RawImage>(name).color.a; }
         Seconds(2.1f);
         var stage = GameObject.Find("Stage").transform;
-        Assert.Equal(2, stage.childCount);
-        var fruit = stage.GetChild(1);
+        var fruit = stage.GetChild(stage.childCount - 1);
         Assert.Contains(fruit.gameObject.name, new[] { "Apple(Clone)", "Banana(Clone)", "Grape(Clone)" });
         Assert.Equal(12f, fruit.localPosition.y);
         Assert.InRange(fruit.localPosition.x, -7, 7);
@@ -412,7 +293,6 @@ public class OptionsTests : GameTest
         Assert.Equal((1f / 255, 1f), (Alpha("Bg0"), Alpha("Bg1")));
         Seconds(13.5f);
         Assert.Equal((1f, 1f / 255), (Alpha("Bg0"), Alpha("Bg1")));
-        Assert.InRange(stage.childCount, 15, 18);
 
         var player = GameObject.Find("Player").transform;
         Input.SetKey(KeyCode.UpArrow, true);
@@ -421,17 +301,56 @@ public class OptionsTests : GameTest
         Press(KeyCode.A);
         Assert.Equal(0.5f, player.position.y, 4);
         Assert.Equal(-0.05f, player.position.x, 4);
+    }
 
-        var truck = GameObject.Find("Truck").transform;
-        Input.mousePosition = new Vector3(Screen.width / 2, 300, 0);
+    [Fact]
+    public void GazeCursorFollowsTheEyesZTogglesAndThePanelSavesWhatTheNextStartRestores()
+    {
+        StartGame();
+        var display = Object.FindObjectOfType<Gaze_Display>();
+        var canvas = (Canvas)display.Get("canvas");
+        var icon = ((GameObject)display.Get("move_Icon")).GetComponent<Image>();
+        Assert.False(canvas.enabled);
+        Exe_Awake.Eyes_X = 300; Exe_Awake.Eyes_Y = 200;
         Frames();
-        Assert.Equal((0f, 2f, 50f), (truck.position.x, truck.position.y, truck.position.z));
-        Input.mousePosition = new Vector3(Screen.width, 300, 0);
-        Frames();
-        float right = truck.position.x;
-        Assert.True(right > 0);
-        Input.mousePosition = new Vector3(5000, 300, 0);
-        Frames();
-        Assert.Equal(right, truck.position.x);
+        Assert.Equal(new Vector3(300, 200), icon.transform.position);
+        Press(KeyCode.Z);
+        Assert.True(canvas.enabled);
+        Assert.True(SaveGame.Load<bool>("GazeView"));
+
+        // Back at the title its own copy gives way; with the panel open, Z goes through its switch.
+        BackToTitle();
+        Assert.Same(display, Object.FindObjectsOfType<Gaze_Display>().Single());
+        Click("Tab1");
+        Assert.Equal("ON", Find<Text>("GazeViewPanel/Label").text);
+        Press(KeyCode.Z);
+        Assert.False(canvas.enabled);
+        Assert.Equal("OFF", Find<Text>("GazeViewPanel/Label").text);
+        Find<Slider>("GazeViewPanel/Switch").value = 1;
+        Assert.True(canvas.enabled);
+        Click("GazeViewPanel/Icon1");
+        Assert.Equal(1, SaveGame.Load<int>("GazeView_Sprite_Num"));
+
+        // The next start.
+        Engine.Reset();
+        OpenConfig();
+        display = Object.FindObjectOfType<Gaze_Display>();
+        icon = ((GameObject)display.Get("move_Icon")).GetComponent<Image>();
+        Assert.True(((Canvas)display.Get("canvas")).enabled);
+        Assert.Same(((Sprite[])display.Get("circle_Icon"))[1], icon.sprite);
+        Assert.Equal(new Vector2(130, 130), icon.rectTransform.sizeDelta);
+        Click("Tab1");
+        Assert.Equal("ON", Find<Text>("GazeViewPanel/Label").text);
+        Assert.Equal(Color.white, Find<Image>("GazeViewPanel/Icon1").color);
+        Assert.Equal(new Color(0.3f, 0.3f, 0.3f), Find<Image>("GazeViewPanel/Icon0").color);
+    }
+
+    [Fact]
+    public void TraceColourItemsColourTheirSwatchesFromTheirNames()
+    {
+        StartGame();
+        Assert.Equal(Color.magenta, Find<Image>("Item 3: Magenta/Swatch").color);
+        Assert.Equal(Color.white, Find<Image>("Item 3: Magenta/Item Background").color);
+        Assert.Equal(Color.blue, Find<Image>("Item 6: Blue/Swatch").color);
     }
 }

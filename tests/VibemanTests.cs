@@ -15,7 +15,6 @@ public class VibemanTests : GameTest
     static readonly string DeviceSh = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/Vibeman/device.sh"));
     bool device;
     VibemanManager_20200826 manager;
-    Sprite b2 = new Sprite { name = "b2" };
 
     /// <summary>Starts or stops the stand-in device; start returns the port name it is listed as.</summary>
     string Device(string command)
@@ -25,30 +24,15 @@ public class VibemanTests : GameTest
         return device ? "/dev/" + Path.GetFileName(Directory.GetFiles(Path.Combine(Root, @"\\.\/dev"))[0]) : null;
     }
 
-    /// <summary>The device screen, with the fields the editor sets.</summary>
+    /// <summary>The title, whose config canvas holds the device panel; <paramref name="found"/> is the version an
+    /// earlier scan of this run found (the panel is then rebuilt without a scan).</summary>
     void Screen(string found = null)
     {
         foreach (var (f, v) in new[] { ("once_run", (object)(found != null)), ("vibeman_ver", found ?? "") })
             typeof(VibemanManager_20200826).GetField(f, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, v);
-        Load("Vibeman", () =>
-        {
-            var canvas = SceneKit.Canvas("VibemanCanvas").gameObject;
-            var state = GameObject.Prefab("VibemanState");
-            state.AddComponent<VibemanState>();
-            TextMeshProUGUI Text(string n) { return SceneKit.Obj(n, canvas, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>(); }
-            TMP_Dropdown Drop(string n) { return SceneKit.Obj(n, canvas, typeof(TMP_Dropdown)).GetComponent<TMP_Dropdown>(); }
-            manager = SceneKit.Obj("VibemanManager", canvas, typeof(VibemanManager_20200826)).GetComponent<VibemanManager_20200826>()
-                .Set("text_tmp", Text("Text")).Set("time_tmp", Text("Time")).Set("bata_tmp", Text("Beta"))
-                .Set("work_dropdown_tmp", Drop("WorkDropdown")).Set("com_dropdown_tmp", Drop("ComDropdown"))
-                .Set("dropdown_raycastimage", SceneKit.Obj("Raycast", canvas, typeof(Image)).GetComponent<Image>())
-                .Set("image", SceneKit.Obj("VibeImage", canvas, typeof(Image)).GetComponent<Image>())
-                .Set("b1_sprite", new Sprite { name = "b1" }).Set("b2_sprite", b2).Set("vibeman_states", state);
-            ((TMP_Dropdown)manager.Get("work_dropdown_tmp")).onValueChanged.AddListener(_ => manager.DropDownValueChange());
-            SceneKit.Button("Plus", canvas, () => manager.ChangeTimeValue(50));
-            SceneKit.Button("Minus", canvas, () => manager.ChangeTimeValue(-50));
-            SceneKit.Obj("Spinner", canvas, typeof(Image_Rotation));
-        });
-        Frames();
+        StartGame();
+        Click("MainUI/ConfigButton");
+        manager = UnityEngine.Object.FindObjectOfType<VibemanManager_20200826>();
     }
 
     T Field<T>(string name) { return (T)manager.Get(name); }
@@ -67,12 +51,12 @@ public class VibemanTests : GameTest
     {
         string port = Device("start");
         Screen();
-        var spinner = GameObject.Find("VibemanCanvas/Spinner").transform;
+        var spinner = GameObject.Find("VibemanPanel/Spinner").transform;
         Assert.NotEqual(0, spinner.eulerAngles.z);
         var work = Field<TMP_Dropdown>("work_dropdown_tmp");
         var image = Field<Image>("image");
         Until(() => image.sprite != null);
-        Assert.Same(b2, image.sprite);
+        Assert.Equal("b2", image.sprite.name);
         Assert.Equal(new[] { "β2 + 振動まくら", "β2 + スイッチ機器(任意時間)" }, Options(work));
         Assert.True(work.interactable);
         Assert.Equal(@"\\.\" + port, VibemanState.vibe_port.PortName);
@@ -85,9 +69,10 @@ public class VibemanTests : GameTest
         Frames();
         Assert.Equal(z, spinner.eulerAngles.z);
 
-        SceneManager.Load("Vibeman");
+        SceneManager.Load("Start");
         Frames();
-        Assert.Same(b2, Field<Image>("image").sprite);
+        manager = UnityEngine.Object.FindObjectOfType<VibemanManager_20200826>();
+        Assert.Equal("b2", Field<Image>("image").sprite.name);
         Assert.Equal(2, Field<TMP_Dropdown>("work_dropdown_tmp").options.Count);
         Assert.Single(UnityEngine.Object.FindObjectsOfType<VibemanState>());
 
@@ -128,22 +113,23 @@ public class VibemanTests : GameTest
         Assert.Equal(0, VibemanManager_20200826.dropdown_value);
         Assert.True(Field<Image>("dropdown_raycastimage").enabled);
 
-        Click("VibemanCanvas/Plus");
+        Click("VibemanPanel/Plus");
         Assert.Equal("250ms", time.text);
-        for (int i = 0; i < 6; i++) Click("VibemanCanvas/Minus");
+        for (int i = 0; i < 6; i++) Click("VibemanPanel/Minus");
         Assert.Equal("0ms", time.text);
     }
 
     [Fact]
     public void SpaceAndAGameTriggerSendTheModesCommandFromAnyScene()
     {
-        string port = Device("start");
+        Device("start");
         VibemanManager_20200826.dropdown_value = 0;
-        VibemanState.vibe_port = new SerialPort(@"\\.\" + port, 9600, Parity.None, 8, StopBits.One);
-        VibemanState.SelialPort_Open();
-        Load("Vibeman", () => SceneKit.Obj("VibemanState(Clone)", null, typeof(VibemanState)));
-        Frames();
-        Load("Fruits_catch", () => { });
+        Screen();
+        var image = Field<Image>("image");
+        Until(() => image.sprite != null);
+        Click("CloseButton");
+        Press(KeyCode.Alpha0);
+        Assert.Equal("Fruits_catch", SceneManager.GetActiveScene().name);
         Press(KeyCode.Space);
         Received("9");
 
