@@ -3,6 +3,7 @@
 //   <key>            press a key for one frame: x, m, t, p, esc, space, 0, 1, 2, left, ...
 //   click <object>   click the named object (as the pointer would)
 //   hover <object>   move the pointer onto the named object
+//   choose <dropdown> <n>  pick the dropdown's option n (0 first), as a click on its list's item would
 //   move <x> <y>     put the pointer at that screen position (on the real machine the eye-tracker helper moves it)
 //   wait <seconds>   let the game run
 //   show             print the scene, the enabled canvases, the texts and the dropdown captions
@@ -56,6 +57,14 @@ public static class Program
         string[] w = line.Split(new[] { ' ' }, 2);
         if (w[0] == "") return;
         if (w[0] == "show") { Show(); return; }
+        if (w[0] == "choose")
+        {
+            var a = w[1].Split(' ');
+            var dropdown = GameObject.Find(a[0])?.GetComponent<Selectable>();
+            if (dropdown == null) Console.WriteLine("no active object " + a[0]);
+            else dropdown.Set("value", int.Parse(a[1]));
+            return;
+        }
         if (w[0] == "move")
         {
             var xy = w[1].Split(' ');
