@@ -202,7 +202,8 @@ public static class StartScene
             Button("Mute", p, () => audio.MuteButton(i));
             return p;
         }
-        audio.Set("backbutton", Obj("Back", audio.gameObject)).Set("audiosettingbutton", Obj("Open", audio.gameObject)).Set("base_panel", Obj("Base", audio.gameObject))
+        audio.Set("backbutton", Button("Back", audio.gameObject, audio.BackButton_Push).gameObject)
+            .Set("audiosettingbutton", Button("Open", audio.gameObject, audio.AudioSettingButton_Push).gameObject).Set("base_panel", Obj("Base", audio.gameObject))
             .Set("volume_panels", new[] { Panel("BGM", 0), Panel("SE", 1) })
             .Set("aud_mixer", Mixer).Set("vol_images", Sprites("vol", 4)).Set("mix_name", new[] { "BGM", "SE" });
         var mute = Obj("MuteManager", mainUI);
@@ -241,13 +242,17 @@ public static class StartScene
         var state = GameObject.Prefab("VibemanState");
         state.AddComponent<VibemanState>();
         var work = Dropdown("WorkDropdown", vibe);
+        var com = Dropdown("ComDropdown", vibe);
         var manager = Obj("VibemanManager", vibe).AddComponent<VibemanManager_20200826>()
             .Set("text_tmp", Tmp("Text", vibe)).Set("time_tmp", Tmp("Time", vibe)).Set("bata_tmp", Tmp("Beta", vibe))
-            .Set("work_dropdown_tmp", work).Set("com_dropdown_tmp", Dropdown("ComDropdown", vibe))
+            .Set("work_dropdown_tmp", work).Set("com_dropdown_tmp", com)
             .Set("dropdown_raycastimage", Obj("Raycast", vibe, typeof(Image)).GetComponent<Image>())
             .Set("image", Obj("VibeImage", vibe, typeof(Image)).GetComponent<Image>())
             .Set("b1_sprite", new Sprite { name = "b1" }).Set("b2_sprite", new Sprite { name = "b2" }).Set("vibeman_states", state);
         work.onValueChanged.AddListener(_ => manager.DropDownValueChange());
+        com.captionText = Tmp("Caption", com.gameObject);
+        com.onValueChanged.AddListener(_ => manager.COMport_DropDownChange());
+        Button("Search", vibe, manager.VibeManSerch_Button);
         Button("Plus", vibe, () => manager.ChangeTimeValue(50));
         Button("Minus", vibe, () => manager.ChangeTimeValue(-50));
         Obj("Spinner", vibe, typeof(Image_Rotation));
