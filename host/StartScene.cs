@@ -55,12 +55,6 @@ public static class StartScene
         Button("DarknessButton", mainUI, select.Click_ExplorerDarkness);
         Button("ChoiceButton", mainUI, select.Click_Choice);
 
-        // The edit canvas of the title.
-        var edit = Canvas("EditCanvas");
-        var manager = Obj("GameManager", null, typeof(AudioSource));
-        manager.AddComponent<GameManager>().Set("Edit_Canvas", edit)
-            .Set("Edit_OpenButton", Button("EditOpenButton", mainUI)).Set("Edit_CloseButton", Button("EditCloseButton", edit.gameObject));
-
         // The licence dialog, over everything until it is accepted.
         var licence = Canvas("LicenceCanvas");
         Obj("Licence", licence.gameObject).AddComponent<LicenceAcseptManager>().Set("LicenceCanvas", licence)

@@ -117,12 +117,8 @@ public class StartSceneTests : GameTest
         Press(KeyCode.P);
         Assert.False(Shown("ShortcutCanvas"));
 
-        Click("MainUI/EditOpenButton");
-        Assert.True(Shown("EditCanvas"));
-
         Press(KeyCode.T);
         Frames();
-        Assert.False(Shown("EditCanvas"));
         Click("TitleLogo");
         Assert.Equal("Start", SceneManager.GetActiveScene().name);
 
