@@ -5,7 +5,6 @@ using System.Linq;
 using Choice;
 using TMPro;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine.Video;
 using Xunit;
