@@ -39,6 +39,7 @@ public static class ChoiceScenes
         Sound(Obj("SE"), "Select").gameObject.tag = "SEObject";
         var play = Canvas("PlayCanvas").gameObject;
         EyeButton(play);
+        // The title's keys: T back to the title, P the shortcut panel, Esc quits.
         Obj("TitleKeys").AddComponent<Title_key_command>()
             .Set("Decision_SE", se).Set("Shortcut_Canvas", Canvas("ShortcutCanvas")).Set("Option_Canvas", Canvas("ConfigCanvas", null, false));
 
