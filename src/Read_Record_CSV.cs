@@ -30,7 +30,7 @@ public class Read_Record_CSV : MonoBehaviour
     /// </summary>
     string Read_CSV()
     {
-        StreamReader reader = new StreamReader(PATH + "Ranking.csv");
+        using (StreamReader reader = new StreamReader(PATH + "Ranking.csv"))
         return reader.ReadToEnd();
     }
 }

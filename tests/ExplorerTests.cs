@@ -1,122 +1,73 @@
-// Issue 6: the explorer game (find the hidden targets): title, play, clear, rankings, built as its scenes would load.
-using System;
+// The explorer game (find the hidden targets): title, play, clear, rankings, through the program's own scenes.
 using System.IO;
 using System.Linq;
 using BayatGames.SaveGameFree;
 using Explorer;
 using TMPro;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
-using static SceneKit;
 using Object = UnityEngine.Object;
 
 public class ExplorerTests : GameTest
 {
     static readonly Vector3 Centre = new Vector3(960, 540);
-    static readonly Sprite Puyo = new Sprite { name = "Puyo" };
-    static AudioClip Clip(string n) { return new AudioClip { name = n, length = 1 }; }
     static bool Played(string obj, string clip, int times = 1) { return GameObject.Find(obj).GetComponent<AudioSource>().played.Count(c => c?.name == clip) == times; }
     static void Near(Vector3 a, Vector3 b) { Assert.True((a - b).magnitude < 1e-3f, a + " != " + b); }
     static string Active { get { return SceneManager.GetActiveScene().name; } }
     static T Comp<T>(string obj) where T : Component { return GameObject.Find(obj).GetComponent<T>(); }
-    static void Sounds() { Sound(Obj("ButtonSound"), "").gameObject.AddComponent<ButtonSound>().Set("DecisionSE", Clip("Decision")).Set("SelectSE", Clip("Select")); }
-    static T SetEnum<T>(T c, string field, string value)
-    {
-        var f = c.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-        f.SetValue(c, Enum.Parse(f.FieldType, value));
-        return c;
-    }
-    static GameObject Target(string name)
-    {
-        var t = GameObject.Prefab(name);
-        t.tag = "Target";
-        t.layer = LayerMask.NameToLayer("Target");
-        t.AddComponent<SphereCollider>();
-        t.AddComponent<TargetController>().Set("scall_Rate", 0.1f);
-        return t;
-    }
 
-    /// <summary>The play scene ("NomalMode"): camera rig, crosshair, targets, counter, clear canvas and heat map.</summary>
-    Explorer_GameManager Play(Action extra = null)
+    /// <summary>From the start's title into the explorer's normal mode, the pointer at the screen's centre.</summary>
+    Explorer_GameManager Play(string button = "ExplorerButton")
     {
-        foreach (var s in new[] { "Start", "Title" }) SceneManager.Register(s, () => { });
-        Load("NomalMode", () =>
-        {
-            Sounds();
-            var rig = Obj("CameraParent", null, typeof(CameraController));
-            var cam = Obj("Main Camera", rig, typeof(Camera), typeof(CameraController), typeof(rayManager));
-            cam.tag = "MainCamera";
-            var cross = Obj("Crosshair");
-            cam.GetComponent<rayManager>().Set("zyuuzi", cross);
-            Obj("GameManager").AddComponent<Explorer_GameManager>().Set("MainCamera", cam).Set("zyuzi", cross)
-                .Set("sensitivity_Text", Obj("Sensitivity", null, typeof(Text)).AddComponent<Sensitivity_Text>());
-            var image = Target("ImageTarget");
-            image.AddComponent<Load_Image>().Set("paste_Object", Obj("Quad", image, typeof(MeshRenderer)));
-            Obj("TargetSet").AddComponent<VisibleTargetSet>().Set("Hide_Count", 10).Set("targetObjects", new[] { Target("Puyo") }).Set("target_Yourimage", image);
-            var count = Obj("Count");
-            for (int i = 0; i < 10; i++) Obj("Icon" + i, count, typeof(Image));
-            count.AddComponent<CountMoniter>().Set("PuyoImage", Puyo);
-            Sound(Obj("SE"), "").gameObject.AddComponent<SoundAudio>().Set("DwellSE", Clip("Dwell")).Set("FoundSE", Clip("Found"));
-            Sound(Obj("BGMAudio"), "BGM").Play();
-            Obj("Back", null, typeof(Image)).AddComponent<Play_Button>().Decision_SE = Sound(Obj("Decision"), "Decision");
-
-            var clear = Canvas("ClearCanvas").gameObject;
-            var fire = GameObject.Prefab("FireWork");
-            fire.AddComponent<ParticleSystem>();
-            Sound(fire, "Bang");
-            fire.AddComponent<Burst>().Set("waiteTime", 0.5f);
-            foreach (var (name, type) in new[] { ("Restart", typeof(ReStart)), ("TitleButton", typeof(ClearTitleButton)), ("Exit", typeof(ClearExit)) })
-            {
-                var b = Obj(name, clear, typeof(Image));
-                b.AddComponent<ClearButtonDwell>().Set("slider", Obj("Slider", b, typeof(Slider)).GetComponent<Slider>());
-                b.AddComponent(type);
-            }
-            Sound(Obj("ClearManager"), "").gameObject.AddComponent<ClearManager>().Set("ClearCanvas", clear)
-                .Set("ClearTextObject", Obj("ClearText", clear, typeof(ClearText))).Set("ClearBGM", Clip("Clear"))
-                .Set("CameraParent", rig).Set("TargetCursor", cross).Set("FireWorks", new[] { fire, fire })
-                .Set("Result_Text", Obj("Result", clear, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>())
-                .Set("Ranking_Text", Obj("Ranking", clear, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>())
-                .Set("text_Delta_Time", Obj("Clock", null, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
-            Obj("GazeView").AddComponent<GazeView>().Set("hm_canvas", Obj("HM", null, typeof(Image))).Set("line_canvas", Obj("Line", null, typeof(Image)));
-            extra?.Invoke();
-        });
+        StartGame();
         Input.mousePosition = Centre;
+        Click("MainUI/" + button);
         Frames(3);
         return Object.FindObjectOfType<Explorer_GameManager>();
+    }
+
+    /// <summary>Turns the view with the pointer, as the player does, until the crosshair rests on <paramref name="target"/>.</summary>
+    static void Aim(GameObject target)
+    {
+        // Small steps: a big vertical one could tip the camera past the pitch limits, where it stays.
+        float Push(float o, float most) { return Mathf.Abs(o) < 8 ? 0 : Mathf.Sign(o) * Mathf.Clamp(Mathf.Abs(o), 40, most); }
+        for (int i = 0; i < 3000 && target != null; i++)
+        {
+            if (Physics.Raycast(Camera.main.ScreenPointToRay(Centre), out var hit) && hit.collider.gameObject == target) break;
+            var p = Camera.main.WorldToScreenPoint(target.transform.position);
+            var off = p.z <= 0 ? new Vector3(600, 0) : new Vector3(Push(p.x - Centre.x, 600), Push(p.y - Centre.y, 200));
+            Input.mousePosition = Centre + off;
+            Frames();
+        }
+        Input.mousePosition = Centre;
     }
 
     [Fact]
     public void TitleDwellSlidersLoadTheModesHiddenModeLoadsAndEscQuits()
     {
-        foreach (var s in new[] { "NomalMode", "DarknessMode", "HiddenMode_360" }) SceneManager.Register(s, () => { });
-        Load("Title", () =>
-        {
-            Sounds();
-            Obj("TitleManager").AddComponent<TitleManager>();
-            foreach (var mode in new[] { "NomalMode", "DarknessMode" })
-            {
-                var s = Obj(mode + "Slider", null, typeof(Slider));
-                SetEnum(s.AddComponent<DwellSlider>(), "mode", mode).Set("slider", s.GetComponent<Slider>());
-            }
-        });
-        Frames();
+        Play();
+        Assert.Equal("Explorer_NomalMode", Active);
         foreach (var mode in new[] { "DarknessMode", "NomalMode" })
         {
+            Press(KeyCode.Escape);
+            Assert.Equal("Title", Active);
+            Frames();
             Hover(GameObject.Find(mode + "Slider"));
             Seconds(1.4f);
             Assert.Equal("Title", Active);
             Seconds(0.2f);
             Assert.Equal(mode, Active);
-            SceneManager.Load("Title");
-            Frames();
         }
-        Object.FindObjectOfType<TitleManager>().GoHiddenMode_360();
-        Frames();
+        Press(KeyCode.Escape);
+        Click("Canvas/HiddenModeButton");
         Assert.Equal("HiddenMode_360", Active);
-        SceneManager.Load("Title");
+        Frames();
+        var ghosts = SceneManager.GetActiveScene().GetRootGameObjects().Where(g => g.name == "Ghost(Clone)").ToList();
+        Assert.Equal(10, ghosts.Select(g => g.transform.position).Distinct().Count());
+        Press(KeyCode.Escape);
+        Assert.Equal("Title", Active);
         Frames();
         Press(KeyCode.Escape);
         Assert.True(Application.quitting);
@@ -133,9 +84,11 @@ public class ExplorerTests : GameTest
 
         var dir = Directory.CreateDirectory(Path.Combine(Root, "YOUR_RESOURCES/TANSAKU")).FullName;
         File.WriteAllBytes(Path.Combine(dir, "mine.png"), new Texture2D(60, 80).EncodeToPNG());
-        SceneManager.Load("NomalMode");
-        Frames(3);
+        Press(KeyCode.Space);
+        Press(KeyCode.R);
+        Seconds(1.1f);
         targets = GameObject.FindGameObjectsWithTag("Target");
+        Assert.Equal(10, targets.Length);
         Assert.All(targets, t => Assert.Equal("ImageTarget(Clone)", t.name));
         var quad = targets[0].transform.Find("Quad");
         Assert.Equal(80, quad.GetComponent<Renderer>().material.mainTexture.height);
@@ -162,21 +115,28 @@ public class ExplorerTests : GameTest
     public void RestingTheCrosshairOnEachTargetFindsItAndFindingAllClears()
     {
         var gm = Play();
-        var rig = GameObject.Find("CameraParent").transform;
         var icons = GameObject.Find("Count").GetComponentsInChildren<Image>();
-        var targets = GameObject.FindGameObjectsWithTag("Target");
-        for (int i = 0; i < targets.Length; i++)
+        var first = GameObject.FindGameObjectsWithTag("Target")[0];
+        Aim(first);
+        var se = GameObject.Find("SE").GetComponent<AudioSource>().played;
+        int dwells = se.Count(c => c.name == "Dwell"); // the first pulse of this target, and of any crossed on the way
+        Seconds(1.2f);
+        Assert.Equal(10, gm.Target_Count);
+        Seconds(1.3f);
+        Assert.Equal(9, gm.Target_Count);
+        Assert.True(first == null);
+        Assert.Equal("Puyo", icons[0].sprite.name);
+        Assert.True(Played("SE", "Found"));
+        Assert.Equal(dwells + 5, se.Count(c => c.name == "Dwell"));
+        for (int tries = 0; tries < 20 && gm.Target_Count > 0; tries++)
         {
-            rig.rotation = Quaternion.LookRotation(targets[i].transform.position - rig.position);
-            Seconds(1.2f);
-            Assert.Equal(10 - i, gm.Target_Count);
-            Seconds(1.3f);
-            Assert.Equal(9 - i, gm.Target_Count);
-            Assert.True(targets[i] == null);
-            Assert.Same(Puyo, icons[i].sprite);
-            Assert.True(Played("SE", "Found", i + 1));
-            Assert.True(Played("SE", "Dwell", 6 * (i + 1)));
+            int left = gm.Target_Count;
+            Aim(GameObject.FindGameObjectsWithTag("Target")[0]);
+            for (int i = 0; i < 300 && gm.Target_Count == left; i++) Frames();
         }
+        Assert.Equal(0, gm.Target_Count);
+        Assert.All(icons, i => Assert.Equal("Puyo", i.sprite?.name));
+        Assert.True(Played("SE", "Found", 10));
         Assert.Contains(Debug.messages, m => m.StartsWith("Error") && m.Contains("NullReferenceException")); // the vibration write, with no device
         Frames();
         Assert.True(Object.FindObjectOfType<ClearManager>().Cleared);
@@ -194,8 +154,9 @@ public class ExplorerTests : GameTest
         for (int i = 0; i < 12; i++) Press(KeyCode.LeftArrow);
         Assert.Equal("sensitivity:1", Comp<Text>("Sensitivity").text);
         for (int i = 0; i < 16; i++) Press(KeyCode.RightArrow);
-        SceneManager.Load("NomalMode");
-        Frames();
+        Press(KeyCode.Space);
+        Press(KeyCode.R);
+        Seconds(1.1f);
         Assert.Equal("sensitivity:15", Comp<Text>("Sensitivity").text);
     }
 
@@ -224,9 +185,11 @@ public class ExplorerTests : GameTest
         Seconds(1);
         Assert.All(GameObject.Find("CameraParent").GetComponentsInChildren<Burst>(), b => Assert.Single(b.GetComponent<AudioSource>().played));
         Assert.Empty(Directory.GetFiles(Path.Combine(Root, "YOUR_RECORD"), "*.csv"));
+        Assert.Null(GameObject.Find("HeatMap/HM"));
         Seconds(3.5f);
         var log = Directory.GetFiles(Path.Combine(Root, "YOUR_RECORD"), "EyeMoT3D_Game04_*.csv").Single();
         Assert.Single(File.ReadAllLines(log), l => l == "#Date,TotalDistance,Stage");
+        Assert.NotNull(GameObject.Find("HeatMap/HM"));
     }
 
     [Fact]
@@ -235,20 +198,22 @@ public class ExplorerTests : GameTest
         var gm = Play();
         Press(KeyCode.Space);
         Frames();
-        Press(KeyCode.R);
-        Seconds(1.1f);
-        Assert.Equal("NomalMode", Active);
+        Hover(GameObject.Find("ClearCanvas/Restart"));
+        Seconds(2.4f);
+        Assert.Equal("Explorer_NomalMode", Active);
+        Assert.True(gm != null);
+        Seconds(0.2f);
         Assert.True(gm == null);
 
         Press(KeyCode.Space);
         Frames();
         Hover(GameObject.Find("ClearCanvas/TitleButton"));
         Seconds(2.4f);
-        Assert.Equal("NomalMode", Active);
+        Assert.Equal("Explorer_NomalMode", Active);
         Seconds(0.2f);
         Assert.Equal("Start", Active);
 
-        Play();
+        Click("MainUI/ExplorerButton");
         Press(KeyCode.Space);
         Frames();
         Press(KeyCode.E);
@@ -256,69 +221,41 @@ public class ExplorerTests : GameTest
     }
 
     [Fact]
-    public void DarknessLightWidensAndNarrowsBackAndHiddenModeSpawnsItsTargets()
+    public void DarknessLightWidensAndNarrowsBack()
     {
-        Load("DarknessMode", () =>
-        {
-            var spot = Obj("Spot", null, typeof(Light));
-            spot.GetComponent<Light>().spotAngle = 30;
-            Sound(spot, "");
-            spot.AddComponent(typeof(Explorer_GameManager).Assembly.GetType("Explorer.Right_Range"))
-                .Set("se_SizeUP", Clip("Up")).Set("se_SizeDown", Clip("Down")).Set("Alert", Clip("Alert")).Set("ScaleUpSize", 90f);
-        });
-        Frames();
-        var light = GameObject.Find("Spot").GetComponent<Light>();
+        Play("DarknessButton");
+        Assert.Equal("DarknessMode", Active);
+        var light = GameObject.Find("Spot Light").GetComponent<Light>();
         Press(KeyCode.L);
         Seconds(0.6f);
         Assert.Equal(90, light.spotAngle);
-        Assert.True(Played("Spot", "Up"));
-        Assert.True(Played("Spot", "Alert", 0));
+        Assert.True(Played("Spot Light", "SizeUp"));
+        Assert.True(Played("Spot Light", "Alert", 0));
         Seconds(1.5f);
-        Assert.True(Played("Spot", "Alert"));
+        Assert.True(Played("Spot Light", "Alert"));
         Assert.Equal(90, light.spotAngle);
         Seconds(1.6f);
         Assert.Equal(30, light.spotAngle);
-        Assert.True(Played("Spot", "Down"));
-
-        Load("HiddenMode_360", () => Obj("Set").AddComponent<HiddenTargetSet>().Set("targetObject", GameObject.Prefab("Ghost")));
-        Frames();
-        var ghosts = SceneManager.GetActiveScene().GetRootGameObjects().Where(g => g.name == "Ghost(Clone)").ToList();
-        Assert.Equal(10, ghosts.Select(g => g.transform.position).Distinct().Count());
+        Assert.True(Played("Spot Light", "SizeDown"));
     }
 
     [Fact]
     public void PauseTogglesTheHeatMapAndTheGazeButtonTogglesGazeThroughTheHelper()
     {
-        FromRepo("EyeMoTMouse");
-        Sprite play = new Sprite(), pause = new Sprite();
-        Load("DarknessMode", () =>
-        {
-            Obj("Main Camera", null, typeof(Camera));
-            var maps = Obj("HeatMaps");
-            maps.tag = "HeatMap";
-            Obj("GazeView").AddComponent<GazeView>().Set("hm_canvas", Obj("HM", maps, typeof(Image))).Set("line_canvas", Obj("Line", maps, typeof(Image)));
-            Obj("Pause", null, typeof(Image)).AddComponent<Pause>().Set("PlayImage", play).Set("PauseImage", pause);
-            var eye = Obj("EyeButton", null, typeof(Image), typeof(Button));
-            eye.tag = "exe_awake";
-            var se = Sound(Obj("SE"), "Decision");
-            Obj("Exe_Awake").AddComponent<Exe_Awake>().Set("Decision_SE", se);
-            Obj("Back").AddComponent<Play_Button>().Set("eyebutton", eye.GetComponent<Image>()).Decision_SE = se;
-            var b = Button("GazeButton", null);
-            b.onClick.AddListener(b.gameObject.AddComponent<GazeViewButton>().Click);
-        });
-        Frames();
+        Play();
         var gv = Object.FindObjectOfType<GazeView>();
         Click("Pause");
-        Assert.Same(play, Comp<Image>("Pause").sprite);
+        Assert.Equal("Play", Comp<Image>("Pause").sprite.name);
         Assert.Equal(1, gv.CountStop);
         Click("Pause");
-        Assert.Same(pause, Comp<Image>("Pause").sprite);
+        Assert.Equal("Pause", Comp<Image>("Pause").sprite.name);
         Assert.Equal(0, gv.CountStop);
-        Assert.Null(GameObject.Find("HeatMaps/HM"));
+        Assert.Null(GameObject.Find("HeatMap/HM"));
 
         Click("GazeButton");
         Assert.True(Exe_Awake.X_Push);
         Assert.Equal(new Color(1, 1, 1), Comp<Image>("GazeButton").color);
+        Assert.Equal(new Color(1, 1, 1), Comp<Image>("EyeButton").color);
         Click("GazeButton");
         Frames();
         Assert.False(Exe_Awake.X_Push);
@@ -332,97 +269,83 @@ public class ExplorerTests : GameTest
         File.WriteAllLines(Path.Combine(dir, "Ranking.csv"), new[] { "10.2", "9.8" });
         Directory.CreateDirectory(Path.Combine(Root, "YOUR_RECORD/Explorer_Ranking"));
         File.WriteAllLines(Path.Combine(Root, "YOUR_RECORD/Explorer_Ranking/Ranking.csv"), new[] { "1st 5.0", "2nd 6.0" });
-        Load("Ranking", () =>
-        {
-            Obj("Record").AddComponent<Write_Record_CSV>().Set("write_text", Obj("Now", null, typeof(Text)).GetComponent<Text>()).Set("read_text", Obj("Top", null, typeof(Text)).GetComponent<Text>());
-            Obj("Shown").AddComponent<Record_Ranking>().Set("rank_Text", Obj("Rank", null, typeof(Text)).GetComponent<Text>());
-        });
-        Frames();
-        Assert.Equal("1st 5.02nd 6.0", Comp<Text>("Rank").text);
+        Play();
         Seconds(2);
         Press(KeyCode.Space);
+        Assert.Equal("10.2\n9.8\n", Comp<Text>("RecordFile").text);
         Frames();
-        string time = Comp<Text>("Now").text.Substring("今回の記録".Length);
+        string time = Comp<Text>("Record").text.Substring("今回の記録".Length);
+        Assert.DoesNotContain(Debug.messages, m => m.Contains("IOException"));
         Assert.Equal("ランキング\n" + time + "\n9.8\n10.2\n", Comp<Text>("Top").text);
-        Load("File", () => Obj("File", null, typeof(Text)).AddComponent<Read_Record_CSV>());
-        Frames();
         Press(KeyCode.Space);
-        Assert.Equal("10.2\n9.8\n" + time + "\n", Comp<Text>("File").text);
+        Assert.Equal("10.2\n9.8\n" + time + "\n", Comp<Text>("RecordFile").text);
+
+        Press(KeyCode.Escape);
+        Assert.Equal("Title", Active);
+        Frames();
+        Assert.Equal("1st 5.02nd 6.0", Comp<Text>("RankText").text);
     }
 
     [Fact]
     public void RecordManagerLoadsTheLastTimeOfItsModeAndShowsAndSavesTheDifference()
     {
         SaveGame.Save("NomalMode_LastTime", 50f);
-        Load("NomalMode", () => Obj("Record").AddComponent<RecordManager>().Set("differenceText", Obj("Diff", null, typeof(Text)).GetComponent<Text>()));
+        StartGame();
+        SceneManager.Load("NomalMode"); // as the explorer's title loads it
         Frames();
         var rm = Object.FindObjectOfType<RecordManager>();
         Assert.Equal(50f, rm.last_time);
         rm.Differencial_Calculation(rm.last_time, 42.5f);
-        Assert.Equal("-7.5s", Comp<Text>("Diff").text);
+        Assert.Equal("-7.5s", Comp<Text>("Difference").text);
         Assert.Equal(42.5f, SaveGame.Load<float>("NomalMode_LastTime"));
         rm.Differencial_Calculation(42.5f, 44f);
-        Assert.Equal("+1.5s", Comp<Text>("Diff").text);
+        Assert.Equal("+1.5s", Comp<Text>("Difference").text);
         Assert.Equal(0f, SaveGame.Load<float>("DarknessMode_LastTime"));
     }
 
     [Fact]
-    public void HudArrowsYawCursorHintPlanetsMeteorFacingDragOutlineAndEscape()
+    public void HudArrowsYawCursorHintPlanetsMeteorFacingDragAndOutlineUnderThePointer()
     {
-        Material standard = new Material((Shader)null), push = new Material((Shader)null);
-        Play(() =>
-        {
-            foreach (var side in new[] { "LeftArrow", "RightArrow" })
-                SetEnum(Obj(side, null, typeof(MeshRenderer)).AddComponent<ArrowButton>(), "buttonType", side).Set("StandardMaterial", standard).Set("PuchMaterial", push);
-            Obj("Yaw", null, typeof(Text)).AddComponent<RotateText>().Set("cam", GameObject.Find("CameraParent"));
-            Obj("Hint", null, typeof(Text), typeof(ShortCutMoniter));
-            Obj("Planet").AddComponent<Planet>().Set("axis", Vector3.up).Set("speed", 90f);
-            var m = Obj("Meteor");
-            m.transform.position = new Vector3(10, 0, 0);
-            m.AddComponent<meteor>().Set("Camera", GameObject.Find("CameraParent")).Set("axis", Vector3.up).Set("angle", 1.5f);
-            Obj("Facing").transform.position = new Vector3(5, 0, 0);
-            GameObject.Find("Facing").AddComponent<TargetAngle>();
-            Obj("Panel", null, typeof(Image), typeof(DragAndDrop));
-            Obj("Outlined", null, typeof(SphereCollider), typeof(Explorer.Outline), typeof(OutLineController));
-        });
+        Play();
         Input.mousePosition = Centre + new Vector3(200, 0);
         Frames();
-        Assert.Same(push, Comp<Renderer>("RightArrow").material);
-        Assert.Same(standard, Comp<Renderer>("LeftArrow").material);
-        GameObject.Find("CameraParent").transform.localRotation = Quaternion.Euler(0, 90, 0);
+        Assert.Equal("Push", Comp<Renderer>("RightArrow").material.name);
+        Assert.Equal("Standard", Comp<Renderer>("LeftArrow").material.name);
         Input.mousePosition = Centre;
-        Frames(56);
-        Assert.Equal("90", Comp<Text>("Yaw").text);
-        Assert.Equal(90f, GameObject.Find("Planet").transform.localEulerAngles.y, 1);
-        Near(new Vector3(0, 0, -10), GameObject.Find("Meteor").transform.position);
-        Near(Vector3.right, GameObject.Find("Facing").transform.forward);
+        Frames();
+        float yaw = GameObject.Find("CameraParent").transform.localEulerAngles.y, spin = GameObject.Find("Planet").transform.localEulerAngles.y;
+        var rock = GameObject.Find("Meteor").transform.position;
+        Frames(60);
+        Assert.Equal(yaw.ToString("N0"), Comp<Text>("Yaw").text);
+        Assert.Equal(spin + 5, GameObject.Find("Planet").transform.localEulerAngles.y, 1);
+        Near(Quaternion.AngleAxis(6, Vector3.up) * rock, GameObject.Find("Meteor").transform.position);
+        Near(Vector3.forward, GameObject.Find("Sign").transform.forward);
 
-        Assert.Equal("DisPlayCursor : [M]", Comp<Text>("Hint").text);
+        Assert.Equal("DisPlayCursor : [M]", Comp<Text>("CursorHint").text);
         Press(KeyCode.M);
         Frames();
-        Assert.Equal("NoDisPlayCursor : [M]", Comp<Text>("Hint").text);
+        Assert.Equal("NoDisPlayCursor : [M]", Comp<Text>("CursorHint").text);
 
         var panel = GameObject.Find("Panel");
-        ExecuteEvents.Execute(panel, null, ExecuteEvents.pointerDownHandler);
+        UnityEngine.EventSystems.ExecuteEvents.Execute(panel, null, UnityEngine.EventSystems.ExecuteEvents.pointerDownHandler);
         Input.mousePosition = new Vector3(300, 200);
         Frames();
         Assert.Equal(new Vector3(300, 200), panel.transform.position);
-        ExecuteEvents.Execute(panel, null, ExecuteEvents.pointerUpHandler);
-        Frames();
+        UnityEngine.EventSystems.ExecuteEvents.Execute(panel, null, UnityEngine.EventSystems.ExecuteEvents.pointerUpHandler);
         Input.mousePosition = Centre;
-        Frames();
+        Frames(2);
         Assert.Equal(new Vector3(300, 200), panel.transform.position);
 
-        var outline = Comp<Explorer.Outline>("Outlined");
+        // A target under the pointer is outlined, until the pointer leaves it.
+        var target = GameObject.FindGameObjectsWithTag("Target").Where(t => Camera.main.WorldToScreenPoint(t.transform.position).z > 0)
+            .OrderBy(t => (Camera.main.WorldToScreenPoint(t.transform.position) - Centre).magnitude).First();
+        var outline = target.GetComponent<Explorer.Outline>();
         Assert.Equal(0, outline.OutlineWidth);
-        outline.SendMessage("OnMouseEnter");
-        Assert.Equal(10, outline.OutlineWidth);
-        outline.SendMessage("OnMouseExit");
-        Assert.Equal(0, outline.OutlineWidth);
-
-        Load("Ranking", () => Obj("Exit").AddComponent<SceneExit>());
+        Input.mousePosition = Camera.main.WorldToScreenPoint(target.transform.position);
         Frames();
-        Press(KeyCode.Escape);
-        Assert.Equal("Title", Active);
+        Assert.Equal(10, outline.OutlineWidth);
+        Input.mousePosition = new Vector3(0, 1080);
+        Frames();
+        Assert.Equal(0, outline.OutlineWidth);
     }
 }

@@ -45,7 +45,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (var g in AllObjects(true)) { g.destroyed = true; foreach (var c in g.components) c.destroyed = true; }
-            loading = false; deferred.Clear();
+            loading = false; deferred.Clear(); underMouse = null;
             destroyQueue.Clear(); invokes.Clear(); coroutines.Clear(); toStart.Clear(); started.Clear(); awoken.Clear();
             ddol = new Scene("DontDestroyOnLoad", -1);
             SceneManager.Reset();
@@ -307,6 +307,7 @@ namespace UnityEngine
             }
             afterStart = true;
             if (Time.timeScale > 0) foreach (var b in Live()) if (started.Contains(b)) Call(b, "FixedUpdate");
+            MouseMessages();
             foreach (var b in Live()) if (started.Contains(b)) Call(b, "Update");
             foreach (var i in invokes.Where(i => i.at <= Time.time).ToList())
             {
@@ -320,6 +321,19 @@ namespace UnityEngine
             context.Pump();
             Input.EndFrame();
             SceneManager.ProcessPending();
+        }
+        /// <summary>OnMouseEnter / OnMouseExit to the collider under the pointer: the first that a ray from the main
+        /// camera through Input.mousePosition meets, as Unity sends them before Update.</summary>
+        static Collider underMouse;
+        static void MouseMessages()
+        {
+            var cam = Camera.main;
+            var hit = default(RaycastHit);
+            var now = cam != null && Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit) ? hit.collider : null;
+            if (now == underMouse) return;
+            if (underMouse != null) underMouse.SendMessage("OnMouseExit", null, SendMessageOptions.DontRequireReceiver);
+            underMouse = now;
+            if (now != null) now.SendMessage("OnMouseEnter", null, SendMessageOptions.DontRequireReceiver);
         }
         /// <summary>Steps frames until <paramref name="seconds"/> of game time have passed.</summary>
         public static void Run(float seconds, float dt = 1f / 60f)
