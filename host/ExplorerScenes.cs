@@ -121,7 +121,7 @@ public static class ExplorerScenes
         Obj("RecordWriter").AddComponent<Write_Record_CSV>()
             .Set("write_text", Obj("Record", canvas, typeof(Text)).GetComponent<Text>()).Set("read_text", Obj("Top", canvas, typeof(Text)).GetComponent<Text>());
         Obj("RecordFile", canvas, typeof(Text)).AddComponent<Read_Record_CSV>();
-        Obj("Exe_Awake").AddComponent<Exe_Awake>().Set("Decision_SE", play.Decision_SE);
+        Obj("Exe_Awake").AddComponent<Exe_Awake>().Set("Decision_SE", play.Decision_SE).Set("CursorImage", new Texture2D(128, 128));
 
         // The clear: canvas, result and ranking, fireworks, the dwell buttons; then the heat map.
         var clear = Canvas("ClearCanvas").gameObject;

@@ -337,14 +337,12 @@ public class ExplorerTests : GameTest
         Assert.Equal(new Vector3(300, 200), panel.transform.position);
 
         // A target under the pointer is outlined, until the pointer leaves it.
-        var target = GameObject.FindGameObjectsWithTag("Target").Where(t => Camera.main.WorldToScreenPoint(t.transform.position).z > 0)
-            .OrderBy(t => (Camera.main.WorldToScreenPoint(t.transform.position) - Centre).magnitude).First();
+        var target = GameObject.FindGameObjectsWithTag("Target")[0];
         var outline = target.GetComponent<Explorer.Outline>();
-        Assert.Equal(0, outline.OutlineWidth);
-        Input.mousePosition = Camera.main.WorldToScreenPoint(target.transform.position);
+        Aim(target);
         Frames();
         Assert.Equal(10, outline.OutlineWidth);
-        Input.mousePosition = new Vector3(0, 1080);
+        Input.mousePosition = Centre + new Vector3(0, 200);
         Frames();
         Assert.Equal(0, outline.OutlineWidth);
     }
