@@ -46,6 +46,9 @@ public static class StartScene
             .Set("Decision_SE", se).Set("Shortcut_Canvas", shortcut).Set("Option_Canvas", config);
         Obj("TitleLogo", mainUI).AddComponent<Title_Return>();
 
+        // The language table the games' texts read.
+        Obj("Localize").AddComponent<Localize>();
+
         // Game selection.
         var select = Obj("GameSelect").AddComponent<Game_Select>().Set("Decision_SE", se);
         Button("FruitsButton", mainUI, select.Click_0);

@@ -67,11 +67,18 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
         public static Object FindObjectOfType(Type t) { return FindObjectsOfType(t).FirstOrDefault(); }
-        public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
-        public static Object[] FindObjectsOfType(Type t)
+        public static T[] FindObjectsOfType<T>() where T : Object { return Find(o => o is T).Cast<T>().ToArray(); }
+        public static Object[] FindObjectsOfType(Type t) { return Find(t.IsInstanceOfType).ToArray(); }
+        static List<Object> Find(Func<Object, bool> match)
         {
-            return Engine.AllObjects(false).SelectMany(g => new Object[] { g }.Concat(g.components))
-                .Where(o => t.IsInstanceOfType(o) && (o as GameObject ?? ((Component)o).gameObject).activeInHierarchy).ToArray();
+            var found = new List<Object>();
+            foreach (var g in Engine.AllObjects(false))
+            {
+                if (!g.activeInHierarchy) continue;
+                if (match(g)) found.Add(g);
+                foreach (var c in g.components) if (match(c)) found.Add(c);
+            }
+            return found;
         }
     }
 

@@ -57,9 +57,9 @@ namespace UnityEngine
 
         internal static IEnumerable<GameObject> AllObjects(bool withAssets)
         {
-            var roots = new[] { ddol }.Concat(SceneManager.loaded).SelectMany(s => s.roots).ToList();
-            return roots.SelectMany(r => r.transform.SelfAndDescendants()).Select(t => t.gameObject)
-                .Where(g => !g.destroyed).ToList();
+            var all = new List<GameObject>();
+            foreach (var r in new[] { ddol }.Concat(SceneManager.loaded).SelectMany(s => s.roots).ToList()) r.transform.Collect(all);
+            return all;
         }
 
         // ---- messages ----
@@ -307,6 +307,7 @@ namespace UnityEngine
             }
             afterStart = true;
             if (Time.timeScale > 0) foreach (var b in Live()) if (started.Contains(b)) Call(b, "FixedUpdate");
+            if (Time.timeScale > 0) Physics.Step(Time.deltaTime);
             foreach (var b in Live()) if (started.Contains(b)) Call(b, "Update");
             foreach (var i in invokes.Where(i => i.at <= Time.time).ToList())
             {

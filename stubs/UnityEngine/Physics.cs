@@ -1,5 +1,5 @@
 // Engine stand-in: colliders, rigidbodies and raycasts with plain geometry. The physics engine is not rebuilt:
-// bodies keep their velocities, and collision messages are delivered by whoever simulates a contact.
+// each fixed step bodies move by their velocities, and colliders whose bounds meet get the contact messages.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,6 +10,7 @@ namespace UnityEngine
     {
         bool on = true;
         public bool enabled { get { return on; } set { on = value; } }
+        public bool isTrigger { get; set; }
         public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
         public virtual Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
         /// <summary>Distance along the ray to this collider's shape, or null when it misses.</summary>
@@ -31,7 +32,7 @@ namespace UnityEngine
     {
         public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
-        public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.Scale(transform.lossyScale, size)); } }
+        public override Bounds bounds { get { var s = Vector3.Scale(transform.lossyScale, size); return new Bounds(transform.TransformPoint(center), new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z))); } }
     }
     public partial class SphereCollider : Collider
     {
@@ -72,8 +73,8 @@ namespace UnityEngine
     {
         public Collision(Collider c) { collider = c; }
         public Collider collider { get; }
-        public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
+        public GameObject gameObject { get { return rigidbody != null ? rigidbody.gameObject : collider.gameObject; } }
+        public Transform transform { get { return gameObject.transform; } }
         public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
     }
 
@@ -130,6 +131,44 @@ namespace UnityEngine
                     list.Add(new RaycastHit { collider = c, distance = d.Value, point = ray.GetPoint(d.Value) });
             }
             return list.OrderBy(h => h.distance).ToArray();
+        }
+
+        static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+        /// <summary>One fixed step: every body moves by its velocity (gravity added while useGravity is on); two
+        /// colliders, one with a body, whose bounds first meet get OnCollisionEnter, or OnTriggerEnter when one is
+        /// a trigger, and the Exit message when they part, on their objects and their bodies' objects.</summary>
+        internal static void Step(float dt)
+        {
+            foreach (var body in Object.FindObjectsOfType<Rigidbody>())
+            {
+                if (body.useGravity) body.velocity += gravity * dt;
+                body.position += body.velocity * dt;
+            }
+            var cs = Object.FindObjectsOfType<Collider>().Where(c => c.enabled).ToArray();
+            var now = new HashSet<(Collider, Collider)>();
+            for (int i = 0; i < cs.Length; i++)
+                for (int j = i + 1; j < cs.Length; j++)
+                {
+                    Rigidbody ra = cs[i].attachedRigidbody, rb = cs[j].attachedRigidbody;
+                    if (ra == rb) continue; // both static, or parts of one body
+                    Bounds a = cs[i].bounds, b = cs[j].bounds;
+                    if (Enumerable.Range(0, 3).All(k => a.min[k] < b.max[k] && b.min[k] < a.max[k])) now.Add((cs[i], cs[j]));
+                }
+            var ended = touching.Where(p => !now.Contains(p) && p.Item1 && p.Item2 && p.Item1.gameObject.activeInHierarchy && p.Item2.gameObject.activeInHierarchy).ToList();
+            var begun = now.Where(p => !touching.Contains(p)).ToList();
+            touching = now;
+            foreach (var p in begun) Contact(p, "Enter");
+            foreach (var p in ended) Contact(p, "Exit");
+        }
+        static void Contact((Collider, Collider) p, string phase)
+        {
+            bool trigger = p.Item1.isTrigger || p.Item2.isTrigger;
+            foreach (var (self, other) in new[] { p, (p.Item2, p.Item1) })
+            {
+                object arg = trigger ? (object)other : new Collision(other);
+                foreach (var go in new[] { self.gameObject, self.attachedRigidbody?.gameObject }.Where(g => g != null).Distinct().ToList())
+                    go.SendMessage((trigger ? "OnTrigger" : "OnCollision") + phase, arg);
+            }
         }
     }
 }

@@ -43,6 +43,11 @@ namespace UnityEngine
             foreach (var c in children) c.parentT = t;
             children.Clear();
         }
+        internal void Collect(List<GameObject> all)
+        {
+            if (!gameObject.destroyed) all.Add(gameObject);
+            for (int i = 0; i < children.Count; i++) children[i].Collect(all);
+        }
         internal IEnumerable<Transform> SelfAndDescendants()
         {
             yield return this;
