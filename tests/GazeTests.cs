@@ -1,4 +1,5 @@
-// Issue: gaze record and heat map, live gaze trace, gaze cursor, trace-colour items, screenshot.
+// Issue: gaze record and heat map, live gaze trace, gaze cursor, trace-colour items, screenshot; the record, the
+// trace and the screenshot in the fruit game reached from the start.
 using System.IO;
 using System.Linq;
 using BayatGames.SaveGameFree;
@@ -10,7 +11,13 @@ using D = System.Drawing;
 
 public class GazeTests : GameTest
 {
-    static void MainCamera() { Obj("Main Camera", null, typeof(Camera)).tag = "MainCamera"; }
+    /// <summary>Starts the program and picks the fruit game on the title with its key.</summary>
+    void PlayFruits()
+    {
+        FromRepo("src/StreamingAssets/Localize_TextFile.csv");
+        StartGame();
+        Press(KeyCode.Alpha0);
+    }
 
     static void NoCursorYet() { typeof(Gaze_Display).GetField("is_Exist", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false); }
 
@@ -27,29 +34,22 @@ public class GazeTests : GameTest
     [Fact]
     public void GazeViewRecordsWritesTheCsvAndShowsHeatMapAndLines()
     {
-        GazeView gv = null;
-        Load("Fruits_catch", () =>
-        {
-            MainCamera();
-            gv = Obj("GazeView", null, typeof(GazeView)).GetComponent<GazeView>();
-            gv.hm_canvas = Obj("HeatMapCanvas", null, typeof(Image));
-            gv.line_canvas = Obj("LineCanvas", null, typeof(Image));
-            gv.hm_canvas.SetActive(false);
-            gv.line_canvas.SetActive(false);
-        });
-        Game_Select.GameMode = 0; BackGround_Button.bgb = true; CatchObject_Button.tb = false; Size_Button.size = 2; Fruits_Count.stage_level = 2;
-        foreach (var p in new[] { new Vector3(100, 100), new Vector3(103, 104), new Vector3(104, 105) })
+        BackGround_Button.bgb = true; CatchObject_Button.tb = false; Size_Button.size = 2;
+        PlayFruits();
+        var gv = Object.FindObjectOfType<GazeView>();
+        foreach (var p in new[] { new Vector3(100, 100), new Vector3(103, 104) })
         {
             Input.mousePosition = p;
             Frames();
         }
-        gv.HeatMapCreating();
+        Input.mousePosition = new Vector3(104, 105);
+        Press(KeyCode.Space);
         Frames(6);
 
         string csv = Directory.GetFiles(Path.Combine(Root, "YOUR_RECORD"), "EyeMoT3D_Game04_*.csv").Single();
         string[] lines = File.ReadAllLines(csv);
         // Steps are truncated to whole pixels ((3,4) adds 5, (1,1) adds 1); the last sample is left out.
-        Assert.EndsWith(",6,3", lines[1]);
+        Assert.EndsWith(",6,1", lines[1]);
         Assert.Equal(new[] { "Fruit picking,On,Simple,Medium", "#Screen_X(px),Screen_Y(px),GazeDataCount", "1920,1080,2",
             "#GameTime(s),Gaze_X(px),Gaze_Y(px)", "0.017,100,100", "0.033,103,104" }, lines.Skip(3));
         string stem = csv.Substring(0, csv.Length - 4);
@@ -64,10 +64,11 @@ public class GazeTests : GameTest
         Assert.Equal(1, path.GetPixel(100, 100).a);
         Assert.Equal(0, path.GetPixel(100, 110).a);
 
-        // Recording stopped; Start begins a new one.
+        // Recording stopped; space again hides the images and begins a new one.
         Frames(2);
         Assert.Equal(3, GazeView.Eyepos_x.Count);
-        gv.Start();
+        Press(KeyCode.Space);
+        Assert.False(gv.hm_canvas.activeSelf || gv.line_canvas.activeSelf);
         Frames(2);
         Assert.Equal(2, GazeView.Eyepos_x.Count);
     }
@@ -97,22 +98,8 @@ public class GazeTests : GameTest
     {
         OptionManager.GazeTrace_Flag = true; OptionManager.GazeTrace_Time = 1;
         OptionManager.GazeTrace_Color = Color.magenta; OptionManager.GazeTrace_Width = 7;
-        GameObject canvas = null;
-        Load("Fruits_catch", () =>
-        {
-            MainCamera();
-            canvas = Canvas("GazeLineCanvas").gameObject;
-            var line = GameObject.Prefab("GazeLine");
-            line.AddComponent<Image>();
-            var pointer = GameObject.Prefab("GazePointer");
-            pointer.AddComponent<SpriteRenderer>();
-            Obj("GazeLink", null, typeof(GazeLinkLine_Create)).GetComponent<GazeLinkLine_Create>()
-                .Set("gazeLinkLineCanvas_Transform", canvas.transform).Set("gazeLinkLine_Obj", line).Set("gazePointer_Obj", pointer);
-            Obj("GazePoint", null, typeof(GazePointObjControler)).GetComponent<GazePointObjControler>().Set("controlTarget_Obj", Obj("Cursor"));
-            var keys = Obj("Keys", null, typeof(AudioSource), typeof(Play_key_command)).GetComponent<Play_key_command>();
-            keys.Decision_SE = keys.GetComponent<AudioSource>();
-            keys.PauseUI = Canvas("PauseCanvas");
-        });
+        PlayFruits();
+        var canvas = GameObject.Find("GazeLineCanvas");
         Input.mousePosition = new Vector3(100, 100);
         Seconds(0.6f);
         Input.mousePosition = new Vector3(400, 500);
@@ -220,20 +207,14 @@ public class GazeTests : GameTest
     [Fact]
     public void CWritesAScreenshotPlaysTheShutterAndFlashesIt()
     {
-        Capture capture = null;
-        Image shutter = null;
-        Load("Fruits_catch", () =>
-        {
-            var go = Obj("Capture", null, typeof(AudioSource));
-            shutter = Obj("Shutter", go, typeof(Image)).GetComponent<Image>();
-            shutter.enabled = false;
-            capture = go.AddComponent<Capture>().Set("Camera_Sound", new AudioClip { name = "shutter" }).Set("shutter_Image", shutter);
-        });
+        PlayFruits();
+        var capture = Object.FindObjectOfType<Capture>();
+        var shutter = GameObject.Find("Capture/ShutterCanvas/Shutter").GetComponent<Image>();
         Frames();
         Press(KeyCode.C);
         string shot = Directory.GetFiles(Path.Combine(Root, "YOUR_RECORD/ScreenShot"), "*.png").Single();
         using (var bmp = new D.Bitmap(shot)) Assert.Equal(new D.Size(Screen.width, Screen.height), bmp.Size);
-        Assert.Equal("shutter", capture.GetComponent<AudioSource>().played.Single().name);
+        Assert.Equal("Shutter", capture.GetComponent<AudioSource>().played.Single().name);
         Frames();
         Assert.True(shutter.enabled);
         Seconds(0.25f);
