@@ -67,16 +67,17 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
         public static Object FindObjectOfType(Type t) { return FindObjectsOfType(t).FirstOrDefault(); }
-        public static T[] FindObjectsOfType<T>() where T : Object { return Find(o => o is T).Cast<T>().ToArray(); }
+        public static T[] FindObjectsOfType<T>() where T : Object { return Find(typeof(T).IsInstanceOfType).Cast<T>().ToArray(); }
         public static Object[] FindObjectsOfType(Type t) { return Find(t.IsInstanceOfType).ToArray(); }
         static List<Object> Find(Func<Object, bool> match)
         {
             var found = new List<Object>();
             foreach (var g in Engine.AllObjects(false))
             {
-                if (!g.activeInHierarchy) continue;
+                int n = found.Count;
                 if (match(g)) found.Add(g);
                 foreach (var c in g.components) if (match(c)) found.Add(c);
+                if (found.Count > n && !g.activeInHierarchy) found.RemoveRange(n, found.Count - n);
             }
             return found;
         }
