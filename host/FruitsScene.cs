@@ -3,7 +3,6 @@
 using System.Linq;
 using TMPro;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using static SceneKit;
@@ -33,10 +32,9 @@ public static class FruitsScene
 
     public static void BuildPlay()
     {
-        Obj("EventSystem", null, typeof(EventSystem));
         // The camera looks at the play from 50 in front, so the catcher (the pointer 50 deep) moves where the items
         // fall (z 0), across x -11.7 to 11.7, over the items' x -10 to 9.
-        var mainCamera = Obj("Main Camera", null, typeof(Camera), typeof(AudioListener));
+        var mainCamera = Obj("Main Camera", null, typeof(Camera));
         mainCamera.tag = "MainCamera";
         mainCamera.transform.position = new Vector3(0, 5, -50);
         mainCamera.GetComponent<Camera>().fieldOfView = 15;
@@ -135,8 +133,7 @@ public static class FruitsScene
 
     public static void BuildFinish()
     {
-        Obj("EventSystem", null, typeof(EventSystem));
-        Obj("Main Camera", null, typeof(Camera), typeof(AudioListener)).tag = "MainCamera";
+        Obj("Main Camera", null, typeof(Camera)).tag = "MainCamera";
         var se = Sound(Obj("SE"), "Decision");
         var canvas = Canvas("Canvas").gameObject;
         Obj("EyeButton", canvas, typeof(Image), typeof(Button)).tag = "exe_awake";
