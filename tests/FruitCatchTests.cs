@@ -225,7 +225,7 @@ public class FruitCatchTests : GameTest
 
         // The first catch, more than 3 s in, sounds the horn.
         var horn = truck.GetComponent<Horn_script>().Horn_SE;
-        Play(i => true, () => Fruits_Count.miss < 5 || (int)fc.Get("Apple_num") + (int)fc.Get("Banana_num") + (int)fc.Get("Grape_num") > 0);
+        Play(i => true, () => Played(fc.Score_SE) || Played(fc.Failure_SE));
         Assert.Single(horn.played);
 
         CatchObject_Button.tb = false;
