@@ -126,6 +126,22 @@ public class SoundTests : GameTest
         Assert.Equal("mute2", MuteSprite());
         Assert.Equal(0f, SliderOf("SE").value);
 
+        // In a play scene the step works on the saved profiles.
+        SceneManager.Load("Finish");
+        Seconds(0.3f);
+        Press(KeyCode.B);
+        Frames(2);
+        Assert.Equal("mute3", MuteSprite());
+        Assert.Equal(new[] { -80f, -80f }, new[] { Mixer["BGM"], Mixer["SE"] });
+        Press(KeyCode.B);
+        Frames(2);
+        Assert.Equal("mute0", MuteSprite());
+        Assert.Equal(new[] { Db(80), Db(80) }, new[] { Mixer["BGM"], Mixer["SE"] });
+
+        BackToTitle();
+        Assert.Equal("mute0", MuteSprite());
+        Assert.Equal(new[] { 80f, 80f }, new[] { SliderOf("BGM").value, SliderOf("SE").value });
+
     }
 
     [Fact]
@@ -168,6 +184,21 @@ public class SoundTests : GameTest
         Dropdown(1).value = 0;
         Frames(2);
         Assert.Equal("Game1_default", ChooserPreview.played.Last().name);
+    }
+
+    [Fact]
+    public void SetBGM_PlaysTheChosenClipInFruitsCatchForTheGameMode()
+    {
+        Wav("a", 1);
+        Title(20);
+        Dropdown(1).value = 1;
+        Frames(2);
+        Click("CloseButton");
+        Press(KeyCode.Alpha0);
+        Assert.Equal("a", GameObject.Find("SetBGM").GetComponent<AudioSource>().played.Last().name);
+        BackToTitle();
+        Press(KeyCode.Alpha1);
+        Assert.Equal("Game2_default", GameObject.Find("SetBGM").GetComponent<AudioSource>().played.Last().name);
     }
 
     [Fact]
