@@ -19,8 +19,6 @@ public static class FruitsScene
 
     static Text Txt(string name, GameObject parent) { return Obj(name, parent, typeof(Text)).GetComponent<Text>(); }
     static Image Img(string name, GameObject parent) { return Obj(name, parent, typeof(Image)).GetComponent<Image>(); }
-    static TextMeshProUGUI Tmp(string name, GameObject parent) { return Obj(name, parent, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>(); }
-    static Sprite[] Sprites(string name, int n) { return Enumerable.Range(0, n).Select(i => new Sprite { name = name + i }).ToArray(); }
     static GameObject Prefab(string name, params System.Type[] components)
     {
         var p = GameObject.Prefab(name);

@@ -1,7 +1,9 @@
 // Helpers that build a scene's objects in code, as Unity would load them from a scene file (scenes are not
 // written): objects, components, and the serialized fields that the editor would have set.
 using System;
+using System.Linq;
 using System.Reflection;
+using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -67,4 +69,9 @@ public static class SceneKit
         c.enabled = enabled;
         return c;
     }
+
+    public static TextMeshProUGUI Tmp(string name, GameObject parent) { return Obj(name, parent, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>(); }
+
+    /// <summary>Blank sprites named <paramref name="name"/>0, 1, ... (the art is not here).</summary>
+    public static Sprite[] Sprites(string name, int n) { return Enumerable.Range(0, n).Select(i => new Sprite { name = name + i }).ToArray(); }
 }

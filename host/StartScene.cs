@@ -18,10 +18,8 @@ public static class StartScene
     /// <summary>The game's audio mixer asset, with its exposed "BGM" and "SE" volumes.</summary>
     public static readonly AudioMixer Mixer = new AudioMixer();
 
-    static TextMeshProUGUI Tmp(string name, GameObject parent) { return Obj(name, parent, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>(); }
     static Slider Slider(string name, GameObject parent) { return Obj(name, parent, typeof(Slider)).GetComponent<Slider>(); }
     static TMP_Dropdown Dropdown(string name, GameObject parent) { return Obj(name, parent, typeof(TMP_Dropdown)).GetComponent<TMP_Dropdown>(); }
-    static Sprite[] Sprites(string name, int n) { return Enumerable.Range(0, n).Select(i => new Sprite { name = name + i }).ToArray(); }
 
     public static void Build()
     {
@@ -223,7 +221,7 @@ public static class StartScene
         // The gaze cursor, and its panel on the second option tab.
         var display = Obj("GazeDisplay");
         var gazeCanvas = Canvas("GazeCanvas", display);
-        display.AddComponent<Gaze_Display>().Set("circle_Icon", new[] { Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero), Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero) })
+        display.AddComponent<Gaze_Display>().Set("circle_Icon", Sprites("GazeIcon", 2))
             .Set("move_Icon", Obj("Icon", gazeCanvas.gameObject, typeof(Image))).Set("canvas", gazeCanvas);
         var gazePanel = Obj("GazeViewPanel", panels[1]);
         gazePanel.AddComponent<GazeViewPropaty>().Set("Enable_Swich", Slider("Switch", gazePanel))
