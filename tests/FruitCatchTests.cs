@@ -301,7 +301,7 @@ public class FruitCatchTests : GameTest
         Assert.Equal("Finish !", gt.finishText.text);
         Seconds(4.2f);
         Assert.True(gaze.hm_canvas.activeSelf && gaze.line_canvas.activeSelf);
-        Assert.DoesNotContain(Debug.messages, m => m.StartsWith("Exception"));
+        Assert.DoesNotContain(Debug.messages, m => m.StartsWith("Exception: ")); // thrown by a script, not the device scan's own log
 
         Until(() => Scene() == "Finish", 10.1f);
         Frames();

@@ -38,11 +38,12 @@ public abstract class GameTest : IDisposable
     protected void StartGame(bool accept = true)
     {
         FromRepo("EyeMoTMouse");
-        // The licence file's path and the gaze cursor's first-copy flag are statics set at the first start of the
-        // process: this test's start is a new one.
+        // The licence file's path, the gaze cursor's first-copy flag and the gaze point are statics set at the first
+        // start of the process: this test's start is a new one.
         typeof(LicenceAcseptManager).GetField("LicencePath", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
             .SetValue(null, Application.streamingAssetsPath + "\\LicenceAccept.txt");
         typeof(Gaze_Display).GetField("is_Exist", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+        Exe_Awake.Eyes_X = Exe_Awake.Eyes_Y = 0;
         Program.RegisterScenes();
         SceneManager.Load("Start");
         Frames();
