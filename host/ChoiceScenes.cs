@@ -18,7 +18,6 @@ public static class ChoiceScenes
         SceneManager.Register("EndScene", End);
     }
 
-    static T Add<T>(string name, GameObject parent = null) where T : Component { return Obj(name, parent, typeof(T)).GetComponent<T>(); }
     static Dropdown Drop(string name, GameObject parent)
     {
         var d = Add<Dropdown>(name, parent);
@@ -27,7 +26,6 @@ public static class ChoiceScenes
         return d;
     }
     static Sprite Icon(string name) { return Sprite.Create(new Texture2D(1, 1) { name = name }, new Rect(0, 0, 1, 1), Vector2.zero); }
-    static void EyeButton(GameObject parent) { Obj("EyeButton", parent, typeof(Image), typeof(Button)).tag = "exe_awake"; }
 
     // Built in the order the scripts must start in: the editor (its Save_Process_Class loads the set file
     // that the play reads), the play-set choice, the card helpers, the play.
@@ -170,8 +168,7 @@ public static class ChoiceScenes
             .Set("HideQuestion_Button", hide).Set("gazeView_Object", gaze);
 
         // The record screen: one row per question (capture, right card, caption, mark, answers, time).
-        var row = GameObject.Prefab("Row");
-        row.AddComponent<RectTransform>();
+        var row = Prefab("Row", typeof(RectTransform));
         foreach (var part in new[] { typeof(RawImage), typeof(RawImage), typeof(TextMeshProUGUI), typeof(Image), typeof(TextMeshProUGUI), typeof(TextMeshProUGUI) })
             Obj(part.Name, row, part);
         var records = Canvas("RecordCanvas", null, false);

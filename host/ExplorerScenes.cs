@@ -34,7 +34,7 @@ public static class ExplorerScenes
         Obj("EventSystem", null, typeof(EventSystem));
         if (sounds) Sound(Obj("ButtonSound"), "").gameObject.AddComponent<ButtonSound>().Set("DecisionSE", Clip("Decision")).Set("SelectSE", Clip("Select"));
         var canvas = Canvas("Canvas").gameObject;
-        Obj("EyeButton", canvas, typeof(Image), typeof(Button)).tag = "exe_awake";
+        EyeButton(canvas);
         return canvas;
     }
 
@@ -49,7 +49,7 @@ public static class ExplorerScenes
             slider.AddComponent<DwellSlider>().Mode("mode", mode).Set("slider", slider.GetComponent<Slider>());
         }
         Button("HiddenModeButton", canvas, title.GoHiddenMode_360);
-        Obj("Ranking").AddComponent<Record_Ranking>().Set("rank_Text", Obj("RankText", canvas, typeof(Text)).GetComponent<Text>());
+        Obj("Ranking").AddComponent<Record_Ranking>().Set("rank_Text", Add<Text>("RankText", canvas));
     }
 
     static GameObject Target(string name)
@@ -117,9 +117,9 @@ public static class ExplorerScenes
         sign.AddComponent<TargetAngle>();
         Obj("Panel", canvas, typeof(Image), typeof(DragAndDrop));
         Obj("SceneExit").AddComponent<SceneExit>();
-        Obj("RecordManager").AddComponent<RecordManager>().Set("differenceText", Obj("Difference", canvas, typeof(Text)).GetComponent<Text>());
+        Obj("RecordManager").AddComponent<RecordManager>().Set("differenceText", Add<Text>("Difference", canvas));
         Obj("RecordWriter").AddComponent<Write_Record_CSV>()
-            .Set("write_text", Obj("Record", canvas, typeof(Text)).GetComponent<Text>()).Set("read_text", Obj("Top", canvas, typeof(Text)).GetComponent<Text>());
+            .Set("write_text", Add<Text>("Record", canvas)).Set("read_text", Add<Text>("Top", canvas));
         Obj("RecordFile", canvas, typeof(Text)).AddComponent<Read_Record_CSV>();
         Obj("Exe_Awake").AddComponent<Exe_Awake>().Set("Decision_SE", play.Decision_SE).Set("CursorImage", new Texture2D(128, 128));
 
@@ -132,15 +132,15 @@ public static class ExplorerScenes
         foreach (var (name, type) in new[] { ("Restart", typeof(ReStart)), ("TitleButton", typeof(ClearTitleButton)), ("Exit", typeof(ClearExit)) })
         {
             var b = Obj(name, clear, typeof(Image));
-            b.AddComponent<ClearButtonDwell>().Set("slider", Obj("Slider", b, typeof(Slider)).GetComponent<Slider>());
+            b.AddComponent<ClearButtonDwell>().Set("slider", Add<Slider>("Slider", b));
             b.AddComponent(type);
         }
         Sound(Obj("ClearManager"), "").gameObject.AddComponent<ClearManager>().Set("ClearCanvas", clear)
             .Set("ClearTextObject", Obj("ClearText", clear, typeof(ClearText))).Set("ClearBGM", Clip("Clear"))
             .Set("CameraParent", rig).Set("TargetCursor", cross).Set("FireWorks", new[] { fire, fire })
-            .Set("Result_Text", Obj("Result", clear, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>())
-            .Set("Ranking_Text", Obj("Ranking", clear, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>())
-            .Set("text_Delta_Time", Obj("Clock", canvas, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
+            .Set("Result_Text", Add<TextMeshProUGUI>("Result", clear))
+            .Set("Ranking_Text", Add<TextMeshProUGUI>("Ranking", clear))
+            .Set("text_Delta_Time", Add<TextMeshProUGUI>("Clock", canvas));
         var maps = Obj("HeatMap", canvas);
         maps.tag = "HeatMap";
         var hm = Obj("HM", maps, typeof(Image));
@@ -155,8 +155,7 @@ public static class ExplorerScenes
     {
         Common(false);
         Obj("Main Camera", null, typeof(Camera), typeof(AudioListener)).tag = "MainCamera";
-        var ghost = GameObject.Prefab("Ghost");
-        ghost.AddComponent<SphereCollider>();
+        var ghost = Prefab("Ghost", typeof(SphereCollider));
         Obj("TargetSet").AddComponent<HiddenTargetSet>().Set("targetObject", ghost);
         Obj("SceneExit").AddComponent<SceneExit>();
     }

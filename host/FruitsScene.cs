@@ -17,14 +17,6 @@ public static class FruitsScene
 
     static readonly string[] Numbers = { "One", "Two", "Three", "Four", "Five", "Six", "Seven", "Eight", "Nine" };
 
-    static Text Txt(string name, GameObject parent) { return Obj(name, parent, typeof(Text)).GetComponent<Text>(); }
-    static Image Img(string name, GameObject parent) { return Obj(name, parent, typeof(Image)).GetComponent<Image>(); }
-    static GameObject Prefab(string name, params System.Type[] components)
-    {
-        var p = GameObject.Prefab(name);
-        foreach (var t in components) p.AddComponent(t);
-        return p;
-    }
     /// <summary>A falling item: its ball, its body and the script that drops it.</summary>
     static GameObject Item(string name) { return Prefab(name, typeof(SphereCollider), typeof(Rigidbody), typeof(Fall)); }
 
@@ -38,13 +30,12 @@ public static class FruitsScene
         mainCamera.GetComponent<Camera>().fieldOfView = 15;
         var se = Sound(Obj("SE"), "Decision");
         var canvas = Canvas("Canvas").gameObject;
-        var eye = Obj("EyeButton", canvas, typeof(Image), typeof(Button));
-        eye.tag = "exe_awake";
+        var eye = EyeButton(canvas);
         Obj("Exe_Awake").AddComponent<Exe_Awake>().Set("Decision_SE", se).Set("CursorImage", new Texture2D(128, 128));
 
         // The round: countdown, timer and finish texts, their sounds, and what falls.
         var gt = Obj("Game_Text", canvas).AddComponent<Game_Text>();
-        foreach (var n in new[] { "countdownText", "time_text", "finishText", "EyeMoT_timeText" }) gt.Set(n, Txt(n, canvas));
+        foreach (var n in new[] { "countdownText", "time_text", "finishText", "EyeMoT_timeText" }) gt.Set(n, Add<Text>(n, canvas));
         foreach (var n in new[] { "count_SE", "count_last_SE", "Finish_SE" }) gt.Set(n, Sound(Obj(n, gt.gameObject), n));
         foreach (var n in new[] { "Apple", "Banana", "Grape", "Stone", "Insect", "Leaf" }) gt.Set(n + "prefab", Item(n));
         for (int i = 0; i < 9; i++) gt.Set("Number" + (i + 1) + "prefab", Item(Numbers[i]));
@@ -74,22 +65,22 @@ public static class FruitsScene
         var lives = Obj("Lives", canvas);
         var marks = Obj("Stages", canvas);
         fc.Set("RuleUI", ruleUI).Set("StageUI", stageUI).Set("CountUI", countUI).Set("HintUI", hintUI)
-            .Set("stage_Text", Txt("stage_Text", stageUI)).Set("next", Tmp("Text_Start", stageUI))
+            .Set("stage_Text", Add<Text>("stage_Text", stageUI)).Set("next", Add<TextMeshProUGUI>("Text_Start", stageUI))
             .Set("StageCanvas", Canvas("StageCanvas", stageUI)).Set("CountCanvas", Canvas("CountCanvas", countUI))
-            .Set("clear_text", Txt("clear_text", canvas)).Set("img", Img("Flash", canvas)).Set("Box", Img("Box", countUI))
+            .Set("clear_text", Add<Text>("clear_text", canvas)).Set("img", Add<Image>("Flash", canvas)).Set("Box", Add<Image>("Box", countUI))
             .Set("text_Array", Obj("Text_Array", countUI))
-            .Set("stage", Enumerable.Range(1, 9).Select(i => Img("Stage" + i, marks)).ToArray())
-            .Set("hint", Enumerable.Range(1, 3).Select(i => Img("Hint" + i, hintUI)).ToArray())
-            .Set("hint2", Enumerable.Range(1, 3).Select(i => Img("Hint2_" + i, hintUI)).ToArray())
+            .Set("stage", Enumerable.Range(1, 9).Select(i => Add<Image>("Stage" + i, marks)).ToArray())
+            .Set("hint", Enumerable.Range(1, 3).Select(i => Add<Image>("Hint" + i, hintUI)).ToArray())
+            .Set("hint2", Enumerable.Range(1, 3).Select(i => Add<Image>("Hint2_" + i, hintUI)).ToArray())
             .Set("truck", Enumerable.Range(1, 5).Select(i => Obj("Life" + i, lives, typeof(Image))).ToArray())
             .Set("sprite", Sprites("Fruit", 3)).Set("Effect", Prefab("Effect")).Set("Level_Up_Effect", Prefab("Level_Up_Effect"))
             .Set("Prefab_ImageNumbers", Numbers.Select(n => Prefab("Image" + n, typeof(Image), typeof(ImageNumberController))).ToArray())
             .Set("Decision_SE", se);
         foreach (var n in new[] { "Apple_count_Text", "Banana_count_Text", "Grape_count_Text", "total_num_text", "fruits_text1", "fruits_text2", "fruits_text3" })
-            fc.Set(n, Txt(n, countUI));
-        foreach (var n in new[] { "Apple_full_Text", "Banana_full_Text", "Grape_full_Text" }) fc.Set(n, Txt(n, hintUI));
-        foreach (var n in new[] { "fruits_Image1", "fruits_Image2", "fruits_Image3" }) fc.Set(n, Img(n, countUI));
-        for (int i = 1; i <= 9; i++) fc.Set("num_Image" + i, Img("num_Image" + i, countUI));
+            fc.Set(n, Add<Text>(n, countUI));
+        foreach (var n in new[] { "Apple_full_Text", "Banana_full_Text", "Grape_full_Text" }) fc.Set(n, Add<Text>(n, hintUI));
+        foreach (var n in new[] { "fruits_Image1", "fruits_Image2", "fruits_Image3" }) fc.Set(n, Add<Image>(n, countUI));
+        for (int i = 1; i <= 9; i++) fc.Set("num_Image" + i, Add<Image>("num_Image" + i, countUI));
         foreach (var n in new[] { "Score_SE", "Level_Up_SE", "Failure_SE" }) fc.Set(n, Sound(Obj(n, catcher), n));
 
         // The rules (one panel per mode), then the stage panel: → or their buttons.
@@ -108,7 +99,7 @@ public static class FruitsScene
         Button("BackButton", canvas, play.Back_click);
         Button("EndButton", canvas, play.End_Click);
         Button("CloseButton", pause.gameObject, play.Close_click);
-        MuteButton(canvas);
+        MuteButton(canvas, Sound(Obj("Select_SE"), "Select"));
 
         // The gaze: its record with the heat-map and line images, the live trace, the gaze cursor; the screenshot.
         var gazeCanvas = Canvas("GazeViewCanvas").gameObject;
@@ -121,7 +112,7 @@ public static class FruitsScene
         display.AddComponent<Gaze_Display>().Set("circle_Icon", Sprites("GazeIcon", 2))
             .Set("move_Icon", Obj("Icon", cursor.gameObject, typeof(Image))).Set("canvas", cursor);
         var capture = Obj("Capture", null, typeof(AudioSource));
-        var shutter = Img("Shutter", Canvas("ShutterCanvas", capture).gameObject);
+        var shutter = Add<Image>("Shutter", Canvas("ShutterCanvas", capture).gameObject);
         shutter.enabled = false;
         capture.AddComponent<Capture>().Set("Camera_Sound", new AudioClip { name = "Shutter", length = 1 }).Set("shutter_Image", shutter);
 
@@ -134,36 +125,24 @@ public static class FruitsScene
         Obj("Main Camera", null, typeof(Camera)).tag = "MainCamera";
         var se = Sound(Obj("SE"), "Decision");
         var canvas = Canvas("Canvas").gameObject;
-        Obj("EyeButton", canvas, typeof(Image), typeof(Button)).tag = "exe_awake";
+        EyeButton(canvas);
 
         // Time, stage, then the buttons, the applause and the music.
         var end = Obj("End_Button").AddComponent<End_Button>().Set("Decision_SE", se);
-        Obj("Game_Score").AddComponent<Game_Score>().Set("Gamescore_text", Tmp("Score", canvas)).Set("level_text", Tmp("Stage", canvas))
+        Obj("Game_Score").AddComponent<Game_Score>().Set("Gamescore_text", Add<TextMeshProUGUI>("Score", canvas)).Set("level_text", Add<TextMeshProUGUI>("Stage", canvas))
             .Set("retry", Button("RetryButton", canvas, end.Restart_Click).gameObject).Set("title", Button("TitleButton", canvas, end.Tite_Click).gameObject)
             .Set("end", Button("EndButton", canvas, end.End_Click).gameObject)
             .Set("Finish_BGM", Sound(Obj("Finish_BGM"), "Finish")).Set("Don_SE", Sound(Obj("Don_SE"), "Don"))
             .Set("Clap_SE", Sound(Obj("Clap_SE"), "Clap")).Set("Decision_SE", se);
         Obj("End_key_command").AddComponent<End_key_command>().Set("Decision_SE", se);
-        MuteButton(canvas);
+        MuteButton(canvas, Sound(Obj("Select_SE"), "Select"));
         GazeTrace();
-    }
-
-    /// <summary>The mute button (B): none, BGM, SE, both.</summary>
-    static void MuteButton(GameObject canvas)
-    {
-        var go = Obj("MuteManager", canvas);
-        go.AddComponent<BGM_SE_MuteManagement>().Set("selectSE", Sound(go, "Select"))
-            .Set("muteState_Button", Button("MuteButton", go)).Set("muteState_Sprite", Sprites("mute", 4));
     }
 
     /// <summary>The live gaze trace (G): lines on their canvas between the pointer's places.</summary>
     static void GazeTrace()
     {
-        var lines = Canvas("GazeLineCanvas").gameObject;
-        var line = Prefab("GazeLine", typeof(Image));
-        var pointer = Prefab("GazePointer", typeof(SpriteRenderer));
-        Obj("GazeLinkLine_Create").AddComponent<GazeLinkLine_Create>()
-            .Set("gazeLinkLineCanvas_Transform", lines.transform).Set("gazeLinkLine_Obj", line).Set("gazePointer_Obj", pointer);
+        GazeLines();
         Obj("GazePointObjControler").AddComponent<GazePointObjControler>().Set("controlTarget_Obj", Obj("GazePoint"));
     }
 }

@@ -3,7 +3,6 @@
 using System;
 using System.Linq;
 using System.Reflection;
-using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -70,7 +69,39 @@ public static class SceneKit
         return c;
     }
 
-    public static TextMeshProUGUI Tmp(string name, GameObject parent) { return Obj(name, parent, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>(); }
+    /// <summary>A new object with one component, returned.</summary>
+    public static T Add<T>(string name, GameObject parent = null) where T : Component { return Obj(name, parent, typeof(T)).GetComponent<T>(); }
+
+    /// <summary>A prefab asset (not in the scene) with the components named.</summary>
+    public static GameObject Prefab(string name, params Type[] components)
+    {
+        var p = GameObject.Prefab(name);
+        foreach (var t in components) p.AddComponent(t);
+        return p;
+    }
+
+    /// <summary>The eye button that the gaze helper (Exe_Awake) looks up by its tag in every scene.</summary>
+    public static GameObject EyeButton(GameObject parent)
+    {
+        var eye = Obj("EyeButton", parent, typeof(Image), typeof(Button));
+        eye.tag = "exe_awake";
+        return eye;
+    }
+
+    /// <summary>The live gaze trace (G): lines drawn on their canvas between the pointer's places.</summary>
+    public static void GazeLines()
+    {
+        Obj("GazeLinkLine_Create").AddComponent<GazeLinkLine_Create>().Set("gazeLinkLineCanvas_Transform", Canvas("GazeLineCanvas").transform)
+            .Set("gazeLinkLine_Obj", Prefab("GazeLine", typeof(Image))).Set("gazePointer_Obj", Prefab("GazePointer", typeof(SpriteRenderer)));
+    }
+
+    /// <summary>The mute button (B): none, BGM, SE, both.</summary>
+    public static void MuteButton(GameObject parent, AudioSource select)
+    {
+        var go = Obj("MuteManager", parent);
+        go.AddComponent<BGM_SE_MuteManagement>().Set("selectSE", select)
+            .Set("muteState_Button", Button("MuteButton", go)).Set("muteState_Sprite", Sprites("mute", 4));
+    }
 
     /// <summary>Blank sprites named <paramref name="name"/>0, 1, ... (the art is not here).</summary>
     public static Sprite[] Sprites(string name, int n) { return Enumerable.Range(0, n).Select(i => new Sprite { name = name + i }).ToArray(); }

@@ -18,8 +18,6 @@ public static class StartScene
     /// <summary>The game's audio mixer asset, with its exposed "BGM" and "SE" volumes.</summary>
     public static readonly AudioMixer Mixer = new AudioMixer();
 
-    static Slider Slider(string name, GameObject parent) { return Obj(name, parent, typeof(Slider)).GetComponent<Slider>(); }
-    static TMP_Dropdown Dropdown(string name, GameObject parent) { return Obj(name, parent, typeof(TMP_Dropdown)).GetComponent<TMP_Dropdown>(); }
 
     public static void Build()
     {
@@ -32,8 +30,7 @@ public static class StartScene
         // The gaze helper and the eye button it colours in every scene.
         var canvas = Canvas("Canvas").gameObject;
         var mainUI = Obj("MainUI", canvas);
-        var eye = Obj("EyeButton", mainUI, typeof(Image), typeof(Button));
-        eye.tag = "exe_awake";
+        var eye = EyeButton(mainUI);
         Obj("Exe_Awake").AddComponent<Exe_Awake>().Set("Decision_SE", se).Set("CursorImage", new Texture2D(128, 128));
 
         // Title: credits, config, end, and the shortcut panel.
@@ -55,11 +52,11 @@ public static class StartScene
         Obj("TitleKeys").AddComponent<Title_key_command>()
             .Set("Decision_SE", se).Set("Shortcut_Canvas", shortcut).Set("Option_Canvas", config);
         Obj("TitleLogo", mainUI).AddComponent<Title_Return>();
-        Tmp("StartText", mainUI).gameObject.AddComponent<Translation>().Set("key", "START");
+        Add<TextMeshProUGUI>("StartText", mainUI).gameObject.AddComponent<Translation>().Set("key", "START");
         Obj("TimeLabel", mainUI, typeof(Text)).AddComponent<Translation_Text>().Set("key", "TIME");
 
         // The title's backgrounds, which fade into each other, and its stage, where fruits fall and the player walks.
-        var backgrounds = new[] { Obj("Bg0", canvas, typeof(RawImage)).GetComponent<RawImage>(), Obj("Bg1", canvas, typeof(RawImage)).GetComponent<RawImage>() };
+        var backgrounds = new[] { Add<RawImage>("Bg0", canvas), Add<RawImage>("Bg1", canvas) };
         foreach (var b in backgrounds) b.color = new Color(1, 1, 1, 0);
         Obj("TitleCanvas").AddComponent<TitleCanvasManager>().Set("background", backgrounds);
         var stage = Obj("Stage");
@@ -93,18 +90,15 @@ public static class StartScene
 
         // Gaze-trace options: the settings file, its tabs and controls, and the default button with its dialog.
         Obj("Settings").AddComponent<SettingRepository>();
-        var line = GameObject.Prefab("GazeLine"); line.AddComponent<Image>();
-        var pointer = GameObject.Prefab("GazePointer"); pointer.AddComponent<SpriteRenderer>();
-        Obj("GazeLines").AddComponent<GazeLinkLine_Create>().Set("gazeLinkLineCanvas_Transform", Canvas("GazeLineCanvas").transform)
-            .Set("gazeLinkLine_Obj", line).Set("gazePointer_Obj", pointer);
+        GazeLines();
         var dialog = Obj("Dialog", config);
         Button("No", dialog); Button("Yes", dialog);
-        var enable = Slider("Enable", config);
+        var enable = Add<Slider>("Enable", config);
         var esm = enable.gameObject.AddComponent<EnableSlider_Management>().Set("enable_Slider", enable)
-            .Set("enable_Txt", Tmp("EnableText", enable.gameObject)).Set("this_Setting", SettingRepository.GeneralSetting.GazeTraceEnable);
+            .Set("enable_Txt", Add<TextMeshProUGUI>("EnableText", enable.gameObject)).Set("this_Setting", SettingRepository.GeneralSetting.GazeTraceEnable);
         enable.onValueChanged.AddListener(v => esm.Slider_ValueChange());
-        var colour = Dropdown("Colour", config);
-        colour.captionImage = Obj("Caption", colour.gameObject, typeof(Image)).GetComponent<Image>();
+        var colour = Add<TMP_Dropdown>("Colour", config);
+        colour.captionImage = Add<Image>("Caption", colour.gameObject);
         // The colour list's items, each with its background and swatch.
         var list = Obj("Dropdown List", colour.gameObject);
         foreach (var (c, i) in new[] { "Black", "Red", "Yellow", "Magenta", "Green", "Cyan", "Blue", "White" }.Select((c, i) => (c, i)))
@@ -120,9 +114,9 @@ public static class StartScene
             .Set("OptionTab_Panel", panels)
             .Set("defalt_Button", Button("Default", config)).Set("defalt_dialog_Panel", dialog)
             .Set("gazeTraceColor_Dropdown", colour).Set("gazeTraceEnable_Slider", enable)
-            .Set("gazeTraceTime_Slider", Slider("Time", config)).Set("gazeTraceTime_Text", Tmp("TimeText", config))
+            .Set("gazeTraceTime_Slider", Add<Slider>("Time", config)).Set("gazeTraceTime_Text", Add<TextMeshProUGUI>("TimeText", config))
             .Set("gazeTraceTime_Btn", new[] { Button("TimeMinus", config), Button("TimePlus", config) })
-            .Set("gazeTraceWidth_Slider", Slider("Width", config)).Set("gazeTraceWidth_Text", Tmp("WidthText", config))
+            .Set("gazeTraceWidth_Slider", Add<Slider>("Width", config)).Set("gazeTraceWidth_Text", Add<TextMeshProUGUI>("WidthText", config))
             .Set("gazeTraceWidth_Btn", new[] { Button("WidthMinus", config), Button("WidthPlus", config) });
         GameObject.Find("TitleKeys").GetComponent<Title_key_command>().Set("_OM", om);
         var mode = Obj("Mode", config).AddComponent<Change_OptionMode>().Set("Panel_GameOption", Obj("GamePanel", config)).Set("Panel_ImagesOption", Obj("ImagesPanel", config));
@@ -132,8 +126,8 @@ public static class StartScene
         // Dwell time.
         var dwell = Obj("Dwell", config, typeof(AudioSource));
         dwell.AddComponent<DwellTimeClass>().Set("UpButton", Button("Up", dwell)).Set("DownButton", Button("Down", dwell))
-            .Set("slider", Slider("Slider", dwell)).Set("Textbox_Dwelltime", Obj("Box", dwell, typeof(TMP_InputField)).GetComponent<TMP_InputField>())
-            .Set("Text_DwellTime", Tmp("Shown", dwell));
+            .Set("slider", Add<Slider>("Slider", dwell)).Set("Textbox_Dwelltime", Add<TMP_InputField>("Box", dwell))
+            .Set("Text_DwellTime", Add<TextMeshProUGUI>("Shown", dwell));
 
         // Size, background and catch-object choices; the title's stage shows the background chosen.
         Image Img(Button b) { return b.GetComponent<Image>(); }
@@ -149,7 +143,7 @@ public static class StartScene
         stage.AddComponent<BackGround>().Set("Back", Obj("Back", stage)).Set("Cube", Obj("Cube", stage));
 
         // Language.
-        Obj("Localize").AddComponent<Localize>().Set("font_Asset", new TMP_FontAsset()).Set("dropdown", Dropdown("Language", config));
+        Obj("Localize").AddComponent<Localize>().Set("font_Asset", new TMP_FontAsset()).Set("dropdown", Add<TMP_Dropdown>("Language", config));
 
         // The shortcut menu and the pause panel's buttons.
         Sound(shortcut.gameObject, "Close");
@@ -174,7 +168,7 @@ public static class StartScene
         foreach (var name in new[] { "FruitsButton", "NumberButton", "OrderButton", "ExplorerButton", "DarknessButton", "ChoiceButton" })
         {
             var b = GameObject.Find("MainUI/" + name);
-            b.AddComponent<DwellButton>().Set("slider", Slider("Bar", b));
+            b.AddComponent<DwellButton>().Set("slider", Add<Slider>("Bar", b));
         }
 
         // Sound: the volume panel with its mixer, the mute button, the BGM on/off button and the BGM chooser.
@@ -182,12 +176,12 @@ public static class StartScene
         GameObject Panel(string n, int i)
         {
             var p = Obj(n + "Panel", audio.gameObject, typeof(Image));
-            Tmp("Label", p);
-            var s = Slider("Slider", p);
+            Add<TextMeshProUGUI>("Label", p);
+            var s = Add<Slider>("Slider", p);
             s.onValueChanged.AddListener(v => audio.ValueChange(i));
             s.maxValue = 100;
             s.value = 80;
-            Tmp("Value", p);
+            Add<TextMeshProUGUI>("Value", p);
             Obj("Icon", p, typeof(Image));
             Button("Down", p, () => audio.ValueDown_Button(i));
             Button("Up", p, () => audio.ValueUp_Button(i));
@@ -198,9 +192,7 @@ public static class StartScene
             .Set("audiosettingbutton", Button("Open", audio.gameObject, audio.AudioSettingButton_Push).gameObject).Set("base_panel", Obj("Base", audio.gameObject))
             .Set("volume_panels", new[] { Panel("BGM", 0), Panel("SE", 1) })
             .Set("aud_mixer", Mixer).Set("vol_images", Sprites("vol", 4)).Set("mix_name", new[] { "BGM", "SE" });
-        var mute = Obj("MuteManager", mainUI);
-        mute.AddComponent<BGM_SE_MuteManagement>().Set("selectSE", select)
-            .Set("muteState_Button", Button("MuteButton", mute)).Set("muteState_Sprite", Sprites("mute", 4));
+        MuteButton(mainUI, select);
         var music = Sound(Obj("TitleBGM"), "title");
         var bgmButton = Obj("BGMButton", mainUI, typeof(Image), typeof(Button_BGM)).GetComponent<Button_BGM>();
         bgmButton.Set("BGMbutton", bgmButton.GetComponent<Image>());
@@ -208,9 +200,9 @@ public static class StartScene
         bgmButton.Decision_SE = se;
         bgmButton.gameObject.AddComponent<Button>().onClick.AddListener(bgmButton.OnClick);
         var bgmItem = GameObject.Prefab("BGMItem");
-        Tmp("Label", bgmItem);
-        var entry = Dropdown("Dropdown", bgmItem);
-        entry.captionText = Tmp("Caption", entry.gameObject);
+        Add<TextMeshProUGUI>("Label", bgmItem);
+        var entry = Add<TMP_Dropdown>("Dropdown", bgmItem);
+        entry.captionText = Add<TextMeshProUGUI>("Caption", entry.gameObject);
         var chooser = Obj("BGMChooser", config);
         string[] entries = { "Title", "Game1", "Game2", "Game3" };
         chooser.AddComponent<Selected_BGM>().Set("sceneBGMEntry", entries)
@@ -224,25 +216,24 @@ public static class StartScene
         display.AddComponent<Gaze_Display>().Set("circle_Icon", Sprites("GazeIcon", 2))
             .Set("move_Icon", Obj("Icon", gazeCanvas.gameObject, typeof(Image))).Set("canvas", gazeCanvas);
         var gazePanel = Obj("GazeViewPanel", panels[1]);
-        gazePanel.AddComponent<GazeViewPropaty>().Set("Enable_Swich", Slider("Switch", gazePanel))
-            .Set("enable_Text", Obj("Label", gazePanel, typeof(Text)).GetComponent<Text>())
-            .Set("backGround", Obj("Back", gazePanel, typeof(Image)).GetComponent<Image>())
+        gazePanel.AddComponent<GazeViewPropaty>().Set("Enable_Swich", Add<Slider>("Switch", gazePanel))
+            .Set("enable_Text", Add<Text>("Label", gazePanel))
+            .Set("backGround", Add<Image>("Back", gazePanel))
             .Set("IconButton", new[] { Button("Icon0", gazePanel), Button("Icon1", gazePanel) });
 
         // The vibration device: the scan of the serial ports, the work mode and the pulse time.
         var vibe = Obj("VibemanPanel", config);
-        var state = GameObject.Prefab("VibemanState");
-        state.AddComponent<VibemanState>();
-        var work = Dropdown("WorkDropdown", vibe);
-        var com = Dropdown("ComDropdown", vibe);
+        var state = Prefab("VibemanState", typeof(VibemanState));
+        var work = Add<TMP_Dropdown>("WorkDropdown", vibe);
+        var com = Add<TMP_Dropdown>("ComDropdown", vibe);
         var manager = Obj("VibemanManager", vibe).AddComponent<VibemanManager_20200826>()
-            .Set("text_tmp", Tmp("Text", vibe)).Set("time_tmp", Tmp("Time", vibe)).Set("bata_tmp", Tmp("Beta", vibe))
+            .Set("text_tmp", Add<TextMeshProUGUI>("Text", vibe)).Set("time_tmp", Add<TextMeshProUGUI>("Time", vibe)).Set("bata_tmp", Add<TextMeshProUGUI>("Beta", vibe))
             .Set("work_dropdown_tmp", work).Set("com_dropdown_tmp", com)
-            .Set("dropdown_raycastimage", Obj("Raycast", vibe, typeof(Image)).GetComponent<Image>())
-            .Set("image", Obj("VibeImage", vibe, typeof(Image)).GetComponent<Image>())
+            .Set("dropdown_raycastimage", Add<Image>("Raycast", vibe))
+            .Set("image", Add<Image>("VibeImage", vibe))
             .Set("b1_sprite", new Sprite { name = "b1" }).Set("b2_sprite", new Sprite { name = "b2" }).Set("vibeman_states", state);
         work.onValueChanged.AddListener(_ => manager.DropDownValueChange());
-        com.captionText = Tmp("Caption", com.gameObject);
+        com.captionText = Add<TextMeshProUGUI>("Caption", com.gameObject);
         com.onValueChanged.AddListener(_ => manager.COMport_DropDownChange());
         Button("Search", vibe, manager.VibeManSerch_Button);
         Button("Plus", vibe, () => manager.ChangeTimeValue(50));
