@@ -4,9 +4,12 @@
 //   click <object>   click the named object (as the pointer would)
 //   hover <object>   move the pointer onto the named object
 //   choose <dropdown> <n>  pick the dropdown's option n (0 first), as a click on its list's item would
+//   type <field> <text>    type the text into the input field and end the edit, as Enter would
 //   move <x> <y>     put the pointer at that screen position (on the real machine the eye-tracker helper moves it)
 //   wait <seconds>   let the game run
 //   show             print the scene, the enabled canvases, the texts and the dropdown captions
+// An object is named by its path, as GameObject.Find takes it; "<path>#<n>" is the n-th (0 first) of the active
+// objects that share that path.
 // The end of standard input quits the game.
 using System;
 using System.Collections.Concurrent;
@@ -60,9 +63,21 @@ public static class Program
         if (w[0] == "choose")
         {
             var a = w[1].Split(' ');
-            var dropdown = GameObject.Find(a[0])?.GetComponent<Selectable>();
+            var dropdown = Find(a[0])?.GetComponent<Selectable>();
             if (dropdown == null) Console.WriteLine("no active object " + a[0]);
             else dropdown.Set("value", int.Parse(a[1]));
+            return;
+        }
+        if (w[0] == "type")
+        {
+            var a = w[1].Split(new[] { ' ' }, 2);
+            string text = a.Length > 1 ? a[1] : "";
+            var go = Find(a[0]);
+            var field = go?.GetComponent<InputField>();
+            var tmp = go?.GetComponent<TMPro.TMP_InputField>();
+            if (field != null) { field.text = text; field.onEndEdit.Invoke(text); }
+            else if (tmp != null) { tmp.text = text; tmp.onEndEdit.Invoke(text); }
+            else Console.WriteLine("no active input field " + a[0]);
             return;
         }
         if (w[0] == "move")
@@ -74,7 +89,7 @@ public static class Program
         if (w[0] == "wait") { Engine.Run(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture)); return; }
         if (w[0] == "click" || w[0] == "hover")
         {
-            var go = GameObject.Find(w.Length > 1 ? w[1] : "");
+            var go = Find(w.Length > 1 ? w[1] : "");
             if (go == null) { Console.WriteLine("no active object " + (w.Length > 1 ? w[1] : "")); return; }
             if (w[0] == "click") ExecuteEvents.Execute(go, null, ExecuteEvents.pointerClickHandler);
             else ExecuteEvents.Execute(go, null, ExecuteEvents.pointerEnterHandler);
@@ -83,6 +98,20 @@ public static class Program
         string key = w[0] == "esc" ? "escape" : w[0];
         try { Input.Press(Input.KeyOf(key)); }
         catch (Exception) { Console.WriteLine("unknown command " + line); }
+    }
+
+    /// <summary>The active object at <paramref name="path"/>, as GameObject.Find takes it; "path#n" is the n-th (0 first)
+    /// of those that share the path.</summary>
+    static GameObject Find(string path)
+    {
+        var at = path.Split('#');
+        var names = at[0].TrimStart('/').Split('/');
+        bool At(Transform t)
+        {
+            for (int i = names.Length - 1; i >= 0; i--, t = t.parent) if (t == null || t.name != names[i]) return false;
+            return !at[0].StartsWith("/") || t == null;
+        }
+        return UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => At(g.transform)).ElementAtOrDefault(at.Length > 1 ? int.Parse(at[1]) : 0);
     }
 
     static void Show()

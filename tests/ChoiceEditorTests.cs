@@ -222,6 +222,10 @@ public class ChoiceEditorTests : GameTest
         Assert.Contains("Question Text,Which one?", Q(0, 1));
         Assert.Equal("Which one?", Shown("Question"));
         Assert.Equal(Color.yellow, Panel(1).GetComponent<Image>().color);
+        Reenter();
+        Click("EditOpenButton");
+        Assert.Equal("apple", Panel(0).Textbox[2].text);
+        Assert.Equal("Which one?", Panel(1).Question_Textbox.text);
     }
 
     [Fact]
