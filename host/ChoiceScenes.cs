@@ -116,6 +116,7 @@ public static class ChoiceScenes
             texts[q].onEndEdit.AddListener(s => m.Decision_Question_Text(k));
         }
         m.Set("CARD_dropdown", cards).Set("Question_DropDown", questions).Set("Save_Dropdown", save).Set("Question_TextBox", texts);
+        save.onValueChanged.AddListener(v => m.Set_SaveFolderNum());
         var picker = Drop("Picker", legacy);
         var pick = picker.gameObject.AddComponent<LoadImage>().Set("CARD_Num", 1).Set("rawImage", Add<RawImage>("PickerImage", legacy));
         picker.onValueChanged.AddListener(v => pick.OnSelected());

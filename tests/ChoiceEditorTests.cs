@@ -21,7 +21,8 @@ public class ChoiceEditorTests : GameTest
         typeof(Save_Process_Class).GetProperty("this_Setnumber").SetValue(null, 0);
         media = Path.Combine(Root, "YOUR_RESOURCES/Selection/");
         Directory.CreateDirectory(media);
-        Directory.CreateDirectory(Path.Combine(Root, "YOUR_RESOURCES/SaveData"));
+        FromRepo("YOUR_RESOURCES/SaveData/SaveFile0.csv");
+        FromRepo("YOUR_RESOURCES/SaveData/SaveFile1.csv");
         Picture("a.png", 4, 2, D.Color.Red, D.Imaging.ImageFormat.Png);
         Picture("b.jpg", 2, 4, D.Color.Lime, D.Imaging.ImageFormat.Jpeg);
         Picture("c.bmp", 3, 3, D.Color.Blue, D.Imaging.ImageFormat.Bmp);
@@ -299,15 +300,14 @@ public class ChoiceEditorTests : GameTest
     }
 
     [Fact]
-    public void LegacyFourChoiceEditorLoadsChangesAndSavesItsFile()
+    public void LegacyFourChoiceEditorLoadsChangesAndSavesTheChosenSetsFile()
     {
-        string file = "YOUR_RESOURCES/SaveData/SaveFile0.csv";
-        File.WriteAllLines(Path.Combine(Root, file), Enumerable.Repeat("a.png,a.png,a.png,a.png,b.jpg,TRUE,FALSE,FALSE,FALSE,NULL", 10));
+        string file = "YOUR_RESOURCES/SaveData/SaveFile1.csv", first = Read("YOUR_RESOURCES/SaveData/SaveFile0.csv");
         Editor();
-        Assert.Equal("a.png", Drop("LegacyEditor/Card13").captionText.text);
-        Assert.Equal("b.jpg", Drop("LegacyEditor/QuestionCard3").captionText.text);
+        Assert.Equal("blank.bmp", Drop("LegacyEditor/Card13").captionText.text);
         Assert.Equal("", GameObject.Find("LegacyEditor/Text3").GetComponent<InputField>().text);
 
+        Drop("LegacyEditor/SaveTo").value = 1;
         Drop("LegacyEditor/Card13").value = 2;
         Drop("LegacyEditor/QuestionCard3").value = 2;
         Edit(GameObject.Find("LegacyEditor/Text3").GetComponent<InputField>(), "Q4");
@@ -316,26 +316,35 @@ public class ChoiceEditorTests : GameTest
         Assert.EndsWith("/c.bmp", row[1]);
         Assert.EndsWith("/c.bmp", row[4]);
         Assert.Equal(new[] { "TRUE", "FALSE", "TRUE", "FALSE", "Q4" }, row.Skip(5));
+        Assert.Equal(first, Read("YOUR_RESOURCES/SaveData/SaveFile0.csv"));
         Reenter();
+        Assert.Equal("blank.bmp", Drop("LegacyEditor/Card13").captionText.text);
+        Drop("LegacyEditor/SaveTo").value = 1;
+        Frames();
         Assert.Equal("c.bmp", Drop("LegacyEditor/Card13").captionText.text);
-        Assert.Equal("Q4", GameObject.Find("LegacyEditor/Text3").GetComponent<InputField>().text);
+        Assert.Equal("c.bmp", Drop("LegacyEditor/QuestionCard3").captionText.text);
         Assert.True(Object.FindObjectOfType<Choice_Manager>().Is_Right[3][2]);
     }
 
     [Fact]
-    public void LegacyPickerShowsTheSavedCardThenTheChosenOne()
+    public void WithTheShippedFilesAQuizStartThrowsNothing_TheLegacyPickerShowsTheSavedCardThenTheChosenOne()
     {
-        Directory.CreateDirectory(Path.Combine(Root, "src/Savedata"));
-        File.WriteAllText(Path.Combine(Root, "src/Savedata/SaveFile0.txt"), "old/a.png,old/c.bmp\n");
-        Editor();
+        FromRepo("src/Savedata/SaveFile0.txt");
+        FromRepo("YOUR_RESOURCES/Selection/blank.bmp");
+        StartGame();
+        Debug.messages.Clear();
+        Click("MainUI/ChoiceButton");
+        Frames();
+        Assert.DoesNotContain(Debug.messages, m => m.StartsWith("Exception: "));
+        Click("EditOpenButton");
         var drop = Drop("LegacyEditor/Picker");
         var image = GameObject.Find("LegacyEditor/PickerImage").GetComponent<RawImage>();
-        Assert.Equal(new[] { "a.png", "b.jpg", "c.bmp" }, drop.options.Select(o => o.text));
-        Assert.Equal(new Color32(0, 0, 255, 255), Px(image.texture, 0, 0));
+        Assert.Equal(new[] { "a.png", "b.jpg", "blank.bmp", "c.bmp" }, drop.options.Select(o => o.text).OrderBy(t => t));
+        Assert.Equal(1, image.texture.width);
         drop.value = 1;
         Frames();
         Assert.Equal(4, image.texture.height);
-        Assert.Equal("c.bmp", drop.captionText.text);
+        Assert.Equal("blank.bmp", drop.captionText.text);
     }
 
     [Fact]

@@ -43,8 +43,7 @@ namespace Choice{
                     Loaddata_Selective[i][k] = Convert.ToBoolean(line_Selectable_datas[k]);
                 }
             }
-            //0番目に表示対象にあたる問題の情報を入れておく
-            Set_Property(0);
+            // Question 0's flags are pushed by SetImage_PlayScene's first Set_Question, once its cards are set up.
         }
 
         // Update is called once per frame
