@@ -61,6 +61,8 @@ public class Play_key_command : MonoBehaviour
             {                            //gamepazeUI表示
                 Time.timeScale = 0f;//ゲームプレイ止める
                 PauseUI.enabled = true;
+                // The panel's Close button deactivates its object, so it is activated again here.
+                PauseUI.gameObject.SetActive(true);
             }
             else
             {

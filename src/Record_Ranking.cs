@@ -7,7 +7,7 @@ public class Record_Ranking : MonoBehaviour
     [SerializeField]
     private Text rank_Text;
 
-    const string app_path = "/../YOUR_RECORD/Explorer_Ranking";
+    const string app_path = "/../YOUR_RECORD/TANSAKU";
     string[] rank_str;
 
     // Start is called before the first frame update
@@ -37,8 +37,8 @@ public class Record_Ranking : MonoBehaviour
         string sts = null;
         for (int i = 0; i < rank_str.Length; i++)
         {
-            // ReadAllLines strips line endings, so lines are joined with no separator.
-            sts = sts + rank_str[i];
+            // ReadAllLines strips line endings, so each record is shown on a line of its own.
+            sts = sts + rank_str[i] + "\n";
         }
         rank_Text.text = sts;
     }

@@ -267,8 +267,6 @@ public class ExplorerTests : GameTest
     {
         var dir = Directory.CreateDirectory(Path.Combine(Root, "YOUR_RECORD/TANSAKU")).FullName;
         File.WriteAllLines(Path.Combine(dir, "Ranking.csv"), new[] { "10.2", "9.8" });
-        Directory.CreateDirectory(Path.Combine(Root, "YOUR_RECORD/Explorer_Ranking"));
-        File.WriteAllLines(Path.Combine(Root, "YOUR_RECORD/Explorer_Ranking/Ranking.csv"), new[] { "1st 5.0", "2nd 6.0" });
         Play();
         Seconds(2);
         Press(KeyCode.Space);
@@ -283,24 +281,35 @@ public class ExplorerTests : GameTest
         Press(KeyCode.Escape);
         Assert.Equal("Title", Active);
         Frames();
-        Assert.Equal("1st 5.02nd 6.0", Comp<Text>("RankText").text);
+        Assert.Equal("10.2\n9.8\n" + time + "\n", Comp<Text>("RankText").text);
     }
 
     [Fact]
-    public void RecordManagerLoadsTheLastTimeOfItsModeAndShowsAndSavesTheDifference()
+    public void EachClearShowsTheDifferenceToTheModesLastTimeAndSavesItsOwn_TheShippedRankingFileThrowsNothing()
     {
+        FromRepo("YOUR_RECORD/TANSAKU/Ranking.csv");
         SaveGame.Save("NomalMode_LastTime", 50f);
-        StartGame();
-        SceneManager.Load("NomalMode"); // as the explorer's title loads it
+        Play(); // "Explorer_NomalMode", as the title's button loads it
+        Debug.messages.Clear(); // the start's own
+        Seconds(1);
+        Press(KeyCode.Space);
         Frames();
-        var rm = Object.FindObjectOfType<RecordManager>();
-        Assert.Equal(50f, rm.last_time);
-        rm.Differencial_Calculation(rm.last_time, 42.5f);
-        Assert.Equal("-7.5s", Comp<Text>("Difference").text);
-        Assert.Equal(42.5f, SaveGame.Load<float>("NomalMode_LastTime"));
-        rm.Differencial_Calculation(42.5f, 44f);
-        Assert.Equal("+1.5s", Comp<Text>("Difference").text);
+        float first = SaveGame.Load<float>("NomalMode_LastTime");
+        Assert.InRange(first, 0.9f, 1.2f);
+        Assert.Equal((first - 50).ToString("n1") + "s", Comp<Text>("Difference").text);
+        Press(KeyCode.R);
+        Seconds(1.1f);
+        Seconds(2);
+        Press(KeyCode.Space);
+        Frames();
+        float second = SaveGame.Load<float>("NomalMode_LastTime");
+        Assert.InRange(second, 2f, 2.3f);
+        Assert.Equal("+" + (second - first).ToString("n1") + "s", Comp<Text>("Difference").text);
         Assert.Equal(0f, SaveGame.Load<float>("DarknessMode_LastTime"));
+        Press(KeyCode.Escape);
+        Frames();
+        Assert.Equal("Title", Active);
+        Assert.DoesNotContain(Debug.messages, m => m.StartsWith("Exception: "));
     }
 
     [Fact]

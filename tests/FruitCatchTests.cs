@@ -195,7 +195,7 @@ public class FruitCatchTests : GameTest
     }
 
     [Fact]
-    public void PlayButtons_CloseResumesBackGoesToTitleEndQuits()
+    public void PlayButtons_CloseResumesAndPShowsThePanelAgain_BackGoesToTitleEndQuits()
     {
         Begin(0);
         Assert.Equal(new Color(0.3f, 0.3f, 0.3f), GameObject.Find("Canvas/EyeButton").GetComponent<Image>().color);
@@ -203,6 +203,11 @@ public class FruitCatchTests : GameTest
         Click("PauseCanvas/CloseButton");
         Assert.Equal(1, Time.timeScale);
         Assert.Null(GameObject.Find("PauseCanvas"));
+        Press(KeyCode.P);
+        Assert.True(GameObject.Find("PauseCanvas").GetComponent<Canvas>().enabled);
+        Assert.Equal(0, Time.timeScale);
+        Press(KeyCode.P);
+        Assert.Equal(1, Time.timeScale);
         Click("Canvas/BackButton");
         Assert.Equal("Start", Scene());
         Click("MainUI/FruitsButton");

@@ -85,6 +85,8 @@ namespace Explorer
             // before Result_Text is set.
             StartCoroutine(Write_CSV(delta, System.DateTime.Now.ToString("yyyy/MM/dd HH:mm")));
             Result_Text.text = "Result : " + delta.ToString("f1");
+            var record = FindObjectOfType<RecordManager>();
+            record.Differencial_Calculation(record.last_time, delta);
             Clear();
         }
 

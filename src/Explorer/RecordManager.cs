@@ -14,12 +14,13 @@ namespace Explorer
         public float last_time { get; private set; }
         void Start()
         {
-            // Only NomalMode and DarknessMode load or save a last time. In other scenes last_time
-            // stays 0 and nothing is stored.
+            // Only NomalMode (also loaded as Explorer_NomalMode) and DarknessMode load or save a last
+            // time. In other scenes last_time stays 0 and nothing is stored.
             now_scene = SceneManager.GetActiveScene().name; //今のシーン名を取得
             switch (now_scene)
             {
                 case ("NomalMode"):
+                case ("Explorer_NomalMode"):
                     last_time = SaveGame.Load<float>("NomalMode_LastTime");
                     break;
 
@@ -49,6 +50,7 @@ namespace Explorer
             switch (now_scene)
             {
                 case ("NomalMode"):
+                case ("Explorer_NomalMode"):
                     // The current time is saved so the next run compares against this one.
                     SaveGame.Save<float>("NomalMode_LastTime", now_time);
                     break;
