@@ -52,10 +52,11 @@ public class ChoiceEditorTests : GameTest
     /// <summary>The file's block of a question of a set.</summary>
     string Q(int set, int question) { return Read(Csv).Split('#')[set + 1].Split('@')[question + 1]; }
 
-    /// <summary>From the title into the quiz, with its edit canvas opened.</summary>
+    /// <summary>From the title into the quiz, with its edit canvas opened; the messages logged are the quiz's own.</summary>
     void Editor()
     {
         StartGame();
+        Debug.messages.Clear();
         Click("MainUI/ChoiceButton");
         Frames();
         Click("EditOpenButton");
@@ -331,12 +332,8 @@ public class ChoiceEditorTests : GameTest
     {
         FromRepo("src/Savedata/SaveFile0.txt");
         FromRepo("YOUR_RESOURCES/Selection/blank.bmp");
-        StartGame();
-        Debug.messages.Clear();
-        Click("MainUI/ChoiceButton");
-        Frames();
+        Editor();
         Assert.DoesNotContain(Debug.messages, m => m.StartsWith("Exception: "));
-        Click("EditOpenButton");
         var drop = Drop("LegacyEditor/Picker");
         var image = GameObject.Find("LegacyEditor/PickerImage").GetComponent<RawImage>();
         Assert.Equal(new[] { "a.png", "b.jpg", "blank.bmp", "c.bmp" }, drop.options.Select(o => o.text).OrderBy(t => t));
