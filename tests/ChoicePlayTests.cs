@@ -49,8 +49,9 @@ public class ChoicePlayTests : GameTest
 
     /// <summary>From the title into the quiz, whose editor writes the default file on its first start; on the
     /// edit canvas set 1 question 1 then gets an image (right), a video, a sound and a wrong image card with
-    /// captions, question 2's card 2 is made not selectable, and set 1 gets 2 questions; then back into the quiz.</summary>
-    void MakeSet()
+    /// captions, question 2's card 2 is made not selectable, and set 1 gets <paramref name="questions"/> questions; then back
+    /// into the quiz.</summary>
+    void MakeSet(int questions = 2)
     {
         StartGame();
         Click("MainUI/ChoiceButton");
@@ -62,7 +63,7 @@ public class ChoicePlayTests : GameTest
         Edit(p.Question_Textbox, "Which is red?");
         foreach (var (card, text) in new[] { (0, "Red"), (1, "Movie"), (2, "Sound"), (3, "Blank") }) Edit(p.Textbox[card], text);
         Click("QuestionPanels/Question1/Select1");
-        for (int i = 0; i < 3; i++) Click("QuestionDown");
+        for (int i = questions; i < 5; i++) Click("QuestionDown");
         Click("EditCloseButton");
         Reenter();
     }
@@ -172,14 +173,19 @@ public class ChoicePlayTests : GameTest
     }
 
     [Fact]
-    public void TheRightArrowGoesOnToTheEndSceneAfterTheLastQuestion()
+    public void TheRightArrowGoesOnOneQuestionAPressToTheEndSceneAfterTheLastQuestion()
     {
-        MakeSet();
+        FromRepo("YOUR_RESOURCES/SaveData/SaveFile0.csv"); // the legacy editor's, as a checkout has it
+        MakeSet(3);
+        Debug.messages.Clear(); // the start's own
         Press(KeyCode.RightArrow);
         Assert.Equal("1-2", Label);
         Press(KeyCode.RightArrow);
+        Assert.Equal("1-3", Label);
+        Press(KeyCode.RightArrow);
         Frames();
         Assert.Equal("EndScene", SceneManager.GetActiveScene().name);
+        Assert.DoesNotContain(Debug.messages, m => m.StartsWith("Exception: ")); // a second reader of the key stepped twice
     }
 
     [Fact]

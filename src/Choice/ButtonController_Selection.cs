@@ -93,11 +93,6 @@ namespace Choice
         // Update is called once per frame
         void Update()
         {
-            if (Input.GetKeyDown(KeyCode.RightArrow))
-            {
-                NextButton.onClick.Invoke();
-            }
-
             if (Input.GetKeyDown(KeyCode.LeftArrow))
             {
                 BackButton.onClick.Invoke();
