@@ -62,10 +62,9 @@ public class Audio_SetSound : MonoBehaviour
 
         using (WWW www = new WWW("file:///" + Path_SoundFile[question_num]))
         {
-            // Only one frame is waited, so the clip is streamed and may begin before the download
-            // has finished.
-            yield return null;
-            audio.clip = www.GetAudioClip(threeD: true, stream: true);
+            // The whole file is loaded before the clip is made, so the clip outlives the download.
+            yield return www;
+            audio.clip = www.GetAudioClip(threeD: true, stream: false);
             audio.Play();
         }
     }

@@ -40,9 +40,9 @@ public class Button_Rule : MonoBehaviour
     
     public void Onclick()
     {
-        // Repeat presses during the 0.5 second delay can schedule Open more than once, because
-        // start only flips inside Open.
-        if(!start)
+        // start only flips inside Open, so a scheduled Open also keeps repeat presses during the
+        // 0.5 second delay from scheduling it again.
+        if(!start && !IsInvoking("Open"))
         {
             FC = FindObjectOfType<Fruits_Count>();
             Decision_SE.PlayOneShot(Decision_SE.clip);
@@ -54,7 +54,7 @@ public class Button_Rule : MonoBehaviour
     
     void Update()
     {
-        if(!start)
+        if(!start && !IsInvoking("Open"))
         {
             if(Input.GetKeyDown("right"))
             {

@@ -61,8 +61,8 @@ public class Checher_InBox : MonoBehaviour
     }
     private void OnTriggerExit(Collider other)
     {
-        // Any exit except from "InErea" clears containment.
-        if(other.name != "InErea")
+        // Leaving "InErea" clears containment.
+        if(other.name == "InErea")
         {
             Is_Containing = false;
         }

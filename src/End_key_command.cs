@@ -9,9 +9,7 @@ public class End_key_command : MonoBehaviour
 
     void Update()
     {
-        // Escape is polled with GetKey, not GetKeyDown, so holding it reloads the scene every
-        // frame it stays down.
-        if (Input.GetKey(KeyCode.Escape))
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             Decision_SE.PlayOneShot(Decision_SE.clip);
             SceneManager.LoadScene("Fruits_catch");

@@ -755,10 +755,11 @@ public class Game_Text : MonoBehaviour
         // sequence forward.
         if (Fruits_Count.stage_level > 8 || Fruits_Count.miss<=0)
         {
+            // ON is still true on the first frame of the finish sequence only, so the sound starts once.
+            if (ON) Finish_SE.PlayOneShot(Finish_SE.clip);
             ON = false;
             fruits_count = 0;
             Destroy_Method();
-            Finish_SE.PlayOneShot(Finish_SE.clip);
             finishText.text = "Finish !";
             // finishtime starts at 4 and is set nowhere else, so within one instance the finish
             // phase only counts down once.

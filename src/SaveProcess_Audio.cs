@@ -24,16 +24,18 @@ public class SaveProcess_Audio : MonoBehaviour
 		// セーブデータのロード
 		try
 		{
-			// A missing or unreadable file sends control to the catch block, which recreates the
-			// file with ten empty entries.
-			FileStream fileStream =  new FileStream(Application.dataPath + Path_Savefile, FileMode.Open, FileAccess.Read);
-			StreamReader streamReader = new StreamReader(fileStream);
-			string read_one_line = streamReader.ReadLine();
-			// Each entry is a full file path, so a path holding a comma would split into two
-			// entries and shift the later questions.
-			Registrat_Sounds = read_one_line.Split(',');
-			streamReader.Close();
-			fileStream.Close();
+			// A missing, unreadable or empty file sends control to the catch block, which recreates
+			// the file with ten empty entries; the file is closed first.
+			using (FileStream fileStream =  new FileStream(Application.dataPath + Path_Savefile, FileMode.Open, FileAccess.Read))
+			using (StreamReader streamReader = new StreamReader(fileStream))
+			{
+				string read_one_line = streamReader.ReadLine();
+				// Each entry is a full file path, so a path holding a comma would split into two
+				// entries and shift the later questions.
+				Registrat_Sounds = read_one_line.Split(',');
+				streamReader.Close();
+				fileStream.Close();
+			}
 		}
 		catch
 		{
@@ -164,10 +166,9 @@ public class SaveProcess_Audio : MonoBehaviour
 		string target_sound = Paths_Sound[selected_num];
 		using (var www = new WWW("file:///" + target_sound))
 		{
-			// The request gets only one frame before the clip is taken; the clip is created in
-			// streaming mode.
-			yield return null;
-			AudioClip audioClip = www.GetAudioClip(true, true);
+			// The whole file is loaded before the clip is made, so the clip outlives the request.
+			yield return www;
+			AudioClip audioClip = www.GetAudioClip(true, false);
 			audioSource.PlayOneShot(audioClip);
 		}
 	}

@@ -278,8 +278,9 @@ public class ChoiceEditorTests : GameTest
     public void QuestionSoundsAreChosenSavedListenedToAndPlayed()
     {
         File.WriteAllBytes(media + "f.ogg", new byte[16]);
-        Editor();
         string file = "YOUR_RESOURCES/SaveData/AudioData.csv";
+        File.WriteAllText(Path.Combine(Root, file), ""); // an empty file is made anew, as a missing one is
+        Editor();
         Assert.Equal(",,,,,,,,,", Read(file).Trim());
         var drop = Drop("Sounds/Sound2");
         Assert.Equal(new[] { "Null", "e.mp3", "f.ogg" }, drop.options.Select(o => o.text));

@@ -122,6 +122,7 @@ public class FruitCatchTests : GameTest
         Assert.Equal(1, Fruits_Count.stage_level);
         Seconds(14);
         Assert.Equal("Finish", Scene());
+        Assert.Single(gt.Finish_SE.played); // once, not a frame
     }
 
     [Fact]

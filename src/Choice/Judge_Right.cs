@@ -171,8 +171,8 @@ namespace Choice
         {
             using (WWW www = new WWW("file:///" + path))
             {
-                yield return null;
-                audioSource.clip = www.GetAudioClip(true, true);
+                yield return www;
+                audioSource.clip = www.GetAudioClip(true, false);
                 audioSource.Play();
             }
 

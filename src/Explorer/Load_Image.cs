@@ -9,6 +9,7 @@ namespace Explorer
     {
         private Texture texture;
         private Material material;
+        private Vector3 first_size;
         [SerializeField]
         GameObject paste_Object;
 
@@ -16,6 +17,7 @@ namespace Explorer
         {
             string shader_name = "Legacy Shaders/Diffuse";
             material = new Material(Shader.Find(shader_name));
+            first_size = paste_Object.transform.localScale;
         }
         public void Set_Image(string path) { StartCoroutine(Connect(path)); }
 
@@ -42,7 +44,8 @@ namespace Explorer
             else
             {
                 // Every load reuses the same material, so a later load replaces the earlier
-                // texture.
+                // texture, which is destroyed.
+                if (texture != null) Destroy(texture);
                 texture = ((DownloadHandlerTexture)www.downloadHandler).texture;
                 material.SetTexture("_MainTex", texture);
 
@@ -51,15 +54,16 @@ namespace Explorer
 
                 paste_Object.GetComponent<Renderer>().material = material;
             }
+            www.Dispose();
         }
 
         private void Change_Size(Texture tex)
         {
-            // The scale's longer side is kept and the other is shrunk to match the image. A
+            // The first scale's longer side is kept and the other is shrunk to match the image. A
             // 600×800 image (ratio 1.33) with scale y 1 gives x 0.75. An 800×600 image with x 1
             // gives y 0.75.
             float height_per_width = (float)tex.height / (float)tex.width;
-            var obj_size = paste_Object.transform.localScale;
+            var obj_size = first_size;
 
             if (height_per_width > 1)
             {

@@ -34,13 +34,16 @@ namespace Explorer{
             int layerMask = 1 << layer;//ビットシフト
             if (Physics.Raycast(ray, out hitInfo, 100f, layerMask))//レイの衝突したオブジェクトのTargetControllerクラスにレイを飛ばす。
             {
-                // The hit collider must carry a TargetController, or this throws.
-                hitInfo.collider.GetComponent<TargetController>().DwellTarget = true;//ダーウェルタイムが始まる
+                // The hit collider must carry a TargetController, or this throws. The target hit
+                // before, if another, stops its dwell.
+                TargetController hit = hitInfo.collider.GetComponent<TargetController>();
+                if (targetController != null && targetController != hit) targetController.DwellTarget = false;
+                targetController = hit;
+                targetController.DwellTarget = true;//ダーウェルタイムが始まる
             }
             else//どのオブジェクトにも触れていなかったら
             {
-                // On a miss every target's dwell is cleared; on a hit, other targets keep whatever
-                // flag they had.
+                // On a miss every target's dwell is cleared.
                 TargetController[] targetControllers = FindObjectsOfType<TargetController>();//シーン内の全てのターゲットを探索
                 foreach (TargetController target in targetControllers)
                 {
