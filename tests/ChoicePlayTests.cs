@@ -172,8 +172,10 @@ public class ChoicePlayTests : GameTest
         Assert.Equal("Wrong", rows[1].GetChild(3).GetComponent<Image>().sprite.name);
     }
 
-    [Fact]
-    public void TheRightArrowGoesOnOneQuestionAPressToTheEndSceneAfterTheLastQuestion()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void TheRightArrowGoesOnOneQuestionAPressToTheEndSceneAfterTheLastQuestion_AsTheNextQuestionButtonDoes(bool button)
     {
         FromRepo("YOUR_RESOURCES/SaveData/SaveFile0.csv"); // the legacy editor's, as a checkout has it
         MakeSet(3);
@@ -182,7 +184,7 @@ public class ChoicePlayTests : GameTest
         Assert.Equal("1-2", Label);
         Press(KeyCode.RightArrow);
         Assert.Equal("1-3", Label);
-        Press(KeyCode.RightArrow);
+        if (button) Click("NextQuestionButton"); else Press(KeyCode.RightArrow);
         Frames();
         Assert.Equal("EndScene", SceneManager.GetActiveScene().name);
         Assert.DoesNotContain(Debug.messages, m => m.StartsWith("Exception: ")); // a second reader of the key stepped twice

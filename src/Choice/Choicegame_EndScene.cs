@@ -158,8 +158,8 @@ namespace Choice{
             //クリックされたとき
             EventTrigger.Entry entry_Click = new EventTrigger.Entry();
             entry_Click.eventID = EventTriggerType.PointerClick;
-            // A click sets the full dwell time, so the next frame's check ends the loop even if
-            // the cursor has left.
+            // A click sets the full dwell time, which leaving does not lower, so the next frame's
+            // check ends the loop even if the cursor has left.
             entry_Click.callback.AddListener((eventData) => {
                 //遷移率を最大値にして強制的に遷移させる
                 delta_time = dwell_time;
@@ -174,7 +174,7 @@ namespace Choice{
             while(true){
                     if(on_mouce){
                         delta_time += Time.deltaTime;
-                    }else{
+                    }else if(delta_time < dwell_time){
                         delta_time -= Time.deltaTime;
                     }
                  // Clamping keeps the value in 0 to 1.2 so leaving never goes negative and the

@@ -160,7 +160,11 @@ namespace Choice
             // Restores the previously active render target so later rendering is not redirected.
             RenderTexture.active = currentTexture;
 
-            return texture2D.EncodeToPNG();
+            // Both copies are needed only for the encoding.
+            byte[] png = texture2D.EncodeToPNG();
+            Destroy(renderTexture);
+            Destroy(texture2D);
+            return png;
         }
 
         /// <summary>

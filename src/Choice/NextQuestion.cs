@@ -69,7 +69,7 @@ namespace Choice
         // Update is called once per frame
         void Update()
         {
-            // Only the keyboard path ends the set by loading EndScene.
+            // The keyboard and the button both end the set by loading EndScene.
             if (Input.GetKeyDown(KeyCode.RightArrow))
             {
                 Go_NextQuestion();
@@ -107,12 +107,17 @@ namespace Choice
         }
 
         /// <summary>
-        /// Unlike Go_NextQuestion this has no end-of-set check, so the button keeps counting past
-        /// Number_of_Question.
+        /// As Go_NextQuestion, the set ends on leaving the last question.
         /// </summary>
         private void Next_Chunk()
         {
             setImage.Question_Number += 1;
+
+            if (setImage.Question_Number > setImage.Number_of_Question)
+            {
+                SceneManager.LoadScene("EndScene");
+                return;
+            }
 
             for (int n = 0; n < CARDs.Length; n++)
             {

@@ -273,10 +273,10 @@ namespace Choice{
 
         //正解のカードの画像とテキストを回答結果に記録する
         public void Set_IsRightCard(int question_number, int card_number){
-            // The new texture matches the source size because Graphics.CopyTexture needs equal
-            // dimensions; the format must match too.
+            // The new texture matches the source size; Graphics.ConvertTexture converts the
+            // source's format (a BMP's or a video frame's) to its own.
             Answer_Result_Display.question_Chunks[question_number].answer_Card = new Texture2D(rawImages[card_number].texture.width,rawImages[card_number].texture.height);
-            Graphics.CopyTexture(rawImages[card_number].texture,Answer_Result_Display.question_Chunks[question_number].answer_Card);
+            Graphics.ConvertTexture(rawImages[card_number].texture,Answer_Result_Display.question_Chunks[question_number].answer_Card);
             Answer_Result_Display.question_Chunks[question_number].answer_Text = setText.Get_Text(card_number);
         }
 

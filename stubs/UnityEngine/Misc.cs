@@ -74,6 +74,8 @@ namespace UnityEngine
             if (dst is Texture2D d && s != null) d.SetPixels32(s.GetPixels32());
             else if (dst is RenderTexture r) r.source = s;
         }
+        /// <summary>As CopyTexture: formats are not kept here.</summary>
+        public static bool ConvertTexture(Texture src, Texture dst) { CopyTexture(src, dst); return true; }
     }
 
     public static class ScreenCapture
