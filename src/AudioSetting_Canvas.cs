@@ -443,13 +443,14 @@ public class AudioSetting_Canvas : MonoBehaviour
         public void Slider_ValueChange()
         {
             Debug.Log("Slider_Change");
+            // An audible value clears the mute flag first, so it is saved unmuted with its level.
+            VolumeImage_Change(slider.value);
             // While muted, the slider sits at 0, and that 0 must not replace the saved level.
             if (!ap.mixer_mute)
             {
                 ap.volume_change(slider.value);
             }
             SaveGame.Save(audioprofile + ap.mixer_name, ap);
-            VolumeImage_Change(slider.value);
         }
 
         public void Slider_ValueChange_Button(bool up)

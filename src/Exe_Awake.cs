@@ -232,16 +232,18 @@ public class Exe_Awake : MonoBehaviour
     if (Input.GetKeyDown(KeyCode.X))
     {
       Decision_SE.PlayOneShot(Decision_SE.clip);
+      // After Return has closed the helper (or it has exited), X and the gaze button only
+      // change the state and the button's colour.
 
       if (!X_Push)
       {
-        cmdprocess.StandardInput.WriteLine("mouse_on");
+        cmdprocess?.StandardInput.WriteLine("mouse_on");
         X_Push = true;
         eyebutton.color = new Color(1, 1, 1);
       }
       else if (X_Push)
       {
-        cmdprocess.StandardInput.WriteLine("mouse_off");
+        cmdprocess?.StandardInput.WriteLine("mouse_off");
         X_Push = false;
         eyebutton.color = new Color(0.3f, 0.3f, 0.3f);
       }
@@ -331,7 +333,7 @@ public class Exe_Awake : MonoBehaviour
     
     if (!X_Push)
     {
-      cmdprocess.StandardInput.WriteLine("mouse_on");
+      cmdprocess?.StandardInput.WriteLine("mouse_on");
       if (cautionCanvas != null)
         Destroy(cautionCanvas);
       X_Push = true;
@@ -339,7 +341,7 @@ public class Exe_Awake : MonoBehaviour
     }
     else if (X_Push)
     {
-      cmdprocess.StandardInput.WriteLine("mouse_off");
+      cmdprocess?.StandardInput.WriteLine("mouse_off");
       X_Push = false;
       eyebutton.color = new Color(0.3f, 0.3f, 0.3f);
     }

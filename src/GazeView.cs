@@ -343,7 +343,7 @@ public class GazeView : MonoBehaviour
         }
 
         gazeViewSceenShot_1Second = exePath + playDate + ".png";           //ファイルの名前を指定 
-        ScreenCapture.CaptureScreenshot("..\\YOUR_RECORD\\" + playDate + ".png"); //スクリーンショットの撮影
+        ScreenCapture.CaptureScreenshot(gazeViewSceenShot_1Second); //スクリーンショットの撮影
     }
 
 

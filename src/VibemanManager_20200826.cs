@@ -294,9 +294,11 @@ public class VibemanManager_20200826 : MonoBehaviour
                     }
 
                     // β2 check on the same port object. If Open failed above, WriteLine throws
-                    // InvalidOperationException and the catch below handles it.
+                    // InvalidOperationException and the catch below handles it. A port the β1
+                    // check kept is not probed again: this leaves the foreach as a β2 match does.
                     try
                     {
+                        if (vibeFoundFlag == 1) break;
                         port.Handshake = Handshake.None;
                         port.ReadTimeout = 2000;
                         port.WriteTimeout = 500;//500
@@ -394,6 +396,8 @@ public class VibemanManager_20200826 : MonoBehaviour
             // This delegate runs later on the main thread. The finally below runs as soon as it is
             // queued, not after it has run.
             main_thread.Post(delegate (object _) {
+                // A cancelled scan (a new scan or a manual port choice took over) shows nothing.
+                if (cancelToken.IsCancellationRequested) return;
                 if (_portname != "NotFound_VibeMan")
                 {
 
@@ -435,10 +439,9 @@ public class VibemanManager_20200826 : MonoBehaviour
                 com_dropdown_tmp.AddOptions(_portList);
                 Debug.Log("_portList.IndexOf(_portname) " + _portList.IndexOf(_portname));
                 Debug.Log("number " + (number - 1));
-                // When nothing matched, number equals the port count, so the last port is
-                // selected. With no ports at all the index is -1.
-                com_dropdown_tmp.value = (number-1);
-                comdropdownvalue = (number - 1);
+                // When nothing matched, comdropdownvalue stays -1: no port is chosen.
+                if (_portname != "NotFound_VibeMan") comdropdownvalue = (number - 1);
+                com_dropdown_tmp.value = comdropdownvalue;
 
             }, null);
         }
@@ -451,8 +454,10 @@ public class VibemanManager_20200826 : MonoBehaviour
             once_run = true;
             Image_Rotation.START_ROTATION_FLAG = false;
 
-            // The source is disposed without Cancel, since the scan has already finished.
-            if (tokenSource != null)
+            // The source is disposed without Cancel, since the scan has already finished. A
+            // cancelled scan's source was disposed by its canceller, and tokenSource may be a
+            // newer scan's.
+            if (tokenSource != null && !cancelToken.IsCancellationRequested)
             {               
                 tokenSource.Dispose();
                 tokenSource = null;
@@ -470,9 +475,9 @@ public class VibemanManager_20200826 : MonoBehaviour
         Debug.Log("data" + indata);
     }
 
-    private void FixedUpdate()
+    private void Update()
     {
-        // F starts a fresh scan.
+        // F starts a fresh scan; the key-up flag holds for one rendered frame.
         if (Input.GetKeyUp(KeyCode.F))
         {
             Debug.Log("F");
@@ -617,49 +622,34 @@ public class VibemanManager_20200826 : MonoBehaviour
             Debug.Log("Vibeman B1 Not Find ");
         }
 
-        try
+        // A port the β1 check kept is not probed again.
+        if (vibeman_ver != "β1")
         {
-            port.Handshake = Handshake.None;
-            port.ReadTimeout = 2000;
-            port.WriteTimeout = 500;//500
-            port.RtsEnable = true;
-            port.DtrEnable = true;
-            StringCoumt = 0;
-            port.NewLine = "\n";
-            await Task.Delay(1000);
-
-            port.WriteLine("areyouvibeman");
-
-
-            Debug.Log("write");
-
-
-
-            string rl = port.ReadLine();
-            string[] rls = rl.Split('-');
-            
-            Debug.Log("rl" + rl);
-            
-
-            if (rls[0] == "iamvibeman2")
+            try
             {
-                Debug.Log("Arduino Find");
-                VibemanState.vibe_port = port;
-                port.ReadTimeout = 1;
-                vibeFoundFlag = 1;
+                port.Handshake = Handshake.None;
+                port.ReadTimeout = 2000;
+                port.WriteTimeout = 500;//500
+                port.RtsEnable = true;
+                port.DtrEnable = true;
+                StringCoumt = 0;
+                port.NewLine = "\n";
+                await Task.Delay(1000);
 
-                _portname = _portName;
-                _portnum = number;
-                vibeman_ver = "β2";//B2
-                
-            }
-            else
-            {
-                Debug.Log("read1");
-                rl = port.ReadLine();
+                port.WriteLine("areyouvibeman");
 
+
+                Debug.Log("write");
+
+
+
+                string rl = port.ReadLine();
+                string[] rls = rl.Split('-');
+            
                 Debug.Log("rl" + rl);
-                if (rl.Split('-')[0] == "iamvibeman2")
+            
+
+                if (rls[0] == "iamvibeman2")
                 {
                     Debug.Log("Arduino Find");
                     VibemanState.vibe_port = port;
@@ -669,24 +659,43 @@ public class VibemanManager_20200826 : MonoBehaviour
                     _portname = _portName;
                     _portnum = number;
                     vibeman_ver = "β2";//B2
-                    
+                
                 }
-                Debug.Log("read2");
-            }
+                else
+                {
+                    Debug.Log("read1");
+                    rl = port.ReadLine();
 
-            port.DiscardInBuffer();
-            port.DiscardOutBuffer();
+                    Debug.Log("rl" + rl);
+                    if (rl.Split('-')[0] == "iamvibeman2")
+                    {
+                        Debug.Log("Arduino Find");
+                        VibemanState.vibe_port = port;
+                        port.ReadTimeout = 1;
+                        vibeFoundFlag = 1;
+
+                        _portname = _portName;
+                        _portnum = number;
+                        vibeman_ver = "β2";//B2
+                    
+                    }
+                    Debug.Log("read2");
+                }
+
+                port.DiscardInBuffer();
+                port.DiscardOutBuffer();
             
 
-        }
-        catch (Exception e)
-        {
-            Debug.Log("Exception" + e);
-        }
-        finally
-        {
-            Debug.Log("vibefoundflag" + vibeFoundFlag);
+            }
+            catch (Exception e)
+            {
+                Debug.Log("Exception" + e);
+            }
+            finally
+            {
+                Debug.Log("vibefoundflag" + vibeFoundFlag);
 
+            }
         }
 
         try

@@ -73,9 +73,10 @@ System.Exception e)
         }
     }
 
-    private void FixedUpdate()
+    private void Update()
     {
-        // Space sends a trigger from any scene while this object exists.
+        // Space sends a trigger from any scene while this object exists. The key-down flag
+        // holds for one rendered frame, so it is polled once a frame.
         if (Input.GetKeyDown(KeyCode.Space))
         {
             Write_Messeage("9");

@@ -73,6 +73,19 @@ public class StartSceneTests : GameTest
     }
 
     [Fact]
+    public void AfterReturnClosesTheHelperXAndTheGazeButtonStillToggle()
+    {
+        StartGame();
+        Press(KeyCode.Return);
+        UnityEngine.Debug.messages.Clear();
+        Press(KeyCode.X);
+        Assert.True(Exe_Awake.X_Push);
+        Click("EyeButton");
+        Assert.False(Exe_Awake.X_Push);
+        Assert.DoesNotContain(UnityEngine.Debug.messages, m => m.StartsWith("Exception: "));
+    }
+
+    [Fact]
     public void GameSelectionSavesTheModeAndLoadsItsScene()
     {
         StartGame();

@@ -95,6 +95,9 @@ public class VibemanTests : GameTest
         Assert.Equal("b1", image.sprite.name);
         Assert.Equal(new[] { "β1 + 振動まくら" }, Options(Field<TMP_Dropdown>("work_dropdown_tmp")));
         Assert.True(VibemanState.vibe_port.IsOpen);
+        Assert.Equal(1, VibemanState.vibe_port.ReadTimeout); // no β2 probe after it
+        string log = Path.Combine(Root, "vibeman.log");
+        Assert.False(File.Exists(log) && File.ReadAllText(log).Contains("areyouvibeman"));
     }
 
     [Fact]
