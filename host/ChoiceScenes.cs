@@ -44,7 +44,7 @@ public static class ChoiceScenes
         // The set editor, on the edit canvas that GameManager opens and closes.
         var edit = Canvas("EditCanvas");
         var e = edit.gameObject;
-        Obj("GameManager", null, typeof(AudioSource)).AddComponent<GameManager>().Set("Edit_Canvas", edit)
+        Obj("GameManager", null, typeof(AudioSource)).AddComponent<GameManager>().Set("Edit_Canvas", edit).Set("ButtonSE", new AudioClip { name = "Button", length = 1 })
             .Set("Edit_OpenButton", Button("EditOpenButton", play)).Set("Edit_CloseButton", Button("EditCloseButton", e));
         var panels = Obj("QuestionPanels", e);
         for (int q = 0; q < 10; q++)

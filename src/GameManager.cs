@@ -9,10 +9,9 @@ public class GameManager : MonoBehaviour
 {
 	private AudioSource audioSource;
 	/// <summary>
-	/// ButtonSE is never assigned in the shown code, so PlayOneShot is handed whatever this field
-	/// holds.
+	/// The open and close buttons' sound, assigned in the scene.
 	/// </summary>
-	private AudioClip ButtonSE;
+	[SerializeField] private AudioClip ButtonSE;
 	[SerializeField] private Button Edit_OpenButton;
 	[SerializeField] private Button Edit_CloseButton;
 	[SerializeField] private Canvas Edit_Canvas;

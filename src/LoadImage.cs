@@ -67,8 +67,8 @@ public class LoadImage : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Every frame the caption is reset to the saved file name, so a dropdown choice shows only
-        // through the texture set by OnSelected.
+        // Every frame the caption is set to the shown file name: the saved one, then the one
+        // chosen in the dropdown (OnSelected).
         dropdown.captionText.text = Path.GetFileName(Image_Path);
     }
 
@@ -107,17 +107,18 @@ public class LoadImage : MonoBehaviour
         // ファイルを開く
         StreamReader sr = new StreamReader(path);
 
-        // Room for 10 lines only; more lines than that would run past the end of the array.
+        // Room for 10 lines only; later lines are not read.
         string[][] path_name = new string[10][];
 
         int i = 0;
-        while (sr.EndOfStream == false)
+        while (sr.EndOfStream == false && i < path_name.Length)
         {
             string t = sr.ReadLine();
             path_name[i] = t.Split(',');
 
             i++;
         }
+        sr.Close();
 
         is_GetPath = true;
 
@@ -131,9 +132,9 @@ public class LoadImage : MonoBehaviour
         byte[] image;
         Texture2D texture = new Texture2D(1, 1);
 
-        // Decided by the last three characters only, case-sensitive: ".bmp" uses BMPLoader and
-        // anything else goes to Texture2D.LoadImage.
-        if (fullpath.Substring(fullpath.Length - 3) == "bmp")
+        // Decided by the last three characters only, in any case (the file search lists ".BMP"
+        // too): ".bmp" uses BMPLoader and anything else goes to Texture2D.LoadImage.
+        if (fullpath.Substring(fullpath.Length - 3).ToLower() == "bmp")
         {
             image = File.ReadAllBytes(fullpath);
             BMPLoader loader = new BMPLoader();
@@ -159,6 +160,7 @@ public class LoadImage : MonoBehaviour
 
     public void OnSelected()
     {
+        Image_Path = dropdown.captionText.text;
         Set_Image(dropdown.captionText.text);
     }
 }

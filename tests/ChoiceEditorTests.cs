@@ -184,6 +184,12 @@ public class ChoiceEditorTests : GameTest
         Assert.Equal(new Vector2(120, 120), Card(1).GetComponent<RectTransform>().sizeDelta);
         d.value = 3;
         Assert.Equal("file://" + media + "d.mp4", Card(1).GetComponent<VideoPlayer>().url.Replace("src/../", ""));
+        var shown = Card(0).texture;
+        Panel(1).Dropdowns_Card[1].value = 5; // question 2, its card 2 empty: the movie stops, question 1's picture is destroyed
+        Frames();
+        Assert.False(Card(1).GetComponent<VideoPlayer>().isPlaying);
+        Assert.True(shown == null);
+        Click(Panel(0).gameObject);
         Assert.True(Card(1).enabled);
         d.value = 4;
         Assert.Equal("Audio", Card(1).texture.name);
@@ -224,10 +230,14 @@ public class ChoiceEditorTests : GameTest
         Assert.Contains("Question Text,Which one?", Q(0, 1));
         Assert.Equal("Which one?", Shown("Question"));
         Assert.Equal(Color.yellow, Panel(1).GetComponent<Image>().color);
+        Edit(Panel(2).Textbox[0], "red, round"); // separators and line breaks stay in their own field
+        Edit(Panel(2).Question_Textbox, "Which one,\nsaid #1 @ home?");
         Reenter();
         Click("EditOpenButton");
         Assert.Equal("apple", Panel(0).Textbox[2].text);
         Assert.Equal("Which one?", Panel(1).Question_Textbox.text);
+        Assert.Equal(new[] { "red, round", "" }, new[] { Panel(2).Textbox[0].text, Panel(2).Textbox[1].text });
+        Assert.Equal("Which one,\nsaid #1 @ home?", Panel(2).Question_Textbox.text);
     }
 
     [Fact]
@@ -319,13 +329,16 @@ public class ChoiceEditorTests : GameTest
         Assert.EndsWith("/c.bmp", row[4]);
         Assert.Equal(new[] { "TRUE", "FALSE", "TRUE", "FALSE", "Q4" }, row.Skip(5));
         Assert.Equal(first, Read("YOUR_RESOURCES/SaveData/SaveFile0.csv"));
-        Reenter();
-        Assert.Equal("blank.bmp", Drop("LegacyEditor/Card13").captionText.text);
-        Drop("LegacyEditor/SaveTo").value = 1;
+        Reenter(); // the set chosen last is chosen again
         Frames();
         Assert.Equal("c.bmp", Drop("LegacyEditor/Card13").captionText.text);
         Assert.Equal("c.bmp", Drop("LegacyEditor/QuestionCard3").captionText.text);
+        Assert.Equal("Q4", GameObject.Find("LegacyEditor/Text3").GetComponent<InputField>().text);
         Assert.True(Object.FindObjectOfType<Choice_Manager>().Is_Right[3][2]);
+        Drop("LegacyEditor/SaveTo").value = 0; // the question texts follow the set
+        Frames();
+        Assert.Equal("blank.bmp", Drop("LegacyEditor/Card13").captionText.text);
+        Assert.Equal("", GameObject.Find("LegacyEditor/Text3").GetComponent<InputField>().text);
     }
 
     [Fact]
@@ -342,7 +355,7 @@ public class ChoiceEditorTests : GameTest
         drop.value = 1;
         Frames();
         Assert.Equal(4, image.texture.height);
-        Assert.Equal("blank.bmp", drop.captionText.text);
+        Assert.Equal("b.jpg", drop.captionText.text);
     }
 
     [Fact]

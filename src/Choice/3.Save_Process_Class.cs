@@ -370,8 +370,8 @@ namespace Choice
                 text = sr.ReadToEnd();
             }
 
-            // Because blocks split on '#' and '@' and fields split on ',', none of these
-            // characters can appear in question text or captions.
+            // Blocks split on '#' and '@', lines on line breaks and fields on ','; question texts
+            // and captions hold these characters escaped (Escape) and are read back by Unescape.
             string[] groups = text.Split('#');
 
             for (int i = 1; i < groups.Length; i++)
@@ -421,7 +421,7 @@ namespace Choice
                         switch (values[0])
                         {
                             case "Question Text" :
-                                question_Text =  values[1];
+                                question_Text =  Unescape(values[1]);
                                 // Counts "Question Text" lines; the total is only logged.
                                 sum_Questions++;
                                 break;
@@ -464,7 +464,7 @@ namespace Choice
                                 texts = new string[values.Length - 1];
                                 for (int num = 1; num < values.Length; num++)
                                 {
-                                    texts[num - 1] = values[num];
+                                    texts[num - 1] = Unescape(values[num]);
                                 }
                                 break;
 
@@ -508,7 +508,7 @@ namespace Choice
                     {
                         writer.WriteLine("@");
 
-                        writer.WriteLine("Question Text," + Data_Set[i].questions[j].question_Text);
+                        writer.WriteLine("Question Text," + Escape(Data_Set[i].questions[j].question_Text));
 
                         string csvString_01 = "Path";
                         for (int n = 0; n < Data_Set[i].questions[j].Image_Names.Length; n++)
@@ -540,7 +540,7 @@ namespace Choice
                         for (int n = 0; n < Data_Set[i].questions[j].Texts.Length; n++)
                         {
                             csvString_04 += ",";
-                            csvString_04 += Data_Set[i].questions[j].Texts[n];
+                            csvString_04 += Escape(Data_Set[i].questions[j].Texts[n]);
                         }
                         writer.WriteLine(csvString_04);
                     }
@@ -568,7 +568,7 @@ namespace Choice
                     {
                         writer.WriteLine("@");
 
-                        writer.WriteLine("Question Text," + sets[i].questions[j].question_Text);
+                        writer.WriteLine("Question Text," + Escape(sets[i].questions[j].question_Text));
 
                         string csvString_01 = "Path";
                         for (int n = 0; n < sets[i].questions[j].Image_Names.Length; n++)
@@ -598,12 +598,30 @@ namespace Choice
                         for (int n = 0; n < sets[i].questions[j].Texts.Length; n++)
                         {
                             csvString_04 += ",";
-                            csvString_04 += sets[i].questions[j].Texts[n];
+                            csvString_04 += Escape(sets[i].questions[j].Texts[n]);
                         }
                         writer.WriteLine(csvString_04);
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// A text's backslashes, separators and line breaks as backslash pairs, so the text stays
+        /// one field; a text without them is written as it is.
+        /// </summary>
+        private static string Escape(string text)
+        {
+            return text?.Replace("\\", "\\\\").Replace(",", "\\c").Replace("#", "\\h").Replace("@", "\\a").Replace("\r", "\\r").Replace("\n", "\\n");
+        }
+
+        /// <summary>
+        /// Turns Escape's pairs back into the characters they stand for.
+        /// </summary>
+        private static string Unescape(string field)
+        {
+            const string codes = "\\chanr", chars = "\\,#@\n\r";
+            return System.Text.RegularExpressions.Regex.Replace(field, @"\\[\\chanr]", m => chars[codes.IndexOf(m.Value[1])].ToString());
         }
 
         /// <summary>

@@ -124,7 +124,7 @@ namespace Choice
         {
             for (int n = 0; n < panelCotrollers.Length; n++)
             {
-                for (int m = 0; m < panelCotrollers[m].Dropdowns_Card.Length; m++)
+                for (int m = 0; m < panelCotrollers[n].Dropdowns_Card.Length; m++)
                 {
                     if (m < num)
                         panelCotrollers[n].Dropdowns_Card[m].gameObject.SetActive(true);

@@ -47,27 +47,11 @@ namespace Choice
             // The dropdown options are built from this list, so the order of these files decides
             // which option index maps to which image.
             ImagePath_Arrow = Get_ImageFiles(Application.dataPath + Image_Folder_Path);    //選択肢ファイルフォルダ内のファイルパスを取得
-            BayatGames.SaveGameFree.SaveGame.Load<int>("File_Number", 0);    //ファイル番号（問題セット番号）をロード
+            // The set chosen last time is chosen again; Set_SaveFolderNum reads the caption.
+            Save_Dropdown.value = BayatGames.SaveGameFree.SaveGame.Load<int>("File_Number", 0);    //ファイル番号（問題セット番号）をロード
 
-            // This must run before the text loop below, because that loop reads the rows this call
-            // loads.
             Set_SaveFolderNum();    //指定したファイルを展開してデータを取得
             Set_QuestionNum(0);     //編集対象を指定
-
-            //問題文テキストにファイルに書かれている問題文を挿入
-            for (int num = 0; num < Question_TextBox.Length; num++)
-            {
-                // Column 9 holds the question text, and the literal "NULL" in that cell means no
-                // text was entered.
-                string images_path = ImagePath_List[num][9];
-
-                //テキストが書かれていなかったら（NULL）、空欄にする
-                if (images_path == "NULL")
-                    Question_TextBox[num].text = null;
-
-                else
-                    Question_TextBox[num].text = images_path;
-            }
 
             Get_AnswerData();   //解答データを取得
         }
@@ -126,16 +110,18 @@ namespace Choice
             // any lines after the tenth are ignored.
             string[][] imagePath_Arrow = new string[10][];
 
-            StreamReader streamReader = new StreamReader(textData_path);
-
-            //10行分（備考行を除く）読み取る
-            for (int i = 0; i < 10; i++)
+            // The reader is closed even when a short file throws.
+            using (StreamReader streamReader = new StreamReader(textData_path))
             {
-                string line = streamReader.ReadLine();
-                imagePath_Arrow[i] = line.Split(',');
-            }
+                //10行分（備考行を除く）読み取る
+                for (int i = 0; i < 10; i++)
+                {
+                    string line = streamReader.ReadLine();
+                    imagePath_Arrow[i] = line.Split(',');
+                }
 
-            streamReader.Close();
+                streamReader.Close();
+            }
 
             return imagePath_Arrow;
         }
@@ -296,6 +282,21 @@ namespace Choice
 
             //ファイルを展開
             ImagePath_List = Load_TextData(Application.dataPath + text_Folder_Path + "SaveFile" + file_Num + ".csv");
+
+            //問題文テキストにファイルに書かれている問題文を挿入
+            for (int num = 0; num < Question_TextBox.Length; num++)
+            {
+                // Column 9 holds the question text, and the literal "NULL" in that cell means no
+                // text was entered.
+                string images_path = ImagePath_List[num][9];
+
+                //テキストが書かれていなかったら（NULL）、空欄にする
+                if (images_path == "NULL")
+                    Question_TextBox[num].text = null;
+
+                else
+                    Question_TextBox[num].text = images_path;
+            }
 
             //各プルダウンの選択肢の変更
             Edit_Dropdown(ImagePath_Arrow);

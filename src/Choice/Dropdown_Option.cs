@@ -345,7 +345,8 @@ namespace Choice
                 // Directory.GetFiles throws if the folder does not exist.
                 paths.AddRange(Directory.GetFiles(folder_path, element));
             }
-            return paths.ToArray();
+            // On Windows "*.aif" also matches ".aiff" files, which "*.aiff" has listed already.
+            return paths.Distinct().ToArray();
         }
 
         /// <summary>

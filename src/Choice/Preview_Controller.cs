@@ -192,6 +192,10 @@ namespace Choice
                 if (image_type.Contains(Path.GetExtension(path)))
                 {
                     Display_Cards[i].enabled = true;
+                    // The picture this card showed before was made by Get_Image too, unless it is
+                    // the audio card or the movie's frame; it is destroyed, not left behind.
+                    if (Display_Cards[i].texture != Audio_Card && Display_Cards[i].texture != videoPlayers[i].texture)
+                        Destroy(Display_Cards[i].texture);
                     Display_Cards[i].texture = Get_Image(path);
                     rectTransforms[i].sizeDelta = Aspect_Ratio(Display_Cards[i].texture, Standard_Size);
                 }
@@ -301,7 +305,8 @@ namespace Choice
             is_Stop = false;
 
             bool get_texture = false;
-            while (get_texture == false)
+            // Both loops end once another question is previewed, and the player is stopped.
+            while (get_texture == false && question_num == Preview_Number)
             {   
                 // Play is called again each frame until the player produces a texture, because
                 // preparing the URL takes time.
@@ -318,7 +323,7 @@ namespace Choice
 
             // Keeps running while the card shows this player's texture, and stops the player once
             // the card has been given another texture.
-            while (rawImage.texture == player.texture)
+            while (rawImage.texture == player.texture && question_num == Preview_Number)
             {
                 rawImage.texture = player.texture;
                 yield return null;

@@ -65,6 +65,8 @@ namespace Choice
             Get_Files(Application.dataPath + ImageFile_Path, new string[] {"*.png", "*.jpg", "*.jpeg", "*.bmp", 
                 "*.mp4", "*.mov", "*.mp3", "*.ogg", "*.wav", "*.aiff", "*.aif"} );
 
+            LoadData = Load_File(path);
+            Start_Set();
         }
 
         void Update()
