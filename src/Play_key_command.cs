@@ -33,8 +33,7 @@ public class Play_key_command : MonoBehaviour
 
     void Update()
     {
-        // GetKey makes Escape fire on every frame it is held, not once per press.
-        if (Input.GetKey(KeyCode.Escape))
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             Decision_SE.PlayOneShot(Decision_SE.clip);
             SceneManager.LoadScene("Start");
