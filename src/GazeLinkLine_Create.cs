@@ -134,7 +134,9 @@ public class GazeLinkLine_Create : MonoBehaviour
         {
             gazeTrace_Toggle.isOn = true;
 
-            // Each call of Start adds another listener; they all set the same value.
+            // Start runs again on each reset, so the listener an earlier run added is removed
+            // first and one stays.
+            gazeTrace_Toggle.onValueChanged.RemoveAllListeners();
             gazeTrace_Toggle.onValueChanged.AddListener((bool value) =>
             {
                 gazeLinkLineFlag = gazeTrace_Toggle.isOn;
