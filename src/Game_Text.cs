@@ -755,7 +755,8 @@ public class Game_Text : MonoBehaviour
         // sequence forward.
         if (Fruits_Count.stage_level > 8 || Fruits_Count.miss<=0)
         {
-            // ON is still true on the first frame of the finish sequence only, so the sound starts once.
+            // ON is still true on the first frame of the finish sequence only, so the sound starts
+            // once.
             if (ON) Finish_SE.PlayOneShot(Finish_SE.clip);
             ON = false;
             fruits_count = 0;
