@@ -6,14 +6,14 @@ using System.IO;
 public class Audio_SetSound : MonoBehaviour
 {
     string[] Path_SoundFile;
-    private static string Path_SaveFolder = "/../YOUR_RESOURCES/SaveData/AudioData.csv";
+    private static string Path_SaveFile = "/../YOUR_RESOURCES/SaveData/AudioData.csv";
     AudioSource audio;
 
 
     void Start()
     {
         /*Read_Path_File*/
-        Path_SoundFile = Load_File(Application.dataPath + Path_SaveFolder);
+        Path_SoundFile = Load_File(Application.dataPath + Path_SaveFile);
 
         /*Get AudioSource*/
         audio = this.GetComponent<AudioSource>();
@@ -28,14 +28,14 @@ public class Audio_SetSound : MonoBehaviour
     /// Only the first line is read. Its comma-separated fields are the sound file paths, indexed by
     /// question number.
     /// </summary>
-    string[] Load_File(string folder_path)
+    string[] Load_File(string file_path)
     {
-        FileStream fs = new FileStream(folder_path, FileMode.Open, FileAccess.Read);
+        FileStream fs = new FileStream(file_path, FileMode.Open, FileAccess.Read);
         StreamReader sr = new StreamReader(fs);
-        string reader = sr.ReadLine();
+        string line = sr.ReadLine();
         sr.Close();
         fs.Close();
-        return reader.Split(',');
+        return line.Split(',');
     }
 
     public void Play_Sound(int question_num)
@@ -47,7 +47,7 @@ public class Audio_SetSound : MonoBehaviour
     {
         if (Path_SoundFile == null)
         {
-            Path_SoundFile = Load_File(Application.dataPath + Path_SaveFolder);
+            Path_SoundFile = Load_File(Application.dataPath + Path_SaveFile);
         }
         yield return null;
         if (audio == null)

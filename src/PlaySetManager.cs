@@ -39,10 +39,10 @@ public class PlaySetManager : MonoBehaviour
 
     public void Select_PlaySet()
     {
-      string temp = dropdown.captionText.text;
+      string caption = dropdown.captionText.text;
       // The caption's last two characters must parse as a 1-based number, e.g. ending "07" stores
       // 6. Anything else throws FormatException.
-      Set_Playset(int.Parse(temp.Substring(temp.Length - 2)) - 1);
+      Set_Playset(int.Parse(caption.Substring(caption.Length - 2)) - 1);
       Debug.Log("オブジェクト名" + this.gameObject.name);
 
       audioSource.PlayOneShot(SE_Select);

@@ -39,14 +39,14 @@ namespace Choice
 
         #region プライベート変数
         private int question_Num;  //編集対象の問題番号
-        private string[] ImagePath_Arrow;  //Imagesフォルダ内の画像ファイルのパス
+        private string[] ImagePath_Array;  //Imagesフォルダ内の画像ファイルのパス
         #endregion
 
         void Start()
         {
             // The dropdown options are built from this list, so the order of these files decides
             // which option index maps to which image.
-            ImagePath_Arrow = Get_ImageFiles(Application.dataPath + Image_Folder_Path);    //選択肢ファイルフォルダ内のファイルパスを取得
+            ImagePath_Array = Get_ImageFiles(Application.dataPath + Image_Folder_Path);    //選択肢ファイルフォルダ内のファイルパスを取得
             // The set chosen last time is chosen again; Set_SaveFolderNum reads the caption.
             Save_Dropdown.value = BayatGames.SaveGameFree.SaveGame.Load<int>("File_Number", 0);    //ファイル番号（問題セット番号）をロード
 
@@ -108,7 +108,7 @@ namespace Choice
         {
             // The file must have at least ten lines, or ReadLine returns null and Split throws;
             // any lines after the tenth are ignored.
-            string[][] imagePath_Arrow = new string[10][];
+            string[][] imagePath_Array = new string[10][];
 
             // The reader is closed even when a short file throws.
             using (StreamReader streamReader = new StreamReader(textData_path))
@@ -117,13 +117,13 @@ namespace Choice
                 for (int i = 0; i < 10; i++)
                 {
                     string line = streamReader.ReadLine();
-                    imagePath_Arrow[i] = line.Split(',');
+                    imagePath_Array[i] = line.Split(',');
                 }
 
                 streamReader.Close();
             }
 
-            return imagePath_Arrow;
+            return imagePath_Array;
         }
         #endregion
 
@@ -155,9 +155,9 @@ namespace Choice
         /// <summary>
         /// 画像ファイルのパスの配列をデータファイルに変換、保存
         /// </summary>
-        /// <param name="image_path_arrow">画像ファイルの配列</param>
+        /// <param name="image_path_array">画像ファイルの配列</param>
         /// <param name="data_path">データファイルのパス</param>
-        private void Save_TextData(string[][] image_path_arrow, string data_path)
+        private void Save_TextData(string[][] image_path_array, string data_path)
         {
             //ファイルに保存
             StreamWriter streamWriter = new StreamWriter(new FileStream(data_path, FileMode.Create, FileAccess.Write));
@@ -165,7 +165,7 @@ namespace Choice
             //10行分（備考行を除く）書き込む
             for (int num = 0; num < 10; num++)
             {
-                streamWriter.WriteLine(string.Join(",", image_path_arrow[num]));
+                streamWriter.WriteLine(string.Join(",", image_path_array[num]));
             }
 
             streamWriter.Flush();
@@ -199,18 +199,18 @@ namespace Choice
         /// <summary>
         /// プルダウンの候補を編集
         /// </summary>
-        /// <param name="image_path_arrow">ファイルパスの配列</param>
-        private void Edit_Dropdown(string[] image_path_arrow)
+        /// <param name="image_path_array">ファイルパスの配列</param>
+        private void Edit_Dropdown(string[] image_path_array)
         {
             //ファイルパスをファイル名に変換
-            for (int num = 0; num < image_path_arrow.Length; num++)
+            for (int num = 0; num < image_path_array.Length; num++)
             {
-                // This overwrites the caller's array, so after the first call ImagePath_Arrow
+                // This overwrites the caller's array, so after the first call ImagePath_Array
                 // holds only file names and later calls see names, not full paths.
-                image_path_arrow[num] = Path.GetFileName(image_path_arrow[num]);
+                image_path_array[num] = Path.GetFileName(image_path_array[num]);
             }
 
-            List<string> dropDown_Texts = new List<string>(image_path_arrow);
+            List<string> dropDown_Texts = new List<string>(image_path_array);
 
             for (int i = 0; i < CARD_dropdown.Length; i++)
             {
@@ -299,7 +299,7 @@ namespace Choice
             }
 
             //各プルダウンの選択肢の変更
-            Edit_Dropdown(ImagePath_Arrow);
+            Edit_Dropdown(ImagePath_Array);
 
             //解答者判別データを取得
             Get_AnswerData();
@@ -394,13 +394,9 @@ namespace Choice
             // FileStreamでファイルを開く
             FileStream fileStream = new FileStream(path, FileMode.Open, FileAccess.Read);
 
-            // 全バイト数をストリーム長から取得
-            int bytes = (int)fileStream.Length;
-
             // バッファを全バイト数にて作成し読み込む
-            byte[] buffer = new byte[bytes];
             BinaryReader br = new BinaryReader(fileStream);
-            buffer = br.ReadBytes((int)fileStream.Length);
+            byte[] buffer = br.ReadBytes((int)fileStream.Length);
 
             br.Close();
 
