@@ -113,8 +113,7 @@ public class LoadImage : MonoBehaviour
         int i = 0;
         while (sr.EndOfStream == false && i < path_name.Length)
         {
-            string t = sr.ReadLine();
-            path_name[i] = t.Split(',');
+            path_name[i] = sr.ReadLine().Split(',');
 
             i++;
         }

@@ -66,7 +66,7 @@ public class SetTexture : MonoBehaviour
         //画像ファイルの比率
         float AspectRatio_Texture = (float)texture.width / (float)texture.height;
         //長方形の比率
-        float AspectRatio_Rect = (float)Standard_Size.x / (float)Standard_Size.y;
+        float AspectRatio_Rect = Standard_Size.x / Standard_Size.y;
        
         // Wider than the box keeps the width, e.g. box 300x200 and texture 1920x1080 give 300x168.
         // A square texture in that box gives 200x200.

@@ -8,9 +8,7 @@ public class test : MonoBehaviour
     void Start()
     {
         // Three fixed sample values passed to the pie chart on start.
-        float[] temp = new float[3] { 1f , 3f ,5f };
-
-        _pie.SetPieChartAnimation( temp);
+        _pie.SetPieChartAnimation(new float[3] { 1f , 3f ,5f });
     }
 
     // Update is called once per frame

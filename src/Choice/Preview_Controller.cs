@@ -221,7 +221,7 @@ namespace Choice
             for (int i = 0; i < Display_Texts.Length; ++i)
             {
                 // A hidden card also hides its text.
-                Display_Texts[i].enabled = Display_Cards[i].enabled; ;
+                Display_Texts[i].enabled = Display_Cards[i].enabled;
                 Display_Texts[i].text = Save_Process_Class.Data_Set[Save_Process_Class.this_Setnumber].questions[num].Texts[i];
             }
         }
@@ -249,12 +249,11 @@ namespace Choice
 
             if (1 < scale)
             {
-                float Camera_height = (float)standard_size.x / (float)scale;
-                return new Vector2(standard_size.x, Camera_height);
+                return new Vector2(standard_size.x, standard_size.x / scale);
             }
             else
             {
-                return new Vector2((float)standard_size.y * (float)scale, standard_size.y);
+                return new Vector2(standard_size.y * scale, standard_size.y);
             }
         }
 

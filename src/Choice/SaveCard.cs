@@ -81,9 +81,6 @@ namespace Choice
 
             for (int i = 0; i < AllQuestion_Number; i++)
             {
-                // This array is discarded when Get_Line returns, so the row length comes from the
-                // file.
-                paths[i] = new string[AllCard_Number];
                 paths[i] = Get_Line(0, i, Propertys[0]);
             }
 
@@ -94,8 +91,7 @@ namespace Choice
 
             for (int i = 0; i < AllQuestion_Number; i++)
             {
-                string[] selectable_Strings = new string[AllCard_Number];
-                selectable_Strings = Get_Line(0, i, Propertys[1]);
+                string[] selectable_Strings = Get_Line(0, i, Propertys[1]);
 
                 selectables[i] = new bool[AllCard_Number];
                 for (int j = 0; j < selectable_Strings.Length; j++)
@@ -111,8 +107,7 @@ namespace Choice
 
             for (int i = 0; i < answers.Length; i++)
             {
-                string[] answer_Strings = new string[AllCard_Number];
-                answer_Strings = Get_Line(0, i, Propertys[2]);
+                string[] answer_Strings = Get_Line(0, i, Propertys[2]);
 
                 answers[i] = new bool[answer_Strings.Length];
                 for (int j = 0; j < answer_Strings.Length; j++)
@@ -128,8 +123,7 @@ namespace Choice
 
             for (int i = 0; i < text.Length; i++)
             {
-                text[i] = new string[AllCard_Number];
-                text[i]  = Get_Line(0, i, Propertys[3]);
+                text[i] = Get_Line(0, i, Propertys[3]);
             }
 
             textManager.Start_Setting_Text(text);
@@ -150,7 +144,6 @@ namespace Choice
 
             for (int i = 0; i < AllQuestion_Number; i++)
             {
-                paths[i] = new string[AllCard_Number];
                 paths[i] = Get_Line(set_number, i, Propertys[0]);
             }
             dropdown.Set();
@@ -159,8 +152,7 @@ namespace Choice
             bool[][] selectables = new bool[AllQuestion_Number][];
             for (int i = 0; i < AllQuestion_Number; i++)
             {
-                string[] selectable_Strings = new string[AllCard_Number];
-                selectable_Strings = Get_Line(set_number, i, Propertys[1]);
+                string[] selectable_Strings = Get_Line(set_number, i, Propertys[1]);
 
                 selectables[i] = new bool[AllCard_Number];
                 for (int j = 0; j < selectable_Strings.Length; j++)
@@ -173,8 +165,7 @@ namespace Choice
             bool[][] answers = new bool[AllQuestion_Number][];
             for (int i = 0; i < answers.Length; i++)
             {
-                string[] answer_Strings = new string[AllCard_Number];
-                answer_Strings = Get_Line(set_number, i, Propertys[2]);
+                string[] answer_Strings = Get_Line(set_number, i, Propertys[2]);
 
                 answers[i] = new bool[answer_Strings.Length];
                 for (int j = 0; j < answers[i].Length; j++)
@@ -187,7 +178,6 @@ namespace Choice
             string[][] text = new string[AllQuestion_Number][];            
             for (int i = 0; i < text.Length; i++)
             {
-                text[i] = new string[AllCard_Number];
                 text[i] = Get_Line(set_number, i, Propertys[3]);
             }
             textManager.Set_Text(text);

@@ -110,7 +110,7 @@ namespace Choice
                             for (int n = 0; n < AllCard_Number; n++)
                             {
                                 csvString_02 += ",";
-                                csvString_02 += Convert.ToBoolean(true).ToString();
+                                csvString_02 += true.ToString();
                             }
                             writer.WriteLine(csvString_02);
 
@@ -120,7 +120,7 @@ namespace Choice
                                 csvString_03 += ",";
                                 // n == 0 gives the row
                                 // "Is_Right,True,False,False,False,False,False".
-                                csvString_03 += Convert.ToBoolean(n == 0).ToString();
+                                csvString_03 += (n == 0).ToString();
                             }
                             writer.WriteLine(csvString_03);
 
@@ -158,8 +158,7 @@ namespace Choice
         /// </summary>
         private void Start_Set()
         {
-            CardNumberController card_Number = FindObjectOfType<CardNumberController>();
-            card_Number.SetUp(Data_Set[this_Setnumber].Number_Of_Card);
+            FindObjectOfType<CardNumberController>().SetUp(Data_Set[this_Setnumber].Number_Of_Card);
 
             string[] question_text = new string[Data_Set[this_Setnumber].questions.Length];
             for (int i = 0; i < question_text.Length; i++)
@@ -174,7 +173,6 @@ namespace Choice
             string[][] image_path = new string[Data_Set[0].questions.Length][];
             for (int i = 0; i < image_path.Length; i++)
             {
-                image_path[i] = new string[Data_Set[0].questions[i].Image_Names.Length];
                 // Assigns the same array reference, so the dropdown shares storage with Data_Set.
                 image_path[i] = Data_Set[0].questions[i].Image_Names;
             }
@@ -199,8 +197,7 @@ namespace Choice
             bool[][] is_Right = new bool[Data_Set[0].questions.Length][];
             for (int i = 0; i < is_Right.Length; i++)
             {
-                string[] strs = new string[Data_Set[0].questions[i].Is_Rights.Length];
-                strs = Data_Set[0].questions[i].Is_Rights;
+                string[] strs = Data_Set[0].questions[i].Is_Rights;
                 is_Right[i] = new bool[strs.Length];
                 for (int j = 0; j < strs.Length; j++)
                 {

@@ -23,9 +23,6 @@ namespace Choice{
             }
 
             for(int i=0;i<Load_Data.Length;i++){
-                // This new array is replaced straight away by the Get_Line result, so the row
-                // length follows the data, not Option_Texts.
-                Load_Data[i] = new string[Option_Texts.Length];
                 Load_Data[i] = Save_Process_Class.Get_Line(PlaySetManager.Play_Set,i,Save_Process_Class.Propertys[3]);
             }
         }
@@ -41,7 +38,6 @@ namespace Choice{
         public void Set_Text(int QuesitonNumber){
             //現在表示する問題の文字列が入っている配列に置き換え
             for(int i=0;i<Load_Data.Length;i++){
-                Load_Data[i] = new string[Option_Texts.Length];
                 Load_Data[i] = Save_Process_Class.Get_Line(PlaySetManager.Play_Set,i,Save_Process_Class.Propertys[3]);
             }
 
