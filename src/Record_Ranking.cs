@@ -34,12 +34,12 @@ public class Record_Ranking : MonoBehaviour
 
     void Display()
     {
-        string sts = null;
+        string ranking = null;
         for (int i = 0; i < rank_str.Length; i++)
         {
             // ReadAllLines strips line endings, so each record is shown on a line of its own.
-            sts = sts + rank_str[i] + "\n";
+            ranking = ranking + rank_str[i] + "\n";
         }
-        rank_Text.text = sts;
+        rank_Text.text = ranking;
     }
 }

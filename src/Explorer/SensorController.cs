@@ -38,13 +38,13 @@ namespace Explorer{
         void Update()
         {
             //センサー値決定
-             int[] test = new int[targetControllers.Length];
+             int[] strenges = new int[targetControllers.Length];
             for(int i = 0; i < targetControllers.Length; i++)
             {
-                test[i] = targetControllers[i].Strenge;
+                strenges[i] = targetControllers[i].Strenge;
             }
             // Mathf.Max throws if no targets were found at Start.
-            sensorStrenge = Mathf.Max(test);//シーン内のターゲットの内で最大のセンサー値を採用
+            sensorStrenge = Mathf.Max(strenges);//シーン内のターゲットの内で最大のセンサー値を採用
             if (sensorStrenge > 0)
             {
                 SensorStrengeText.text = sensorStrenge.ToString();

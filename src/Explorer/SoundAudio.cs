@@ -8,13 +8,13 @@ namespace Explorer{
         /// <summary>
         /// One AudioSource plays every effect; PlayOneShot lets the sounds overlap.
         /// </summary>
-        AudioSource audioSources;
+        AudioSource audioSource;
         [SerializeField] AudioClip DwellSE;
         [SerializeField] AudioClip FoundSE;
         // Start is called before the first frame update
         void Start()
         {
-            audioSources = GetComponent<AudioSource>();
+            audioSource = GetComponent<AudioSource>();
         }
 
         // Update is called once per frame
@@ -24,15 +24,15 @@ namespace Explorer{
         }
         public void PlayDwellSE()
         {
-            audioSources.PlayOneShot(DwellSE);
+            audioSource.PlayOneShot(DwellSE);
         }
         public void PlayFoundSE()
         {
-            audioSources.PlayOneShot(FoundSE);
+            audioSource.PlayOneShot(FoundSE);
         }
         public void Play(AudioClip clip)
         {
-            audioSources.PlayOneShot(clip);
+            audioSource.PlayOneShot(clip);
         }
     }
 
