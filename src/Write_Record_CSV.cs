@@ -21,7 +21,7 @@ public class Write_Record_CSV : MonoBehaviour
     void Start()
     {
         // Same file that Read_Record_CSV displays.
-        PATH = Application.dataPath + "/../YOUR_RECORD/TANSAKU/" + "Ranking.csv";
+        PATH = Application.dataPath + file_path + "Ranking.csv";
 
         StartCoroutine(Count_Coroutine());
     }

@@ -40,7 +40,7 @@ namespace Explorer
             delta = Mathf.Clamp(delta, 0, slider.maxValue);
 
             slider.value = delta;
-            if (delta >= 1.5)
+            if (delta >= slider.maxValue)
             {
                 Select = true;
             }

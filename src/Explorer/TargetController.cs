@@ -45,7 +45,6 @@ namespace Explorer
             if(target_Object == null){
                 target_Object = this.gameObject;
             }
-            GameObject parm = GameObject.Find("parameter");//パラメータオブジェクトを探索。なかった場合はnullになる。
             cam = FindObjectOfType<Camera>();//シーン内のカメラを探索
             soundAudio = FindObjectOfType<SoundAudio>();    
         }
@@ -131,8 +130,6 @@ namespace Explorer
             //****************************************************************
             //ボタンターゲットを大きくする。画面内にある時は+40。DwellTimeを始めてからの時間
 
-            float scall_rate = scall_Rate;//拡大率
-
             //****************************************************************            
             
             InCoroutine = true;
@@ -158,7 +155,7 @@ namespace Explorer
                     delta += Time.deltaTime;
                     // Sine shifted into 0..2 so the scale never shrinks below the original.
                     float SinValue = Mathf.Sin(Mathf.PI * 2 * cycle * delta) + 1;//ボタンを照らす度合い　図式の幅は二倍になっているため、２で抑える
-                    targetScall = new Vector3(standardScall.x + SinValue * scall_rate, standardScall.y + SinValue * scall_rate, standardScall.z + SinValue * scall_rate);//拡大した後の大きさを決定
+                    targetScall = new Vector3(standardScall.x + SinValue * scall_Rate, standardScall.y + SinValue * scall_Rate, standardScall.z + SinValue * scall_Rate);//拡大した後の大きさを決定
                     target_Object.transform.localScale = targetScall;//サイズを拡大
                     yield return null;
                     // Losing the gaze resets the scale and restarts the count on the next dwell.
