@@ -1049,7 +1049,7 @@ public class FruitCounter : MonoBehaviour
 	void GenerateEffect()//エフェクトのインスタンス
 	{
 		//エフェクトを生成
-		GameObject eff = Instantiate(Effect) as GameObject;
+		GameObject eff = Instantiate(Effect);
 		// エフェクトのx,y座標をプレイヤーと同じにする
 		eff.transform.position = this.gameObject.transform.position;
 	}
@@ -1057,7 +1057,7 @@ public class FruitCounter : MonoBehaviour
 	void GenerateLevel_Effect()//エフェクトのインスタンス
 	{
 		//エフェクトを生成
-		GameObject eff = Instantiate(Level_Up_Effect) as GameObject;
+		GameObject eff = Instantiate(Level_Up_Effect);
 		// エフェクトのx,y座標をプレイヤーと同じにする
 		eff.transform.position = this.gameObject.transform.position;
 	}

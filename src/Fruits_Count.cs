@@ -15,15 +15,15 @@ public class Fruits_Count : MonoBehaviour {
 
     List<GameObject> order_ImageArray = new List<GameObject>();
     readonly Vector2[] NumberImagePosArray = new Vector2[]{
-    new Vector2(-95f,55f),
-    new Vector2(0f,55f),
-    new Vector2(95f,55f),
-    new Vector2(-95f,0f),
-    new Vector2(0f,0f),
-    new Vector2(95f,0f),
-    new Vector2(-95f,-55f),
-    new Vector2(0f,-55f),
-    new Vector2(95f,-55f)
+    new Vector2(left_x,upper_y),
+    new Vector2(center_x,upper_y),
+    new Vector2(right_x,upper_y),
+    new Vector2(left_x,center_y),
+    new Vector2(center_x,center_y),
+    new Vector2(right_x,center_y),
+    new Vector2(left_x,under_y),
+    new Vector2(center_x,under_y),
+    new Vector2(right_x,under_y)
   };
 
 List<GameObject> list_TakeOrderImage = new List<GameObject>();
@@ -235,7 +235,7 @@ List<GameObject> list_TakeOrderImage = new List<GameObject>();
             case 3:
             for (int a = 0; a < 2; a++)
             {
-                int num = (int)Random.Range(0, fruits_name.Length);
+                int num = Random.Range(0, fruits_name.Length);
                 int Q = Random.Range(1, 4);
                 if (dic.ContainsKey(fruits_name[num]))
                 {
@@ -253,7 +253,7 @@ List<GameObject> list_TakeOrderImage = new List<GameObject>();
             case 4:
              for (int a = 0; a < 2; a++)
             {
-                int num = (int)Random.Range(0, fruits_name.Length);
+                int num = Random.Range(0, fruits_name.Length);
                 int Q = Random.Range(4, 7);
                 if (dic.ContainsKey(fruits_name[num]))
                 {
@@ -269,7 +269,7 @@ List<GameObject> list_TakeOrderImage = new List<GameObject>();
             case 5:
              for (int a = 0; a < 2; a++)
             {
-                int num = (int)Random.Range(0, fruits_name.Length);
+                int num = Random.Range(0, fruits_name.Length);
                 int Q = Random.Range(7, 10);
                 if (dic.ContainsKey(fruits_name[num]))
                 {
@@ -285,7 +285,7 @@ List<GameObject> list_TakeOrderImage = new List<GameObject>();
             case 6:
             for (int a = 0; a < 3; a++)
             {
-                int num = (int)Random.Range(0, fruits_name.Length);
+                int num = Random.Range(0, fruits_name.Length);
                 int Q = Random.Range(1, 4);
                 if (dic.ContainsKey(fruits_name[num]))
                 {
@@ -301,7 +301,7 @@ List<GameObject> list_TakeOrderImage = new List<GameObject>();
             case 7:
             for (int a = 0; a < 3; a++)
             {
-                int num = (int)Random.Range(0, fruits_name.Length);
+                int num = Random.Range(0, fruits_name.Length);
                 int Q = Random.Range(4, 7);
                 if (dic.ContainsKey(fruits_name[num]))
                 {
@@ -317,7 +317,7 @@ List<GameObject> list_TakeOrderImage = new List<GameObject>();
             case 8:
             for (int a = 0; a < 3; a++)
             {
-                int num = (int)Random.Range(0, fruits_name.Length);
+                int num = Random.Range(0, fruits_name.Length);
                 int Q = Random.Range(7, 10);
                 if (dic.ContainsKey(fruits_name[num]))
                 {

@@ -226,21 +226,21 @@ public class Game_Text : MonoBehaviour
                             {
                                 case 0:
                                     //上から物体を作成して、ランダムで落下する
-                                    GameObject Apple = Instantiate(Appleprefab) as GameObject;
+                                    GameObject Apple = Instantiate(Appleprefab);
                                     obj_List.Add(Apple);
                                     // Items start at y = 15, above the drop marker at 8.3.
                                     int Apple_Random = Random.Range(Random_Left, Random_Right);
                                     Apple.transform.position = new Vector2(Apple_Random, 15);
 
                                     //ドロップ
-                                    GameObject Drop_1 = Instantiate(Dropprefab) as GameObject;
+                                    GameObject Drop_1 = Instantiate(Dropprefab);
                                     // The marker sits 0.402 to the left of the item's x and the
                                     // bar sits on it, both at y = 8.3. For x = -3 the marker is at
                                     // -3.402. Neither goes into obj_List, so Destroy_Method leaves
                                     // them alone; they disappear only through the timed Destroy
                                     // below.
                                     Drop_1.transform.localPosition = new Vector3((Apple_Random - 0.402f), 8.3f, 1.0f); //ドロップ
-                                    GameObject Drop_bar_1 = Instantiate(Drop_Barprefab) as GameObject;
+                                    GameObject Drop_bar_1 = Instantiate(Drop_Barprefab);
                                     Drop_bar_1.transform.localPosition = new Vector3((Apple_Random), 8.3f, 1.5f); //ドロップ
 
                                     // With drop_Destroy at 3 and drop_bar_Destroy at 4, the bar
@@ -250,16 +250,16 @@ public class Game_Text : MonoBehaviour
 
                                     break;
                                 case 1:
-                                    GameObject Banana = Instantiate(Bananaprefab) as GameObject;
+                                    GameObject Banana = Instantiate(Bananaprefab);
                                     obj_List.Add(Banana);
                                     int Banana_Random = Random.Range(Random_Left, Random_Right);
                                     Banana.transform.position = new Vector2(Banana_Random, 15);
 
                                     //ドロップ
                                     //ドロップ
-                                    GameObject Drop_2 = Instantiate(Dropprefab) as GameObject;
+                                    GameObject Drop_2 = Instantiate(Dropprefab);
                                     Drop_2.transform.localPosition = new Vector3((Banana_Random - 0.402f), 8.3f, 1.0f);
-                                    GameObject Drop_bar_2 = Instantiate(Drop_Barprefab) as GameObject;
+                                    GameObject Drop_bar_2 = Instantiate(Drop_Barprefab);
                                     Drop_bar_2.transform.localPosition = new Vector3((Banana_Random), 8.3f, 1.5f); //ドロップ
 
                                     Destroy(Drop_2.gameObject, drop_Destroy);
@@ -267,15 +267,15 @@ public class Game_Text : MonoBehaviour
 
                                     break;
                                 case 2:
-                                    GameObject Grape = Instantiate(Grapeprefab) as GameObject;
+                                    GameObject Grape = Instantiate(Grapeprefab);
                                     obj_List.Add(Grape);
                                     int Grape_Random = Random.Range(Random_Left, Random_Right);
                                     Grape.transform.position = new Vector2(Grape_Random, 15);
 
                                     //ドロップ
-                                    GameObject Drop_3 = Instantiate(Dropprefab) as GameObject;
+                                    GameObject Drop_3 = Instantiate(Dropprefab);
                                     Drop_3.transform.localPosition = new Vector3((Grape_Random - 0.402f), 8.3f, 1.0f);
-                                    GameObject Drop_bar_3 = Instantiate(Drop_Barprefab) as GameObject;
+                                    GameObject Drop_bar_3 = Instantiate(Drop_Barprefab);
                                     Drop_bar_3.transform.localPosition = new Vector3((Grape_Random), 8.3f, 1.5f); //ドロップ
 
                                     Destroy(Drop_3.gameObject, drop_Destroy);
@@ -292,15 +292,15 @@ public class Game_Text : MonoBehaviour
                             switch (Fruits_Response)
                             {
                                 case 0:
-                                    GameObject Apple = Instantiate(Appleprefab) as GameObject;
+                                    GameObject Apple = Instantiate(Appleprefab);
                                     obj_List.Add(Apple);
                                     int Apple_Random = Random.Range(Random_Left, Random_Right);
                                     Apple.transform.position = new Vector2(Apple_Random, 15);
 
                                     //ドロップ
-                                    GameObject Drop_1 = Instantiate(Dropprefab) as GameObject;
+                                    GameObject Drop_1 = Instantiate(Dropprefab);
                                     Drop_1.transform.localPosition = new Vector3((Apple_Random - 0.402f), 8.3f, 1.0f);
-                                    GameObject Drop_bar_1 = Instantiate(Drop_Barprefab) as GameObject;
+                                    GameObject Drop_bar_1 = Instantiate(Drop_Barprefab);
                                     Drop_bar_1.transform.localPosition = new Vector3((Apple_Random), 8.3f, 1.5f); //ドロップ
 
                                     Destroy(Drop_1.gameObject, drop_Destroy);
@@ -308,14 +308,14 @@ public class Game_Text : MonoBehaviour
 
                                     break;
                                 case 1:
-                                    GameObject Banana = Instantiate(Bananaprefab) as GameObject;
+                                    GameObject Banana = Instantiate(Bananaprefab);
                                     obj_List.Add(Banana);
                                     int Banana_Random = Random.Range(Random_Left, Random_Right);
                                     Banana.transform.position = new Vector2(Banana_Random, 15);
                                     //ドロップ
-                                    GameObject Drop_2 = Instantiate(Dropprefab) as GameObject;
+                                    GameObject Drop_2 = Instantiate(Dropprefab);
                                     Drop_2.transform.localPosition = new Vector3((Banana_Random - 0.402f), 8.3f, 1.0f);
-                                    GameObject Drop_bar_2 = Instantiate(Drop_Barprefab) as GameObject;
+                                    GameObject Drop_bar_2 = Instantiate(Drop_Barprefab);
                                     Drop_bar_2.transform.localPosition = new Vector3((Banana_Random), 8.3f, 1.5f); //ドロップ
 
                                     Destroy(Drop_2.gameObject, drop_Destroy);
@@ -323,15 +323,15 @@ public class Game_Text : MonoBehaviour
 
                                     break;
                                 case 2:
-                                    GameObject Grape = Instantiate(Grapeprefab) as GameObject;
+                                    GameObject Grape = Instantiate(Grapeprefab);
                                     obj_List.Add(Grape);
                                     int Grape_Random = Random.Range(Random_Left, Random_Right);
                                     Grape.transform.position = new Vector2(Grape_Random, 15);
 
                                     //ドロップ
-                                    GameObject Drop_3 = Instantiate(Dropprefab) as GameObject;
+                                    GameObject Drop_3 = Instantiate(Dropprefab);
                                     Drop_3.transform.localPosition = new Vector3((Grape_Random - 0.402f), 8.3f, 1.0f);
-                                    GameObject Drop_bar_3 = Instantiate(Drop_Barprefab) as GameObject;
+                                    GameObject Drop_bar_3 = Instantiate(Drop_Barprefab);
                                     Drop_bar_3.transform.localPosition = new Vector3((Grape_Random), 8.3f, 1.5f); //ドロップ
 
                                     Destroy(Drop_3.gameObject, drop_Destroy);
@@ -339,14 +339,14 @@ public class Game_Text : MonoBehaviour
 
                                     break;
                                 case 3:
-                                    GameObject Leaf = Instantiate(Leafprefab) as GameObject;
+                                    GameObject Leaf = Instantiate(Leafprefab);
                                     obj_List.Add(Leaf);
                                     int Leaf_Random = Random.Range(Random_Left, Random_Right);
                                     Leaf.transform.position = new Vector2(Leaf_Random, 15);
 
-                                    GameObject Drop_4 = Instantiate(Dropprefab) as GameObject;
+                                    GameObject Drop_4 = Instantiate(Dropprefab);
                                     Drop_4.transform.localPosition = new Vector3((Leaf_Random - 0.402f), 8.3f, 1.0f);
-                                    GameObject Drop_bar_4 = Instantiate(Drop_Barprefab) as GameObject;
+                                    GameObject Drop_bar_4 = Instantiate(Drop_Barprefab);
                                     Drop_bar_4.transform.localPosition = new Vector3((Leaf_Random), 8.3f, 1.5f); //ドロップ
 
                                     Destroy(Drop_4.gameObject, drop_Destroy);
@@ -363,14 +363,14 @@ public class Game_Text : MonoBehaviour
                             switch (Fruits_Response)
                             {
                                 case 0:
-                                    GameObject Apple = Instantiate(Appleprefab) as GameObject;
+                                    GameObject Apple = Instantiate(Appleprefab);
                                     obj_List.Add(Apple);
                                     int Apple_Random = Random.Range(Random_Left, Random_Right);
                                     Apple.transform.position = new Vector2(Apple_Random, 15);
                                     //ドロップ
-                                    GameObject Drop_1 = Instantiate(Dropprefab) as GameObject;
+                                    GameObject Drop_1 = Instantiate(Dropprefab);
                                     Drop_1.transform.localPosition = new Vector3((Apple_Random - 0.402f), 8.3f, 1.0f);
-                                    GameObject Drop_bar_1 = Instantiate(Drop_Barprefab) as GameObject;
+                                    GameObject Drop_bar_1 = Instantiate(Drop_Barprefab);
                                     Drop_bar_1.transform.localPosition = new Vector3((Apple_Random), 8.3f, 1.5f); //ドロップ
 
                                     Destroy(Drop_1.gameObject, drop_Destroy);
@@ -378,14 +378,14 @@ public class Game_Text : MonoBehaviour
 
                                     break;
                                 case 1:
-                                    GameObject Banana = Instantiate(Bananaprefab) as GameObject;
+                                    GameObject Banana = Instantiate(Bananaprefab);
                                     obj_List.Add(Banana);
                                     int Banana_Random = Random.Range(Random_Left, Random_Right);
                                     Banana.transform.position = new Vector2(Banana_Random, 15);
                                     //ドロップ
-                                    GameObject Drop_2 = Instantiate(Dropprefab) as GameObject;
+                                    GameObject Drop_2 = Instantiate(Dropprefab);
                                     Drop_2.transform.localPosition = new Vector3((Banana_Random - 0.402f), 8.3f, 1.0f);
-                                    GameObject Drop_bar_2 = Instantiate(Drop_Barprefab) as GameObject;
+                                    GameObject Drop_bar_2 = Instantiate(Drop_Barprefab);
                                     Drop_bar_2.transform.localPosition = new Vector3((Banana_Random), 8.3f, 1.5f); //ドロップ
 
                                     Destroy(Drop_2.gameObject, drop_Destroy);
@@ -393,14 +393,14 @@ public class Game_Text : MonoBehaviour
 
                                     break;
                                 case 2:
-                                    GameObject Grape = Instantiate(Grapeprefab) as GameObject;
+                                    GameObject Grape = Instantiate(Grapeprefab);
                                     obj_List.Add(Grape);
                                     int Grape_Random = Random.Range(Random_Left, Random_Right);
                                     Grape.transform.position = new Vector2(Grape_Random, 15);
                                     //ドロップ
-                                    GameObject Drop_3 = Instantiate(Dropprefab) as GameObject;
+                                    GameObject Drop_3 = Instantiate(Dropprefab);
                                     Drop_3.transform.localPosition = new Vector3((Grape_Random - 0.402f), 8.3f, 1.0f);
-                                    GameObject Drop_bar_3 = Instantiate(Drop_Barprefab) as GameObject;
+                                    GameObject Drop_bar_3 = Instantiate(Drop_Barprefab);
                                     Drop_bar_3.transform.localPosition = new Vector3((Grape_Random), 8.3f, 1.5f); //ドロップ
                                                                                                                   
                                     Destroy(Drop_3.gameObject, drop_Destroy);
@@ -408,14 +408,14 @@ public class Game_Text : MonoBehaviour
 
                                     break;
                                 case 3:
-                                    GameObject Stone = Instantiate(Stoneprefab) as GameObject;
+                                    GameObject Stone = Instantiate(Stoneprefab);
                                     obj_List.Add(Stone);
                                     int Stone_Random = Random.Range(Random_Left, Random_Right);
                                     Stone.transform.position = new Vector2(Stone_Random, 15);
 
-                                    GameObject Drop_4 = Instantiate(Dropprefab) as GameObject;
+                                    GameObject Drop_4 = Instantiate(Dropprefab);
                                     Drop_4.transform.localPosition = new Vector3((Stone_Random - 0.402f), 8.3f, 1.0f);
-                                    GameObject Drop_bar_4 = Instantiate(Drop_Barprefab) as GameObject;
+                                    GameObject Drop_bar_4 = Instantiate(Drop_Barprefab);
                                     Drop_bar_4.transform.localPosition = new Vector3((Stone_Random), 8.3f, 1.5f); //ドロップ
 
                                     Destroy(Drop_4.gameObject, drop_Destroy);
@@ -423,14 +423,14 @@ public class Game_Text : MonoBehaviour
 
                                     break;
                                 case 4:
-                                    GameObject Insect = Instantiate(Insectprefab) as GameObject;
+                                    GameObject Insect = Instantiate(Insectprefab);
                                     obj_List.Add(Insect);
                                     int Insect_Random = Random.Range(Random_Left, Random_Right);
                                     Insect.transform.position = new Vector2(Insect_Random, 15);
 
-                                    GameObject Drop_5 = Instantiate(Dropprefab) as GameObject;
+                                    GameObject Drop_5 = Instantiate(Dropprefab);
                                     Drop_5.transform.localPosition = new Vector3((Insect_Random - 0.402f), 8.3f, 1.0f);
-                                    GameObject Drop_bar_5 = Instantiate(Drop_Barprefab) as GameObject;
+                                    GameObject Drop_bar_5 = Instantiate(Drop_Barprefab);
                                     Drop_bar_5.transform.localPosition = new Vector3((Insect_Random), 8.3f, 1.5f); //ドロップ
 
                                     Destroy(Drop_5.gameObject, drop_Destroy);
@@ -438,14 +438,14 @@ public class Game_Text : MonoBehaviour
 
                                     break;
                                 case 5:
-                                    GameObject Leaf = Instantiate(Leafprefab) as GameObject;
+                                    GameObject Leaf = Instantiate(Leafprefab);
                                     obj_List.Add(Leaf);
                                     int Leaf_Random = Random.Range(Random_Left, Random_Right);
                                     Leaf.transform.position = new Vector2(Leaf_Random, 15);
 
-                                    GameObject Drop_6 = Instantiate(Dropprefab) as GameObject;
+                                    GameObject Drop_6 = Instantiate(Dropprefab);
                                     Drop_6.transform.localPosition = new Vector3((Leaf_Random - 0.402f), 8.3f, 1.0f);
-                                    GameObject Drop_bar_6 = Instantiate(Drop_Barprefab) as GameObject;
+                                    GameObject Drop_bar_6 = Instantiate(Drop_Barprefab);
                                     Drop_bar_6.transform.localPosition = new Vector3((Leaf_Random), 8.3f, 1.5f); //ドロップ
 
                                     Destroy(Drop_6.gameObject, drop_Destroy);
@@ -465,15 +465,15 @@ public class Game_Text : MonoBehaviour
                             switch (Fruits_Response)
                             {
                                 case 0:
-                                    GameObject Number1 = Instantiate(Number1prefab) as GameObject;
+                                    GameObject Number1 = Instantiate(Number1prefab);
                                     obj_List.Add(Number1);
                                     int Number1_Random = Random.Range(Random_Left, Random_Right);
                                     Number1.transform.position = new Vector2(Number1_Random, 15);
 
                                     //ドロップ
-                                    GameObject Drop_1 = Instantiate(Dropprefab) as GameObject;
+                                    GameObject Drop_1 = Instantiate(Dropprefab);
                                     Drop_1.transform.localPosition = new Vector3((Number1_Random - 0.402f), 8.3f, 1.0f);
-                                    GameObject Drop_bar_1 = Instantiate(Drop_Barprefab) as GameObject;
+                                    GameObject Drop_bar_1 = Instantiate(Drop_Barprefab);
                                     Drop_bar_1.transform.localPosition = new Vector3((Number1_Random), 8.3f, 1.5f); //ドロップ
 
                                     Destroy(Drop_1.gameObject, drop_Destroy);
@@ -481,15 +481,15 @@ public class Game_Text : MonoBehaviour
 
                                     break;
                                 case 1:
-                                    GameObject Number2 = Instantiate(Number2prefab) as GameObject;
+                                    GameObject Number2 = Instantiate(Number2prefab);
                                     obj_List.Add(Number2);
                                     int Number2_Random = Random.Range(Random_Left, Random_Right);
                                     Number2.transform.position = new Vector2(Number2_Random, 15);
 
                                     //ドロップ
-                                    GameObject Drop_2 = Instantiate(Dropprefab) as GameObject;
+                                    GameObject Drop_2 = Instantiate(Dropprefab);
                                     Drop_2.transform.localPosition = new Vector3((Number2_Random - 0.402f), 8.3f, 1.0f);
-                                    GameObject Drop_bar_2 = Instantiate(Drop_Barprefab) as GameObject;
+                                    GameObject Drop_bar_2 = Instantiate(Drop_Barprefab);
                                     Drop_bar_2.transform.localPosition = new Vector3((Number2_Random), 8.3f, 1.5f); //ドロップ
 
                                     Destroy(Drop_2.gameObject, drop_Destroy);
@@ -497,15 +497,15 @@ public class Game_Text : MonoBehaviour
 
                                     break;
                                 case 2:
-                                    GameObject Number3 = Instantiate(Number3prefab) as GameObject;
+                                    GameObject Number3 = Instantiate(Number3prefab);
                                     obj_List.Add(Number3);
                                     int Number3_Random = Random.Range(Random_Left, Random_Right);
                                     Number3.transform.position = new Vector2(Number3_Random, 15);
 
                                     //ドロップ
-                                    GameObject Drop_3 = Instantiate(Dropprefab) as GameObject;
+                                    GameObject Drop_3 = Instantiate(Dropprefab);
                                     Drop_3.transform.localPosition = new Vector3((Number3_Random - 0.402f), 8.3f, 1.0f);
-                                    GameObject Drop_bar_3 = Instantiate(Drop_Barprefab) as GameObject;
+                                    GameObject Drop_bar_3 = Instantiate(Drop_Barprefab);
                                     Drop_bar_3.transform.localPosition = new Vector3((Number3_Random), 8.3f, 1.5f); //ドロップ
 
                                     Destroy(Drop_3.gameObject, drop_Destroy);
@@ -521,14 +521,14 @@ public class Game_Text : MonoBehaviour
                             switch (Fruits_Response)
                             {
                                 case 0:
-                                    GameObject Number1 = Instantiate(Number1prefab) as GameObject;
+                                    GameObject Number1 = Instantiate(Number1prefab);
                                     obj_List.Add(Number1);
                                     int Number1_Random = Random.Range(Random_Left, Random_Right);
                                     Number1.transform.position = new Vector2(Number1_Random, 15);
                                     //ドロップ
-                                    GameObject Drop_1 = Instantiate(Dropprefab) as GameObject;
+                                    GameObject Drop_1 = Instantiate(Dropprefab);
                                     Drop_1.transform.localPosition = new Vector3((Number1_Random - 0.402f), 8.3f, 1.0f);
-                                    GameObject Drop_bar_1 = Instantiate(Drop_Barprefab) as GameObject;
+                                    GameObject Drop_bar_1 = Instantiate(Drop_Barprefab);
                                     Drop_bar_1.transform.localPosition = new Vector3((Number1_Random), 8.3f, 1.5f); //ドロップ
 
                                     Destroy(Drop_1.gameObject, drop_Destroy);
@@ -536,14 +536,14 @@ public class Game_Text : MonoBehaviour
 
                                     break;
                                 case 1:
-                                    GameObject Number2 = Instantiate(Number2prefab) as GameObject;
+                                    GameObject Number2 = Instantiate(Number2prefab);
                                     obj_List.Add(Number2);
                                     int Number2_Random = Random.Range(Random_Left, Random_Right);
                                     Number2.transform.position = new Vector2(Number2_Random, 15);
                                     //ドロップ
-                                    GameObject Drop_2 = Instantiate(Dropprefab) as GameObject;
+                                    GameObject Drop_2 = Instantiate(Dropprefab);
                                     Drop_2.transform.localPosition = new Vector3((Number2_Random - 0.402f), 8.3f, 1.0f);
-                                    GameObject Drop_bar_2 = Instantiate(Drop_Barprefab) as GameObject;
+                                    GameObject Drop_bar_2 = Instantiate(Drop_Barprefab);
                                     Drop_bar_2.transform.localPosition = new Vector3((Number2_Random), 8.3f, 1.5f); //ドロップ
 
                                     Destroy(Drop_2.gameObject, drop_Destroy);
@@ -551,15 +551,15 @@ public class Game_Text : MonoBehaviour
 
                                     break;
                                 case 2:
-                                    GameObject Number3 = Instantiate(Number3prefab) as GameObject;
+                                    GameObject Number3 = Instantiate(Number3prefab);
                                     obj_List.Add(Number3);
                                     int Number3_Random = Random.Range(Random_Left, Random_Right);
                                     Number3.transform.position = new Vector2(Number3_Random, 15);
 
                                     //ドロップ
-                                    GameObject Drop_3 = Instantiate(Dropprefab) as GameObject;
+                                    GameObject Drop_3 = Instantiate(Dropprefab);
                                     Drop_3.transform.localPosition = new Vector3((Number3_Random - 0.402f), 8.3f, 1.0f);
-                                    GameObject Drop_bar_3 = Instantiate(Drop_Barprefab) as GameObject;
+                                    GameObject Drop_bar_3 = Instantiate(Drop_Barprefab);
                                     Drop_bar_3.transform.localPosition = new Vector3((Number3_Random), 8.3f, 1.5f); //ドロップ
 
                                     Destroy(Drop_3.gameObject, drop_Destroy);
@@ -567,14 +567,14 @@ public class Game_Text : MonoBehaviour
 
                                     break;
                                 case 3:
-                                    GameObject Number4 = Instantiate(Number4prefab) as GameObject;
+                                    GameObject Number4 = Instantiate(Number4prefab);
                                     obj_List.Add(Number4);
                                     int Number4_Random = Random.Range(Random_Left, Random_Right);
                                     Number4.transform.position = new Vector2(Number4_Random, 15);
                                     //ドロップ
-                                    GameObject Drop_4 = Instantiate(Dropprefab) as GameObject;
+                                    GameObject Drop_4 = Instantiate(Dropprefab);
                                     Drop_4.transform.localPosition = new Vector3((Number4_Random - 0.402f), 8.3f, 1.0f);
-                                    GameObject Drop_bar_4 = Instantiate(Drop_Barprefab) as GameObject;
+                                    GameObject Drop_bar_4 = Instantiate(Drop_Barprefab);
                                     Drop_bar_4.transform.localPosition = new Vector3((Number4_Random), 8.3f, 1.5f); //ドロップ
 
                                     Destroy(Drop_4.gameObject, drop_Destroy);
@@ -582,14 +582,14 @@ public class Game_Text : MonoBehaviour
 
                                     break;
                                 case 4:
-                                    GameObject Number5 = Instantiate(Number5prefab) as GameObject;
+                                    GameObject Number5 = Instantiate(Number5prefab);
                                     obj_List.Add(Number5);
                                     int Number5_Random = Random.Range(Random_Left, Random_Right);
                                     Number5.transform.position = new Vector2(Number5_Random, 15);
                                     //ドロップ
-                                    GameObject Drop_5 = Instantiate(Dropprefab) as GameObject;
+                                    GameObject Drop_5 = Instantiate(Dropprefab);
                                     Drop_5.transform.localPosition = new Vector3((Number5_Random - 0.402f), 8.3f, 1.0f);
-                                    GameObject Drop_bar_5 = Instantiate(Drop_Barprefab) as GameObject;
+                                    GameObject Drop_bar_5 = Instantiate(Drop_Barprefab);
                                     Drop_bar_5.transform.localPosition = new Vector3((Number5_Random), 8.3f, 1.5f); //ドロップ
 
                                     Destroy(Drop_5.gameObject, drop_Destroy);
@@ -605,14 +605,14 @@ public class Game_Text : MonoBehaviour
                             switch (Fruits_Response)
                             {
                                 case 0:
-                                    GameObject Number1 = Instantiate(Number1prefab) as GameObject;
+                                    GameObject Number1 = Instantiate(Number1prefab);
                                     obj_List.Add(Number1);
                                     int Number1_Random = Random.Range(Random_Left, Random_Right);
                                     Number1.transform.position = new Vector2(Number1_Random, 15);
                                     //ドロップ
-                                    GameObject Drop_1 = Instantiate(Dropprefab) as GameObject;
+                                    GameObject Drop_1 = Instantiate(Dropprefab);
                                     Drop_1.transform.localPosition = new Vector3((Number1_Random - 0.402f), 8.3f, 1.0f);
-                                    GameObject Drop_bar_1 = Instantiate(Drop_Barprefab) as GameObject;
+                                    GameObject Drop_bar_1 = Instantiate(Drop_Barprefab);
                                     Drop_bar_1.transform.localPosition = new Vector3((Number1_Random), 8.3f, 1.5f); //ドロップ
 
                                     Destroy(Drop_1.gameObject, drop_Destroy);
@@ -620,14 +620,14 @@ public class Game_Text : MonoBehaviour
 
                                     break;
                                 case 1:
-                                    GameObject Number2 = Instantiate(Number2prefab) as GameObject;
+                                    GameObject Number2 = Instantiate(Number2prefab);
                                     obj_List.Add(Number2);
                                     int Number2_Random = Random.Range(Random_Left, Random_Right);
                                     Number2.transform.position = new Vector2(Number2_Random, 15);
                                     //ドロップ
-                                    GameObject Drop_2 = Instantiate(Dropprefab) as GameObject;
+                                    GameObject Drop_2 = Instantiate(Dropprefab);
                                     Drop_2.transform.localPosition = new Vector3((Number2_Random - 0.402f), 8.3f, 1.0f);
-                                    GameObject Drop_bar_2 = Instantiate(Drop_Barprefab) as GameObject;
+                                    GameObject Drop_bar_2 = Instantiate(Drop_Barprefab);
                                     Drop_bar_2.transform.localPosition = new Vector3((Number2_Random), 8.3f, 1.5f); //ドロップ
 
                                     Destroy(Drop_2.gameObject, drop_Destroy);
@@ -635,15 +635,15 @@ public class Game_Text : MonoBehaviour
 
                                     break;
                                 case 2:
-                                    GameObject Number3 = Instantiate(Number3prefab) as GameObject;
+                                    GameObject Number3 = Instantiate(Number3prefab);
                                     obj_List.Add(Number3);
                                     int Number3_Random = Random.Range(Random_Left, Random_Right);
                                     Number3.transform.position = new Vector2(Number3_Random, 15);
 
                                     //ドロップ
-                                    GameObject Drop_3 = Instantiate(Dropprefab) as GameObject;
+                                    GameObject Drop_3 = Instantiate(Dropprefab);
                                     Drop_3.transform.localPosition = new Vector3((Number3_Random - 0.402f), 8.3f, 1.0f);
-                                    GameObject Drop_bar_3 = Instantiate(Drop_Barprefab) as GameObject;
+                                    GameObject Drop_bar_3 = Instantiate(Drop_Barprefab);
                                     Drop_bar_3.transform.localPosition = new Vector3((Number3_Random), 8.3f, 1.5f); //ドロップ
                                                                                                                     
                                     Destroy(Drop_3.gameObject, drop_Destroy);
@@ -651,14 +651,14 @@ public class Game_Text : MonoBehaviour
 
                                     break;
                                 case 3:
-                                    GameObject Number4 = Instantiate(Number4prefab) as GameObject;
+                                    GameObject Number4 = Instantiate(Number4prefab);
                                     obj_List.Add(Number4);
                                     int Number4_Random = Random.Range(Random_Left, Random_Right);
                                     Number4.transform.position = new Vector2(Number4_Random, 15);
                                     //ドロップ
-                                    GameObject Drop_4 = Instantiate(Dropprefab) as GameObject;
+                                    GameObject Drop_4 = Instantiate(Dropprefab);
                                     Drop_4.transform.localPosition = new Vector3((Number4_Random - 0.402f), 8.3f, 1.0f);
-                                    GameObject Drop_bar_4 = Instantiate(Drop_Barprefab) as GameObject;
+                                    GameObject Drop_bar_4 = Instantiate(Drop_Barprefab);
                                     Drop_bar_4.transform.localPosition = new Vector3((Number4_Random), 8.3f, 1.5f); //ドロップ
 
                                     Destroy(Drop_4.gameObject, drop_Destroy);
@@ -666,15 +666,15 @@ public class Game_Text : MonoBehaviour
 
                                     break;
                                 case 4:
-                                    GameObject Number5 = Instantiate(Number5prefab) as GameObject;
+                                    GameObject Number5 = Instantiate(Number5prefab);
                                     obj_List.Add(Number5);
                                     int Number5_Random = Random.Range(Random_Left, Random_Right);
                                     Number5.transform.position = new Vector2(Number5_Random, 15);
 
                                     //ドロップ
-                                    GameObject Drop_5 = Instantiate(Dropprefab) as GameObject;
+                                    GameObject Drop_5 = Instantiate(Dropprefab);
                                     Drop_5.transform.localPosition = new Vector3((Number5_Random - 0.402f), 8.3f, 1.0f);
-                                    GameObject Drop_bar_5 = Instantiate(Drop_Barprefab) as GameObject;
+                                    GameObject Drop_bar_5 = Instantiate(Drop_Barprefab);
                                     Drop_bar_5.transform.localPosition = new Vector3((Number5_Random), 8.3f, 1.5f); //ドロップ
                                                                                                                     
                                     Destroy(Drop_5.gameObject, drop_Destroy);
@@ -682,14 +682,14 @@ public class Game_Text : MonoBehaviour
 
                                     break;
                                 case 5:
-                                    GameObject Number6 = Instantiate(Number6prefab) as GameObject;
+                                    GameObject Number6 = Instantiate(Number6prefab);
                                     obj_List.Add(Number6);
                                     int Number6_Random = Random.Range(Random_Left, Random_Right);
                                     Number6.transform.position = new Vector2(Number6_Random, 15);
                                     //ドロップ
-                                    GameObject Drop_6 = Instantiate(Dropprefab) as GameObject;
+                                    GameObject Drop_6 = Instantiate(Dropprefab);
                                     Drop_6.transform.localPosition = new Vector3((Number6_Random - 0.402f), 8.3f, 1.0f);
-                                    GameObject Drop_bar_6 = Instantiate(Drop_Barprefab) as GameObject;
+                                    GameObject Drop_bar_6 = Instantiate(Drop_Barprefab);
                                     Drop_bar_6.transform.localPosition = new Vector3((Number6_Random), 8.3f, 1.5f); //ドロップ
 
                                     Destroy(Drop_6.gameObject, drop_Destroy);
@@ -697,14 +697,14 @@ public class Game_Text : MonoBehaviour
 
                                     break;
                                 case 6:
-                                    GameObject Number7 = Instantiate(Number7prefab) as GameObject;
+                                    GameObject Number7 = Instantiate(Number7prefab);
                                     obj_List.Add(Number7);
                                     int Number7_Random = Random.Range(Random_Left, Random_Right);
                                     Number7.transform.position = new Vector2(Number7_Random, 15);
                                     //ドロップ
-                                    GameObject Drop_7 = Instantiate(Dropprefab) as GameObject;
+                                    GameObject Drop_7 = Instantiate(Dropprefab);
                                     Drop_7.transform.localPosition = new Vector3((Number7_Random - 0.402f), 8.3f, 1.0f);
-                                    GameObject Drop_bar_7 = Instantiate(Drop_Barprefab) as GameObject;
+                                    GameObject Drop_bar_7 = Instantiate(Drop_Barprefab);
                                     Drop_bar_7.transform.localPosition = new Vector3((Number7_Random), 8.3f, 1.5f); //ドロップ
 
                                     Destroy(Drop_7.gameObject, drop_Destroy);
@@ -712,14 +712,14 @@ public class Game_Text : MonoBehaviour
 
                                     break;
                                 case 7:
-                                    GameObject Number8 = Instantiate(Number8prefab) as GameObject;
+                                    GameObject Number8 = Instantiate(Number8prefab);
                                     obj_List.Add(Number8);
                                     int Number8_Random = Random.Range(Random_Left, Random_Right);
                                     Number8.transform.position = new Vector2(Number8_Random, 15);
                                     //ドロップ
-                                    GameObject Drop_8 = Instantiate(Dropprefab) as GameObject;
+                                    GameObject Drop_8 = Instantiate(Dropprefab);
                                     Drop_8.transform.localPosition = new Vector3((Number8_Random - 0.402f), 8.3f, 1.0f);
-                                    GameObject Drop_bar_8 = Instantiate(Drop_Barprefab) as GameObject;
+                                    GameObject Drop_bar_8 = Instantiate(Drop_Barprefab);
                                     Drop_bar_8.transform.localPosition = new Vector3((Number8_Random), 8.3f, 1.5f); //ドロップ
 
                                     Destroy(Drop_8.gameObject, drop_Destroy);
@@ -727,14 +727,14 @@ public class Game_Text : MonoBehaviour
 
                                     break;
                                 case 8:
-                                    GameObject Number9 = Instantiate(Number9prefab) as GameObject;
+                                    GameObject Number9 = Instantiate(Number9prefab);
                                     obj_List.Add(Number9);
                                     int Number9_Random = Random.Range(Random_Left, Random_Right);
                                     Number9.transform.position = new Vector2(Number9_Random, 15);
                                     //ドロップ
-                                    GameObject Drop_9 = Instantiate(Dropprefab) as GameObject;
+                                    GameObject Drop_9 = Instantiate(Dropprefab);
                                     Drop_9.transform.localPosition = new Vector3((Number9_Random - 0.402f), 8.3f, 1.0f);
-                                    GameObject Drop_bar_9 = Instantiate(Drop_Barprefab) as GameObject;
+                                    GameObject Drop_bar_9 = Instantiate(Drop_Barprefab);
                                     Drop_bar_9.transform.localPosition = new Vector3((Number9_Random), 8.3f, 1.5f); //ドロップ
                                     Destroy(Drop_9.gameObject, drop_Destroy);
                                     Destroy(Drop_bar_9.gameObject, drop_bar_Destroy);

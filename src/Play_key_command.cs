@@ -81,10 +81,10 @@ public class Play_key_command : MonoBehaviour
             {
                 // Hiding the heat map closes both canvases and reruns Start on the GazeView to
                 // rebuild its initial state.
-                GazeView script = FindObjectOfType<GazeView>();
-                script.hm_canvas.SetActive(false);
-                script.line_canvas.SetActive(false);
-                script.Start();
+                GazeView gazeView = FindObjectOfType<GazeView>();
+                gazeView.hm_canvas.SetActive(false);
+                gazeView.line_canvas.SetActive(false);
+                gazeView.Start();
                 on = 0;
             }
         }
