@@ -39,7 +39,7 @@ public class EnableSlider_Management : MonoBehaviour
 			// 数値はリポジトリから取得
 			value = int.Parse(SettingRepository.Load(this_Setting));
 		}
-		enable_Slider.value = (float)value;
+		enable_Slider.value = value;
 		if(value == 1)
 		{
 			enable_Txt.text = "On";

@@ -270,8 +270,8 @@ public class GazeView : MonoBehaviour
     IEnumerator DelayMethod()
     {
         //ヒートマップの画像とライン表示の画像を読み込む
-        Texture2D texture = ReadPng(Application.dataPath + "/../YOUR_RECORD" + "/EyeMoT3D_Game04_" + playDate + "_HM.png");
-        Texture2D texture2 = ReadPng(Application.dataPath + "/../YOUR_RECORD" + "/EyeMoT3D_Game04_" + playDate + "_Line.png");
+        Texture2D texture = ReadPng(Application.dataPath + app_path + "/EyeMoT3D_Game04_" + playDate + "_HM.png");
+        Texture2D texture2 = ReadPng(Application.dataPath + app_path + "/EyeMoT3D_Game04_" + playDate + "_Line.png");
         Sprite sp = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
         Sprite sp2 = Sprite.Create(texture2, new Rect(0, 0, texture2.width, texture2.height), Vector2.zero);
 
@@ -335,7 +335,7 @@ public class GazeView : MonoBehaviour
     {
         yield return new WaitForSeconds(1);    //1秒後に記録する
 
-        string exePath = ".\\YOUR_RECORD\\";        //ファイル保存先参照
+        string exePath = gazeViewSceenShot_1SecondPath;        //ファイル保存先参照
         //なかったら作る
         if (!Directory.Exists(exePath))
         {
@@ -354,7 +354,7 @@ public class GazeView : MonoBehaviour
     void ConbineSSAndHM_Method()
     {
         Bitmap bmp1 = new Bitmap(gazeViewSceenShot_1Second);
-        Bitmap bmp2 = new Bitmap(Application.dataPath + "/../YOUR_RECORD" + "/EyeMoT3D_Game04_" + playDate + "_HM.png");
+        Bitmap bmp2 = new Bitmap(Application.dataPath + app_path + "/EyeMoT3D_Game04_" + playDate + "_HM.png");
 
         System.Drawing.Graphics g1 = System.Drawing.Graphics.FromImage(bmp1);
 
@@ -367,7 +367,7 @@ public class GazeView : MonoBehaviour
         g1.Dispose();   // Graphicオブジェクトを解放する
 
                         //　Bitmapオブジェクトを保存する
-        bmp1.Save(".\\YOUR_RECORD\\EyeMoT3D_Game04_" + playDate + "_SS_HM.png", System.Drawing.Imaging.ImageFormat.Png);
+        bmp1.Save(conbineSSAndHMPath + "EyeMoT3D_Game04_" + playDate + "_SS_HM.png", System.Drawing.Imaging.ImageFormat.Png);
 
         bmp1.Dispose(); // Bitmapオブジェクトを解放する        
         bmp2.Dispose(); // Bitmapオブジェクトを解放する        

@@ -34,7 +34,7 @@ public class Sample : MonoBehaviour {
     int card_Num = 4;
     int question_Num = 5;
     string[] files = Get_Files(Application.dataPath + ImageFile_Path,new string[] {"*.png", "*.jpg", "*.jpeg", "*.bmp", "*.mp4", "*.mov", "*.mp3", "*.ogg", "*.wav", "*.aiff", "*.aif"});
-    using(StreamWriter sw = new StreamWriter(Application.dataPath + "/../YOUR_RESOURCES/Selection/" + TextFileName))
+    using(StreamWriter sw = new StreamWriter(Application.dataPath + ImageFile_Path + TextFileName))
     {
       for(int i = 0; i < Num_Set; i++)
       {

@@ -14,11 +14,9 @@ public class Setting_Manager : MonoBehaviour
 		}
 		set
 		{
-			float Max_value = Max_Dwelltime;
-			float Min_value = Min_Dwelltime;
 			// The setter clamps as well, so every path that writes the value stays within 0.1 to
 			// 10.
-			value = Mathf.Clamp(value, Min_value, Max_value);
+			value = Mathf.Clamp(value, Min_Dwelltime, Max_Dwelltime);
 			// セーブ
             dwell_time = value;
             SaveGame.Save<float>("Dwell_Time", dwell_time);
