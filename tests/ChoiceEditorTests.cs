@@ -1,4 +1,4 @@
-// Issue 7: the picture-choice quiz's set editor (cards, answers, captions, sounds) and the legacy editors, on
+// The picture-choice quiz's set editor (cards, answers, captions, sounds) and the legacy editors, on
 // the quiz's edit canvas reached from the title, with media made here in YOUR_RESOURCES/Selection.
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Issue 8: the picture-choice quiz played from the set file that the editor's Save_Process_Class writes from
+// The picture-choice quiz played from the set file that the editor's Save_Process_Class writes from
 // media the test puts in YOUR_RESOURCES/Selection: a question's cards, answers and records, moving between
 // questions, the end screen and the play-set choice, all reached from the title.
 using System.IO;

@@ -1,4 +1,4 @@
-// Issue: the outside demo scripts (GPU subdivision demo, wheel example).
+// The outside demo scripts (GPU subdivision demo, wheel example).
 using UnityEngine;
 using Xunit;
 using static SceneKit;

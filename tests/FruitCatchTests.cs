@@ -1,4 +1,4 @@
-// Issue: the fruit catch game (three modes), its play keys and buttons, the catcher and the finish screen, played
+// The fruit catch game (three modes), its play keys and buttons, the catcher and the finish screen, played
 // from the start: the licence, the title's game key, the program's "Fruits_catch" and "Finish" scenes.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Issue: gaze record and heat map, live gaze trace, gaze cursor, trace-colour items, screenshot; the record, the
+// Gaze record and heat map, live gaze trace, gaze cursor, trace-colour items, screenshot; the record, the
 // trace and the screenshot in the fruit game reached from the start.
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Issue 3 and 14: options, settings files, language, dwell widgets, panels and title decorations, on the title's
+// Options, settings files, language, dwell widgets, panels and title decorations, on the title's
 // config canvas ("Start", as the program builds it).
 using System.Linq;
 using BayatGames.SaveGameFree;

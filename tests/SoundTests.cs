@@ -1,4 +1,4 @@
-// Issue 9: volume panel and mixer, mute cycle, per-scene BGM chooser (MP3 to WAV), BGM on/off.
+// Volume panel and mixer, mute cycle, per-scene BGM chooser (MP3 to WAV), BGM on/off.
 using System;
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Issue: the "Start" scene (licence, gaze helper, game selection, title), built as the start program builds it.
+// The "Start" scene (licence, gaze helper, game selection, title), built as the start program builds it.
 using System.Diagnostics;
 using System.IO;
 using System.Threading;

@@ -1,4 +1,4 @@
-// Issue: the vibration device (scan over the serial ports, work mode and time, triggers), against the device
+// The vibration device (scan over the serial ports, work mode and time, triggers), against the device
 // stand-in on a pty (stubs/Vibeman/device.sh; the test process runs with its LD_PRELOAD library).
 using System;
 using System.IO;
