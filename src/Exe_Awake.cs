@@ -106,7 +106,7 @@ public class Exe_Awake : MonoBehaviour
   private bool M_Push;
   private const string MOUSE_ON = "0";
   private const string MOUSE_OFF = "1";
-  string s;                  // コンソールプロセスの出力を受け取る変数
+  string output;             // コンソールプロセスの出力を受け取る変数
   private GameObject cautionCanvas;
   public Texture2D CursorImage;
   private Vector2 hotspot;
@@ -279,8 +279,8 @@ public class Exe_Awake : MonoBehaviour
   {
     if (!string.IsNullOrEmpty(args.Data))
     {
-      s = args.Data.Trim(); // 改行を削除
-      switch (s)
+      output = args.Data.Trim(); // 改行を削除
+      switch (output)
       {
         case "0": // Yes!
           UnityEngine.Debug.Log("Yes!");
@@ -297,9 +297,9 @@ public class Exe_Awake : MonoBehaviour
           break;
         default:
           // Only lines tagged EyeMoTMouse are parsed as tracking data; any other text is ignored.
-          if (s.Contains("EyeMoTMouse") == true)
+          if (output.Contains("EyeMoTMouse") == true)
           {
-            TobiiDataSepManage(s);
+            TobiiDataSepManage(output);
           }
           break;
       }

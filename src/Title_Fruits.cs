@@ -32,27 +32,27 @@ public class Title_Fruits : MonoBehaviour
             int fruitType = UnityEngine.Random.Range(0, 3);
             if (fruitType == 0)
             {
-                GameObject gameObject = Instantiate(Appleprefab);
+                GameObject fruit = Instantiate(Appleprefab);
                 int i = UnityEngine.Random.Range(-7, 8);
 
-                gameObject.transform.parent = Stage.transform;
-                gameObject.transform.localPosition = new Vector2(i, 12.0f);
+                fruit.transform.parent = Stage.transform;
+                fruit.transform.localPosition = new Vector2(i, 12.0f);
             }
             else if (fruitType == 1)
             {
-                GameObject gameObject = Instantiate(Bananaprefab);
+                GameObject fruit = Instantiate(Bananaprefab);
                 int i = UnityEngine.Random.Range(-7, 8);
 
-                gameObject.transform.parent = Stage.transform;
-                gameObject.transform.localPosition = new Vector2(i, 12.0f);
+                fruit.transform.parent = Stage.transform;
+                fruit.transform.localPosition = new Vector2(i, 12.0f);
             }
             else if (fruitType == 2)
             {
-                GameObject gameObject = Instantiate(Grapeprefab);
+                GameObject fruit = Instantiate(Grapeprefab);
                 int i = UnityEngine.Random.Range(-7, 8);
 
-                gameObject.transform.parent = Stage.transform;
-                gameObject.transform.localPosition = new Vector2(i, 12.0f);
+                fruit.transform.parent = Stage.transform;
+                fruit.transform.localPosition = new Vector2(i, 12.0f);
             }
             
         }
